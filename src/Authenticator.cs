@@ -3,6 +3,7 @@ using System.Collections;
 using System.Linq;
 using System.Collections.Generic;
 using Interface.Event;
+using Nettention.Proud;
 using NetworkCommon;
 
 /// <summary>

@@ -380,7 +380,7 @@ public class InitScene : MonoBehaviour, IMessageListener
 	[ProtocolMethod(Protocol.ObserverAuthorizationResult, eMethodSequence.Second)]
 	private void OnAuth(Pack_Authorization_Result packet)
 	{
-		if (packet.code == eErrorCode.eEC_Success)
+		if (packet.code == ErrCode.Success)
 		{
 			scriptTitle.OfflineBtn(false);
 		}
@@ -402,9 +402,9 @@ public class InitScene : MonoBehaviour, IMessageListener
 	[ProtocolMethod(Protocol.Auth_Reg, eMethodSequence.Second)]
 	private void OnRegistResult(Pack_FrontServerRegistResult packet)
 	{
-		if (packet.code == eErrorCode.eEC_Success)
+		if (packet.code == ErrCode.Success)
 		{
-			Singleton<PopupUI>.Instance.StopTouchDefence();
+			Singleton<PopupUI>.Instance.StopTouchDefence(PopupUI.TOUCH_DEFENCE_TYPE.ALL);
 
 			scriptTitle.Wait(false);
 
@@ -578,7 +578,7 @@ public class InitScene : MonoBehaviour, IMessageListener
 	[ProtocolMethod(Protocol.TitleC2S_NotifyPrivacyPolicyUpdateResult, eMethodSequence.Second)]
 	private void OnPrivacyPolicyUpdateResult(Pack_PrivacyPolicyUpdateResult packet)
 	{
-		if (packet.code == eErrorCode.eEC_Success) {
+		if (packet.code == ErrCode.Success) {
 			SetState(State.PrivacyPolicy);
 		}
 	}

@@ -257,7 +257,7 @@ public class PanelPopupExchange : UINetPopupPanel
     {
         // Ignores results for other shop items, so purchases made from other screens while this
         // panel is open do not close it.
-        if (recv_packet.errCode == eErrorCode.NONE && m_targetItemData != null && recv_packet.shopID == m_targetItemData.ID)
+        if (recv_packet.errCode == ErrCode.Success && m_targetItemData != null && recv_packet.shopID == m_targetItemData.ID)
         {
             Utility.SafeInvoke(m_callback, m_data, IsPlayable());
             Out();

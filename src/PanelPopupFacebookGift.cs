@@ -67,7 +67,7 @@ public class PanelPopupFacebookGift : UINetPopupPanel
     private void OnAccountAttachResult(Pack_AttachResult recv_packet)
     {
         // Only failures are handled here; a successful attach leaves the panel as it is.
-        if (recv_packet.code != eErrorCode.NONE)
+        if (recv_packet.code != ErrCode.Success)
         {
             var pnMessage = Singleton<PopupUI>.Instance.GetPanel<PanelPopupMessage>("PanelPopupNetMsg");
             pnMessage.SetData(CommonDefines.MessageType.OK, LocalizationManager.GetTermTranslation("MessageBox_FacebookLoginError"), string.Format(recv_packet.code.ToString()));

@@ -123,7 +123,7 @@ public class PanelPopupFirstPurchase : UINetPopupPanel
     [ProtocolMethod((Nettention.Proud.RmiID)1505, eMethodSequence.Third)]
     private void OnRequestRecieveFirstPurchaseReward(Pack_RecvFirstPurchaseRewardResult recv)
     {
-        if (recv.errCode == eErrorCode.NONE)
+        if (recv.errCode == ErrCode.Success)
         {
             // Closed before the gained-item popup is shown, so that popup is not covered by this
             // one.

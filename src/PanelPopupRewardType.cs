@@ -111,7 +111,7 @@ public class PanelPopupRewardType : UIPopupPanelAttach
     private void OnPeriodRewardResult( Pack_PeriodResult packet )
     {
         // 리워드 완료
-        if( packet.errCode == ProudNet.E_Success )
+        if( packet.errCode == ErrCode.Success )
         {
             TableHeader_RewardCenterKey adTableHeader = TableManager.GetData<TableHeader_RewardCenterKey>( TableManager.TableType.RewardCenterKey, PeriodRewardManager.RewardType.FreeChipVideo.ToString() );
 
@@ -156,7 +156,7 @@ public class PanelPopupRewardType : UIPopupPanelAttach
     {
         // Only a successful update whose show_policy_type is Ad gets an ad or a message here. Any
         // other policy type or error code is ignored.
-        if( packet.code == ProudNet.E_Success )
+        if( packet.code == ErrCode.Success )
         {
             // 광고동의 UI 보여줌
             if( Singleton<GlobalData>.Instance.show_policy_type == GlobalData.ShowPolicyType.Ad )

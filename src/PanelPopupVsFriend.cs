@@ -528,7 +528,7 @@ public class PanelPopupVsFriend : UINetPopupPanel
         // Reset before checking the result so a failed page doesn't block further requests.
         this.IsRequestFriendNextPage = false;
         this.loading.SetActive(false);
-        if (packet.eErrCode == ErrorCode.SUCCESS)
+        if (packet.eErrCode == ErrCode.Success)
         {
             Singleton<FriendVsManager>.Instance.SetFriendsPage(packet.i16PageNum);
             Singleton<FriendVsManager>.Instance.SyncAllFriendData();

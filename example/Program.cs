@@ -1,0 +1,110 @@
+using System;
+using System.Collections.Concurrent;
+using System.IO;
+using System.Threading;
+using GameServerStandIn;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+/// <summary>
+/// The start: runs the client against the server stand-in on 127.0.0.1 (none with --no-server),
+/// prints the screen whenever it changes and clicks the buttons named on standard input. End of
+/// input ends it once the screen has settled.
+/// </summary>
+public static class Program
+{
+	private const int SETTLE_FRAMES = 300;
+	private const int AFTER_INPUT_FRAMES = 3000;
+	private const int MAX_FRAMES = 20000;
+
+	private static string s_screen = string.Empty;
+	private static string s_scene = string.Empty;
+
+	public static int Main(string[] args)
+	{
+		bool noServer = Array.IndexOf(args, "--no-server") >= 0 || Environment.GetEnvironmentVariable("EXAMPLE_NO_SERVER") == "1";
+		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-example");
+		Directory.CreateDirectory(Application.persistentDataPath);
+
+		GameServer server = null;
+		if (!noServer)
+		{
+			server = new GameServer();
+			server.BuildVersion = VersionValues.BuildVersion;
+			server.Start();
+			UrlData.ServerUrl = server.HttpUrl;
+		}
+		else
+			UrlData.ServerUrl = "http://127.0.0.1:9/";
+
+		SceneManager.RegisterBuilder(CommonDefines.Scenes.Init.ToString(), Scenes.BuildInit);
+		SceneManager.RegisterBuilder(CommonDefines.Scenes.Main.ToString(), Scenes.BuildMain);
+		SceneManager.LoadScene(CommonDefines.Scenes.Init.ToString());
+
+		BlockingCollection<string> input = new BlockingCollection<string>();
+		Thread reader = new Thread(() =>
+		{
+			string line;
+			while ((line = Console.ReadLine()) != null)
+				input.Add(line.Trim());
+			input.CompleteAdding();
+		});
+		reader.IsBackground = true;
+		reader.Start();
+
+		string pending = null;
+		int waited = 0;
+		int unchanged = 0;
+		int afterInput = 0;
+		for (int frame = 0; frame < MAX_FRAMES && !Application.HasQuit; ++frame)
+		{
+			Host.Step();
+			Thread.Sleep(1);
+			unchanged = PrintIfChanged() ? 0 : unchanged + 1;
+
+			if (pending == null && input.TryTake(out pending) && pending.Length == 0)
+				pending = null;
+			if (pending != null)
+			{
+				// A button not shown yet is waited for, as a player waits for it.
+				if (UIScreen.Click(pending))
+				{
+					Console.WriteLine("> " + pending);
+					pending = null;
+					waited = 0;
+				}
+				else if (++waited > MAX_FRAMES / 4)
+				{
+					Console.WriteLine("> " + pending + ": no such button");
+					pending = null;
+					waited = 0;
+				}
+			}
+			else if (input.IsCompleted && (unchanged >= SETTLE_FRAMES || ++afterInput >= AFTER_INPUT_FRAMES))
+				break;
+		}
+		if (Application.HasQuit)
+			Console.WriteLine("(the application quit)");
+
+		// Saved as the engine does when the application ends.
+		PlayerPrefs.Save();
+		if (server != null)
+			server.Stop();
+		return 0;
+	}
+
+	private static bool PrintIfChanged()
+	{
+		string scene = SceneManager.GetActiveScene().name;
+		string screen = UIScreen.Print();
+		if (scene == s_scene && screen == s_screen)
+			return false;
+		if (scene != s_scene)
+			Console.WriteLine("== scene " + scene + " ==");
+		if (screen != s_screen)
+			Console.WriteLine(screen);
+		s_scene = scene;
+		s_screen = screen;
+		return true;
+	}
+}

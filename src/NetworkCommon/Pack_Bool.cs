@@ -1,0 +1,10 @@
+namespace NetworkCommon
+{
+	/// <summary>
+	/// One flag.
+	/// </summary>
+	public class Pack_Bool : Packable
+	{
+		public bool flag;
+	}
+}

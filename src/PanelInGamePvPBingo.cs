@@ -1,0 +1,6 @@
+/// <summary>
+/// HUD of the bingo match.
+/// </summary>
+public class PanelInGamePvPBingo : PanelInGamePvP
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// HUD of the shooting race match.
+/// </summary>
+public class PanelInGamePvPRush : PanelInGamePvP
+{
+}

@@ -1,0 +1,18 @@
+using Nettention.Proud;
+using TableHeader;
+
+/// <summary>
+/// A player's record in one kind of match: wins (FirstCount) out of games played (SecondCount).
+/// </summary>
+public class PlayHistory
+{
+	public long ID;
+	public Enum_PlayHistoryType Type;
+	public int FirstCount;
+	public int SecondCount;
+
+	public void SetMessage(Message msg)
+	{
+		NetworkCommon.PackableUtil.Read(msg, this);
+	}
+}

@@ -1,0 +1,37 @@
+using UnityEngine;
+
+/// <summary>
+/// Component kept across scenes; Instance finds it or makes it on first use.
+/// </summary>
+public class Singleton<T> : MonoBehaviour where T : MonoBehaviour
+{
+	private static T s_instance;
+
+	public static T Instance
+	{
+		get
+		{
+			if (s_instance == null)
+			{
+				s_instance = Object.FindObjectOfType<T>();
+				if (s_instance == null)
+				{
+					GameObject go = new GameObject(typeof(T).Name);
+					Object.DontDestroyOnLoad(go);
+					s_instance = go.AddComponent<T>();
+				}
+			}
+			return s_instance;
+		}
+	}
+
+	public static T Instance_noneCreate
+	{
+		get
+		{
+			if (s_instance == null)
+				s_instance = Object.FindObjectOfType<T>();
+			return s_instance;
+		}
+	}
+}

@@ -1,0 +1,36 @@
+// Stand-in for the game server's lobby record of one player: chips, cash, items, records, gifts,
+// reward times, hot deals, the Facebook friends the client named and the notices it sent.
+using System;
+using System.Collections.Generic;
+using NetworkCommon;
+
+namespace GameServerStandIn
+{
+	public class LobbyPlayer
+	{
+		public Player Data = new Player { NickName = "Guest", Level = 1, Chip = 50000, Cash = 100, Stamina = 5 };
+		public List<GameItem> Items = new List<GameItem>();
+		public List<PlayHistory> Histories = new List<PlayHistory>();
+		public List<SingleHistory> SingleHistories = new List<SingleHistory>();
+		public List<GiftInfo> Gifts = new List<GiftInfo>();
+		public List<UserSocialGiftInfo> SocialGifts = new List<UserSocialGiftInfo>();
+		public List<RankUserItem> RankRecords = new List<RankUserItem>();
+		public List<string> FriendFBIDs = new List<string>();
+		public Dictionary<CommonDefines.EUserConfigType, int> Config = new Dictionary<CommonDefines.EUserConfigType, int>();
+		public List<PeriodRewardItem> PeriodRewards = new List<PeriodRewardItem>();
+		public List<VideoAd> VideoAds = new List<VideoAd>();
+		public List<HotdealScedule> Hotdeals = new List<HotdealScedule>();
+		// Progressive video ads watched today (the day they count for).
+		public int ProgressiveSequence;
+		public DateTime ProgressiveDay = DateTime.UtcNow.Date;
+		public int SagaStage;
+		public TableHeader.Enum_SingleRewardType SagaReward;
+		public Dictionary<string, int> ABTestGroups = new Dictionary<string, int>();
+		public int OfferwallClicks;
+		public bool ExtendPingTime;
+		public CommonDefines.EChangeServerType ChangedServer;
+		public bool HaveFirstPurchaseReward;
+		public int RankPropertyRequests;
+		public int ShareRequests;
+	}
+}

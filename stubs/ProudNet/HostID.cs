@@ -1,0 +1,9 @@
+// Stand-in for Nettention.Proud.HostID: the peer a message goes to.
+namespace Nettention.Proud
+{
+	public enum HostID
+	{
+		HostID_None = 0,
+		HostID_Server = 1,
+	}
+}

@@ -1,0 +1,96 @@
+// Stand-in for the engine's Resources and TextAsset: reads Resources/<path>.prefab views and text files
+// from the app's base directory.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.Json;
+
+namespace UnityEngine
+{
+	public class TextAsset : Object
+	{
+		private readonly byte[] m_bytes;
+
+		public TextAsset(string text)
+		{
+			m_bytes = System.Text.Encoding.UTF8.GetBytes(text ?? string.Empty);
+		}
+
+		internal TextAsset(byte[] bytes)
+		{
+			m_bytes = bytes;
+		}
+
+		public string text
+		{
+			get { return WWW.Decode(m_bytes); }
+		}
+
+		public byte[] bytes
+		{
+			get { return m_bytes; }
+		}
+	}
+
+	public static class Resources
+	{
+		private static readonly Dictionary<string, Object> s_loaded = new Dictionary<string, Object>();
+		private static readonly string[] s_textExtensions = { ".json", ".txt", ".bytes", ".csv", ".xml" };
+
+		private static string Root
+		{
+			get { return Path.Combine(AppContext.BaseDirectory, "Resources"); }
+		}
+
+		public static Object Load(string path)
+		{
+			return Load(path, typeof(Object));
+		}
+
+		public static T Load<T>(string path) where T : Object
+		{
+			return Load(path, typeof(T)) as T;
+		}
+
+		/// <summary>A .prefab view gives a GameObject to Instantiate; a text file gives a TextAsset; else null.</summary>
+		public static Object Load(string path, Type systemTypeInstance)
+		{
+			if (!s_loaded.TryGetValue(path, out Object asset))
+			{
+				string file = Path.Combine(Root, path);
+				if (File.Exists(file + ".prefab"))
+					asset = new GameObject(ReadPrefab(file + ".prefab"));
+				else
+				{
+					string text = s_textExtensions.Select(e => file + e).FirstOrDefault(File.Exists);
+					if (text != null)
+						asset = new TextAsset(File.ReadAllBytes(text)) { name = Path.GetFileName(path) };
+				}
+				if (asset != null)
+					s_loaded[path] = asset;
+			}
+			return asset != null && systemTypeInstance.IsInstanceOfType(asset) ? asset : null;
+		}
+
+		private static Views.PrefabInfo ReadPrefab(string file)
+		{
+			Views.PrefabInfo info = new Views.PrefabInfo { name = Path.GetFileNameWithoutExtension(file) };
+			using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(file)))
+			{
+				if (doc.RootElement.TryGetProperty("components", out JsonElement comps))
+					info.components = comps.EnumerateArray().Select(e => e.GetString()).ToArray();
+				if (doc.RootElement.TryGetProperty("arrays", out JsonElement arrays))
+				{
+					foreach (JsonProperty p in arrays.EnumerateObject())
+						info.arrays[p.Name] = p.Value.GetInt32();
+				}
+			}
+			return info;
+		}
+
+		public static void UnloadUnusedAssets()
+		{
+		}
+	}
+}

@@ -1,0 +1,183 @@
+using System;
+using System.Collections.Generic;
+using GameServerStandIn;
+using Nettention.Proud;
+using NetworkCommon;
+using TableHeader;
+using UnityEngine;
+using Xunit;
+
+public class DataTests
+{
+	private static void LoadTables()
+	{
+		Host.Reset();
+		bool loaded = false;
+		Singleton<VersionManager>.Instance.LoadLocalResourceData(ok => loaded = ok);
+		Assert.True(loaded);
+	}
+
+	[Fact]
+	public void TablesAnswerByIntAndStringKeyAndConfigValues()
+	{
+		LoadTables();
+		Assert.Equal(550, TableManager.GetData<TableHeader_Store_New4>(TableManager.TableType.Store_New4, 22).Amount);
+		Assert.Equal("5", TableManager.GetData<TableHeader_CommonConfig>(TableManager.TableType.CommonConfig, "Stamina_Max").Value1);
+		Assert.Null(TableManager.GetData<TableHeader_Reward>(TableManager.TableType.Reward, 999));
+		Assert.Equal(5, Singleton<TableManager>.Instance.GetConfigValue<int>("Stamina_Max"));
+		Assert.True(Singleton<TableManager>.Instance.GetConfigValue<bool>("ConsentTargetedVideoAdOfferWallAfterNo"));
+		Assert.False(Singleton<TableManager>.Instance.GetConfigValue<bool>("UsingLibraABKey"));
+		Assert.Equal("00:10:00", Singleton<TableManager>.Instance.GetConfigValue<string>("Stamina_Cycle_Time"));
+		Assert.Equal(21, Singleton<TableManager>.Instance.GetInAppItemID("cash_100"));
+		Assert.True(StaticUtil.IsIAP(22));
+		Assert.Equal(3, Singleton<TableManager>.Instance.GetStoreItems(Enum_ItemType.Chip).Count);
+	}
+
+	[Fact]
+	public void FeesOfBingoRandomAndPvPStages()
+	{
+		LoadTables();
+		Assert.True(TableManager.IsBingoStage(3001));
+		Assert.False(TableManager.IsRandomStage(3001));
+		Assert.Equal(1100, TableManager.GetTotalFee(TableManager.GetData<TableHeader_BingoStageData>(TableManager.TableType.BingoStageData, 3001)));
+		Assert.True(TableManager.IsRandomStage(4001));
+		TableHeader_RandomStageData random = TableManager.GetData<TableHeader_RandomStageData>(TableManager.TableType.RandomStageData, 4001);
+		Assert.Equal(3800, TableManager.GetRewardChip(random));
+		TableHeader_PvPStageInfo_New3 pvp = TableManager.GetData<TableHeader_PvPStageInfo_New3>(TableManager.TableType.PvPStageInfo_New3, 2);
+		Assert.Equal(2000, TableManager.GetEntryFee(pvp));
+		Assert.Equal(200, TableManager.GetRentFee(pvp));
+		Assert.Equal("bg_field_2", Singleton<TableManager>.Instance.GetFieldShapeData(pvp.FieldDataID).BGIconName);
+	}
+
+	[Fact]
+	public void DownloadsTablesFromTheServerWithProgressUntilFinished()
+	{
+		Host.Reset();
+		GameServer server = new GameServer();
+		server.Start();
+		try
+		{
+			List<VersionManager.VersionType> states = new List<VersionManager.VersionType>();
+			float lastRate = 0f;
+			bool? result = null;
+			Singleton<VersionManager>.Instance.SetCallback((type, rate) => { states.Add(type); lastRate = rate; });
+			Singleton<VersionManager>.Instance.LoadResourceData(server.TablesUrl, string.Empty, ok => result = ok);
+			Assert.True(Host.RunUntil(() => result.HasValue));
+			Assert.True(result.Value);
+			Assert.Equal(VersionManager.VersionType.FINISHED, states[states.Count - 1]);
+			Assert.Contains(VersionManager.VersionType.DOWNLOADING, states);
+			Assert.Equal(1f, lastRate);
+			Assert.Equal(5, Singleton<TableManager>.Instance.GetConfigValue<int>("ChallengeSaga_Stamina_Max"));
+		}
+		finally
+		{
+			server.Stop();
+		}
+	}
+
+	[Fact]
+	public void DownloadFromABadAddressFails()
+	{
+		Host.Reset();
+		VersionManager.VersionType last = VersionManager.VersionType.NONE;
+		bool? result = null;
+		Singleton<VersionManager>.Instance.SetCallback((type, rate) => last = type);
+		Singleton<VersionManager>.Instance.LoadResourceData("http://127.0.0.1:1/Tables/", string.Empty, ok => result = ok);
+		Assert.True(Host.RunUntil(() => result.HasValue));
+		Assert.False(result.Value);
+		Assert.Equal(VersionManager.VersionType.FAILED, last);
+	}
+
+	[Fact]
+	public void ServerClockKeepsTheOffset()
+	{
+		Host.Reset();
+		Singleton<GlobalData>.Instance.SetTimeDiff(DateTime.UtcNow.AddHours(2));
+		TimeSpan diff = Singleton<GlobalData>.Instance.GetServerTime() - DateTime.UtcNow;
+		Assert.InRange(diff.TotalMinutes, 119, 121);
+		Assert.Equal("1:02:03", Singleton<GlobalData>.Instance.GetEndinTime(new TimeSpan(1, 2, 3)));
+	}
+
+	[Fact]
+	public void PlayerAndGameItemReadThemselvesFromAMessage()
+	{
+		LoadTables();
+		Message msg = new Message();
+		PackableUtil.Write(msg, new Player { ID = 7, SessionID = 70, NickName = "archer", Level = 3, Chip = 1234, EquipIdList = new List<int> { 101, 999 } });
+		Player player = Singleton<UserManager>.Instance.LocalUser.playerData;
+		player.SetMessage(msg);
+		Assert.Equal(70, Singleton<UserManager>.Instance.LocalUser.ID);
+		Assert.Equal("archer", player.NickName);
+		Assert.Equal(3, player.Level);
+
+		Message itemMsg = new Message();
+		PackableUtil.Write(itemMsg, new GameItem { ID = 5, TableID = 101, DurablePoint = 2 });
+		Assert.Equal(5L, Convert.ToInt64(PackableUtil.GetDefaultKey(itemMsg, typeof(GameItem))));
+		GameItem item = new GameItem();
+		item.SetMessage(itemMsg);
+		Assert.Equal(101, item.TableID);
+
+		player.ValidateItems();
+		Assert.Equal(new List<int> { 101 }, player.EquipIdList);
+		player.ChangeEquipItem(Singleton<TableManager>.Instance.GetItemDetailData<TableHeader_ItemBase>(102));
+		player.MakeEquipGameList(new List<GameItem> { item });
+		Assert.Equal(new List<int> { 102 }, player.EquipIdList);
+		Assert.Empty(player.EquipGameList);
+	}
+
+	[Fact]
+	public void HotdealScheduleIsUpsertedByScheduleID()
+	{
+		Host.Reset();
+		UserManager users = Singleton<UserManager>.Instance;
+		users.UpdateHotdealSchedule(new HotdealScedule { scheduleID = 3, createDateTime = new DateTime(2020, 1, 1) });
+		users.UpdateHotdealSchedule(new List<HotdealScedule>
+		{
+			new HotdealScedule { scheduleID = 3, createDateTime = new DateTime(2021, 1, 1) },
+			new HotdealScedule { scheduleID = 4 },
+		});
+		Assert.True(users.IsHotdealSchedule(4));
+		Assert.False(users.IsHotdealSchedule(5));
+		Assert.Equal(2021, users.GetHotdealSchedule(3).createDateTime.Year);
+	}
+
+	[Fact]
+	public void PeriodRewardCooldownRunsFromTheLastReceipt()
+	{
+		LoadTables();
+		PeriodRewardManager rewards = Singleton<PeriodRewardManager>.Instance;
+		DateTime now = Singleton<GlobalData>.Instance.GetServerTime();
+		rewards.UpdateRewardTick(new VideoAd { tableID = 2, updateDateTime = now.AddMinutes(-10) });
+		rewards.UpdateRewardTick(new VideoAd { tableID = 5, updateDateTime = now.AddHours(-9) });
+		Assert.InRange(rewards.GetCooldownTime(PeriodRewardManager.RewardType.Video).TotalMinutes, 19, 20.1);
+		Assert.False(rewards.IsAvailable(PeriodRewardManager.RewardType.Video));
+		Assert.True(rewards.GetCooldownTime(PeriodRewardManager.RewardType.VideoAd_FreeSpin, 0) < TimeSpan.Zero);
+		Assert.True(rewards.IsAvailable(PeriodRewardManager.RewardType.FreeChip));
+	}
+
+	[Fact]
+	public void ExposureRulesOfPeriodDayTimeAndConditionClear()
+	{
+		Host.Reset();
+		ExposureRule rules = ExposureRule.Instance;
+		DateTime now = DateTime.Now;
+		Assert.True(rules.IsActivated("period_on", "Period=2000-01-01~2999-12-31", false));
+		Assert.False(rules.IsActivated("period_off", "Period=2000-01-01~2000-01-02", false));
+		Assert.True(rules.IsActivated("day_on", "Day=" + now.DayOfWeek, false));
+		Assert.False(rules.IsActivated("day_off", "Day=" + now.AddDays(1).DayOfWeek, false));
+		Assert.False(rules.IsActivated("time_off", "Time=" + now.AddHours(2).ToString("HH:00"), false));
+
+		Singleton<UserManager>.Instance.UpdateHotdealSchedule(new HotdealScedule { scheduleID = 7, createDateTime = DateTime.UtcNow });
+		Assert.True(rules.IsActivated("hotdeal_7", "ConditionClear=1.00:00:00", true));
+		Assert.False(rules.IsActivated("hotdeal_8", "ConditionClear=1.00:00:00", true));
+	}
+
+	[Fact]
+	public void HitInfoMarkedUsedOnlyWhenCleared()
+	{
+		HitInfo hit = new HitInfo { targetId = 3, point = 0 };
+		Assert.False(hit.IsDataUsed());
+		hit.ClearUsedData();
+		Assert.True(hit.IsDataUsed());
+	}
+}

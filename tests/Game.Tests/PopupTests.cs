@@ -1,0 +1,173 @@
+using UnityEngine;
+using Xunit;
+
+public class PopupTests
+{
+	static GameObject MakeRoot()
+	{
+		Host.Reset();
+		UIPopupPanelManager.CloseAll();
+		GameObject root = new GameObject("UIRoot");
+		root.AddComponent<UIRoot>();
+		GameObject cam = new GameObject("Camera");
+		cam.AddComponent<Camera>().orthographic = true;
+		cam.transform.parent = root.transform;
+		return root;
+	}
+
+	static UIPopupPanel AddScenePanel(GameObject root, string name)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.parent = root.transform;
+		go.AddComponent<UIPanel>();
+		return go.AddComponent<UIPopupPanel>();
+	}
+
+	[Fact]
+	public void GetPanelFindsScenePanelAndLoadsMissingOne()
+	{
+		GameObject root = MakeRoot();
+		UIPopupPanel title = AddScenePanel(root, "Title");
+
+		Assert.Same(title, Singleton<PopupUI>.Instance.GetPanel("Title"));
+		PanelPopupMessage msg = Singleton<PopupUI>.Instance.GetPanel<PanelPopupMessage>("PanelPopupMessage");
+		Assert.NotNull(msg);
+		Assert.Same(root.transform, msg.transform.parent);
+		Assert.False(msg.gameObject.activeSelf);
+		Assert.Same(msg, Singleton<PopupUI>.Instance.GetPanel("PanelPopupMessage"));
+		Assert.Null(Singleton<PopupUI>.Instance.GetPanel(""));
+	}
+
+	[Fact]
+	public void InOutAndOutNowRaiseEventsAndStop()
+	{
+		MakeRoot();
+		UIPopupPanel panel = Singleton<PopupUI>.Instance.GetPanel("PanelPopupMessage");
+		int ins = 0, outs = 0, stops = 0;
+		panel.eventIn += () => ins++;
+		panel.eventOut += () => outs++;
+		panel.eventStopPanel += () => stops++;
+
+		panel.In();
+		Assert.True(panel.IsIn);
+		// With no out animation, the panel stops as it goes out.
+		panel.Out();
+		Assert.False(panel.IsIn);
+		Assert.False(panel.gameObject.activeSelf);
+		Assert.Equal(1, stops);
+
+		panel.In();
+		panel.OutNow();
+		Assert.False(panel.gameObject.activeSelf);
+		Assert.Equal(new[] { 2, 1, 2 }, new[] { ins, outs, stops });
+	}
+
+	[Fact]
+	public void ClosingTopPopupGivesFocusBack()
+	{
+		GameObject root = MakeRoot();
+		UIPopupPanel title = AddScenePanel(root, "Title");
+		UIPopupPanel msg = Singleton<PopupUI>.Instance.GetPanel("PanelPopupMessage");
+		UIPopupPanel item = Singleton<PopupUI>.Instance.GetPanel("PanelPopupGetItem");
+
+		UIPopupPanelManager.Play(title);
+		UIPopupPanelManager.PlayPopup(msg);
+		UIPopupPanelManager.PlayPopup(item);
+		Assert.False(title.IsFocus);
+		Assert.False(msg.IsFocus);
+		Assert.True(item.GetComponent<UIPanel>().depth > msg.GetComponent<UIPanel>().depth);
+
+		item.Out();
+		Host.Step();
+		Assert.True(msg.IsFocus);
+		Assert.False(title.IsFocus);
+		msg.OutNow();
+		Assert.True(title.IsFocus);
+
+		UIPopupPanelManager.PlayTopPopup(msg, 2);
+		UIPopupPanelManager.PlayPopup(item);
+		Assert.True(msg.GetComponent<UIPanel>().depth > item.GetComponent<UIPanel>().depth);
+	}
+
+	[Fact]
+	public void TouchBlockStaysWhileAnyReasonIsSet()
+	{
+		MakeRoot();
+		PopupUI popupUI = Singleton<PopupUI>.Instance;
+		popupUI.PlayTouchDefence(PopupUI.TOUCH_DEFENCE_TYPE.PACKET);
+		popupUI.PlayTouchDefence(PopupUI.TOUCH_DEFENCE_TYPE.CONNECTION);
+		UIPopupPanel loading = popupUI.GetPanel("PanelLoading");
+		Assert.True(loading.IsIn);
+
+		popupUI.StopTouchDefence(PopupUI.TOUCH_DEFENCE_TYPE.PACKET);
+		Assert.True(loading.IsIn);
+		popupUI.StopTouchDefence(PopupUI.TOUCH_DEFENCE_TYPE.CONNECTION);
+		Assert.False(loading.IsIn);
+
+		// With no reason left, restoring shows nothing.
+		popupUI.RestoreTouchDefence();
+		Assert.False(loading.IsIn);
+	}
+
+	[Fact]
+	public void OfflineShowsBannerAndOnlineHidesIt()
+	{
+		MakeRoot();
+		Singleton<PopupUI>.Instance.NetworkOffline();
+		PanelPopupFloating banner = Singleton<PopupUI>.Instance.GetPanel<PanelPopupFloating>("PanelPopUpFloating");
+		GameObject anim = banner.GetComponentInChildren<Animation>(true).gameObject;
+		Assert.True(banner.IsIn);
+		Assert.True(anim.activeSelf);
+
+		Singleton<PopupUI>.Instance.NetworkOnline();
+		Assert.True(banner.IsIn);
+		Assert.False(anim.activeSelf);
+
+		// The banner already in is replayed, not opened again.
+		Singleton<PopupUI>.Instance.NetworkOffline();
+		Assert.True(anim.activeSelf);
+		Assert.False(Singleton<PopupUI>.Instance.GetPanel("PanelPopUpfloatingIngame").IsIn);
+	}
+
+	[Fact]
+	public void MessageButtonsRunTheirCallbackOnClose()
+	{
+		MakeRoot();
+		PanelPopupMessage msg = Singleton<PopupUI>.Instance.GetPanel<PanelPopupMessage>("PanelPopupMessage");
+		int ok = 0, cancel = 0;
+		msg.SetData(CommonDefines.MessageType.OK, "Body text", () => ok++);
+		UIPopupPanelManager.PlayPopup(msg);
+		Assert.Contains("Body text", UIScreen.Print());
+		Assert.False(UIScreen.Click("btnCancel"));
+
+		Assert.True(UIScreen.Click("btnOK"));
+		Host.Step();
+		Assert.Equal(1, ok);
+		Assert.False(msg.IsIn);
+
+		msg.SetData(CommonDefines.MessageType.OKCANCEL, "Title", "Sure?", () => ok++, () => cancel++);
+		UIPopupPanelManager.PlayPopup(msg);
+		Assert.True(UIScreen.Click("btnCancel"));
+		Host.Step();
+		Assert.Equal(new[] { 1, 1 }, new[] { ok, cancel });
+	}
+
+	[Fact]
+	public void GetItemShowsWhatItIsGiven()
+	{
+		MakeRoot();
+		PanelPopupGetItem popup = Singleton<PopupUI>.Instance.GetPanel<PanelPopupGetItem>("PanelPopupGetItem");
+		popup.SetData(CommonDefines.EPlayerStat.Chip, 1500);
+		popup.SetTitle("Reward");
+		UIPopupPanelManager.PlayPopup(popup);
+
+		string screen = UIScreen.Print();
+		Assert.Contains("Reward", screen);
+		Assert.Contains("Chips", screen);
+		Assert.Contains("x1,500", screen);
+
+		Assert.True(UIScreen.Click("btnClose"));
+		Host.Step();
+		Assert.False(popup.IsIn);
+	}
+}

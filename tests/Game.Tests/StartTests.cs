@@ -1,0 +1,222 @@
+using System;
+using System.IO;
+using System.Net.Sockets;
+using System.Reflection;
+using Facebook.Unity;
+using GameServerStandIn;
+using Nettention.Proud;
+using NetworkCommon;
+using Store;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+// The start through InitScene against the server stand-in: title, guest and Facebook logins,
+// offline mode, connection upkeep and the restore of store purchases.
+public class StartTests : IDisposable
+{
+	private readonly GameServer m_server = new GameServer();
+
+	public StartTests()
+	{
+		Host.Reset();
+		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "start-tests-" + Guid.NewGuid().ToString("N"));
+		BillingStore.Reset();
+		FB.LogOut();
+		InAppManager.Instance.Clear();
+		m_server.BuildVersion = VersionValues.BuildVersion;
+		m_server.Start();
+		UrlData.ServerUrl = m_server.HttpUrl;
+		SceneManager.RegisterBuilder("Init", BuildInit);
+		SceneManager.RegisterBuilder("Main", () => MakeRoot());
+	}
+
+	public void Dispose()
+	{
+		Host.Reset();
+		m_server.Stop();
+	}
+
+	private static GameObject MakeRoot()
+	{
+		GameObject root = new GameObject("UIRoot");
+		root.AddComponent<UIRoot>();
+		GameObject camera = new GameObject("Camera");
+		camera.transform.SetParent(root.transform, false);
+		camera.AddComponent<Camera>().orthographic = true;
+		return root;
+	}
+
+	private static void BuildInit()
+	{
+		GameObject root = MakeRoot();
+		GameObject title = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("UI/Title"));
+		title.transform.SetParent(root.transform, false);
+		title.SetActive(true);
+
+		InitScene init = new GameObject("InitScene").AddComponent<InitScene>();
+		FieldInfo field = typeof(InitScene).GetField("scriptTitle", BindingFlags.Instance | BindingFlags.NonPublic);
+		UnityEngine.Object.DestroyImmediate(((Component)field.GetValue(init)).gameObject);
+		field.SetValue(init, title.GetComponent<TitleScript>());
+	}
+
+	private static bool Shown(string name)
+	{
+		GameObject go = GameObject.Find(name);
+		return go != null && go.activeInHierarchy;
+	}
+
+	private static bool InMain()
+	{
+		return SceneManager.GetActiveScene().name == "Main";
+	}
+
+	private static void Boot()
+	{
+		SceneManager.LoadScene("Init");
+		Assert.True(Host.RunUntil(() => Shown("btnGuestLogin") && !Shown("objWait")), UIScreen.Print());
+	}
+
+	private void GuestToMain()
+	{
+		Boot();
+		Assert.True(UIScreen.Click("btnGuestLogin"));
+		Assert.True(Host.RunUntil(InMain), UIScreen.Print());
+	}
+
+	[Fact]
+	public void BootShowsTheLoginButtonsOnceRegistered()
+	{
+		Boot();
+		Assert.True(Shown("btnFacebookLogin"));
+		Assert.False(string.IsNullOrEmpty(Singleton<LocalData>.Instance.LoadString(LocalData.DataType.PlayerID)));
+		Assert.Equal("Init", SceneManager.GetActiveScene().name);
+	}
+
+	[Fact]
+	public void GuestLoginReachesMainAndTheNextStartNeedsNoClick()
+	{
+		GuestToMain();
+		string id = Singleton<LocalData>.Instance.LoadString(LocalData.DataType.PlayerID);
+
+		PlayerPrefs.Save();
+		Host.Reset();
+		SceneManager.RegisterBuilder("Init", BuildInit);
+		SceneManager.RegisterBuilder("Main", () => MakeRoot());
+		SceneManager.LoadScene("Init");
+		Assert.True(Host.RunUntil(InMain), UIScreen.Print());
+		Assert.Equal(id, Singleton<LocalData>.Instance.LoadString(LocalData.DataType.PlayerID));
+	}
+
+	[Fact]
+	public void FacebookLoginAttachesTheAccountAndRestarts()
+	{
+		FB.TestUserId = "900777";
+		Boot();
+		Assert.True(UIScreen.Click("btnFacebookLogin"));
+		Assert.True(Host.RunUntil(InMain), UIScreen.Print());
+
+		// The restart logged in as the account the Facebook id was attached to.
+		ServerPlayer account = m_server.FacebookAccounts["900777"];
+		Assert.Same(account, m_server.Players[Singleton<LocalData>.Instance.LoadString(LocalData.DataType.PlayerID)]);
+		Assert.Equal(account.Key, Singleton<LocalData>.Instance.LoadString(LocalData.DataType.PlayerKey));
+		Assert.Equal("facebook", PlayerPrefs.GetString("platform"));
+	}
+
+	[Fact]
+	public void PrivacyNoticeAndTargetedAdAnswersComeBeforeTheLobby()
+	{
+		Application.systemLanguage = SystemLanguage.German;
+		try
+		{
+			Boot();
+			Assert.True(UIScreen.Click("btnGuestLogin"));
+			Assert.True(Host.RunUntil(() => Shown("PanelPopupPrivacy1")), UIScreen.Print());
+			Assert.True(UIScreen.Click("btnAgree"));
+			Assert.True(Host.RunUntil(() => Shown("PanelPopupTargetedAd")), UIScreen.Print());
+			Assert.True(UIScreen.Click("btnYes"));
+			Assert.True(Host.RunUntil(InMain), UIScreen.Print());
+			Assert.Equal(2, Singleton<GlobalData>.Instance.privacy_policy);
+		}
+		finally
+		{
+			Application.systemLanguage = SystemLanguage.English;
+		}
+	}
+
+	[Fact]
+	public void OfflineButtonRestartsOnTheShippedTables()
+	{
+		// The button shows while the client connects.
+		SceneManager.LoadScene("Init");
+		Assert.True(Host.RunUntil(() => Shown("btnOffline")));
+		Assert.True(UIScreen.Click("btnOffline"));
+		Assert.True(Host.RunUntil(InMain), UIScreen.Print());
+		Assert.Equal(CommonDefines.GameMode.Offline, Singleton<GlobalData>.Instance.game_mode);
+	}
+
+	[Fact]
+	public void UnreachableServerShowsTheOfflinePopup()
+	{
+		m_server.Stop();
+		UrlData.ServerUrl = "http://127.0.0.1:9";
+		SceneManager.LoadScene("Init");
+		Assert.True(Host.RunUntil(() => Shown("PanelPopupOfflineMode")), UIScreen.Print());
+
+		Assert.True(UIScreen.Click("btnOffline"));
+		Assert.True(Host.RunUntil(InMain), UIScreen.Print());
+	}
+
+	[Fact]
+	public void SecondLoginOfTheAccountShowsTheQuitPopup()
+	{
+		GuestToMain();
+		string id = Singleton<LocalData>.Instance.LoadString(LocalData.DataType.PlayerID);
+		string key = Singleton<LocalData>.Instance.LoadString(LocalData.DataType.PlayerKey);
+
+		// Another device signs in with the same account.
+		using (TcpClient tcp = new TcpClient(GameServer.Address, m_server.GamePort))
+		{
+			NetworkStream stream = tcp.GetStream();
+			Pack_Authorization_Result auth = Request<Pack_Authorization_Result>(stream, RmiID.RmiID_ToClient_VersionServer_Auth, new Pack_Authorization { id = id, key = key });
+			Request<Pack_FrontServerRegistResult>(stream, RmiID.RmiID_ToClient_FrontServerRegist, new Pack_FrontServerRegist { playerID = id, guid = auth.instantGUIDKey });
+
+			Assert.True(Host.RunUntil(() => Shown("PanelPopupMessage")), UIScreen.Print());
+			Assert.True(UIScreen.Click("btnOK"));
+			Assert.True(Host.RunUntil(() => Application.HasQuit));
+		}
+	}
+
+	private static T Request<T>(NetworkStream stream, RmiID id, Packable body)
+	{
+		Message msg = new Message();
+		PackableUtil.Write(msg, body);
+		MessageFrame.Write(stream, id, msg);
+		RmiID replyId;
+		while (MessageFrame.Read(stream, out replyId, out msg) && replyId != id)
+		{
+		}
+		return PackableUtil.Read<T>(msg);
+	}
+
+	[Fact]
+	public void PingGoesOutEveryTenSecondsWhileConnected()
+	{
+		GuestToMain();
+		int before = m_server.PingCount;
+		for (int i = 0; i < 30 * 30; ++i)
+			Host.Step();
+		Assert.True(Host.RunUntil(() => m_server.PingCount - before >= 3, 100));
+		Assert.InRange(m_server.PingCount - before, 3, 4);
+	}
+
+	[Fact]
+	public void UnconsumedStorePurchaseIsRestoredAndConsumed()
+	{
+		BillingStore.AddPurchased("cash_100", "receipt-1", 7);
+		GuestToMain();
+
+		Assert.Contains("receipt-1", m_server.RestoredReceipts);
+		Assert.Empty(BillingStore.GetPurchased());
+	}
+}
