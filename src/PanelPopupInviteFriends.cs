@@ -61,6 +61,7 @@ public class PanelPopupInviteFriends : UIPopupPanel
         UIObjectFriendData.SetCallback(OnClickInvite);
         wrapContent.ResetContents();
         objLoadingIndicatorRoot.SetActive(true);
+        Singleton<FacebookInterface>.Instance.RequestGetFriends(OnCallbackFriendsList, Singleton<TableManager>.Instance.GetConfigValue<int>("InviteFriendsListCnt"));
 
         btnMultiInvite.SetActive(!b_multiInvite);
         objMultiInvited.SetActive(b_multiInvite);

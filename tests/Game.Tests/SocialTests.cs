@@ -187,13 +187,7 @@ public class SocialTests : IDisposable
 		PanelPopupInviteFriends panel = Singleton<PopupUI>.Instance.GetPanel<PanelPopupInviteFriends>("PanelPopupInviteFriends");
 		List<UIObjectFriendData> rows = AddRows<UIObjectFriendData>(panel, "wrapContent", 2);
 		UIPopupPanelManager.PlayPopup(panel);
-		Assert.True(Child(panel, "objLoadingIndicatorRoot").activeSelf);
 		Assert.True(Child(panel, "btnMultiInvite").activeSelf);
-
-		// The popup never asks for its list itself: its handler is registered the way
-		// FacebookInterface's callers register theirs.
-		Action<bool, IGraphResult> list = (Action<bool, IGraphResult>)Delegate.CreateDelegate(typeof(Action<bool, IGraphResult>), panel, "OnCallbackFriendsList");
-		Singleton<FacebookInterface>.Instance.RequestGetFriends(list, 20);
 		Assert.False(Child(panel, "objLoadingIndicatorRoot").activeSelf);
 		Assert.Equal("Cat", Text(rows[0], "labelName"));
 		Assert.False(rows[1].gameObject.activeSelf);
