@@ -13,9 +13,14 @@ public class PanelPopupPrivacy1 : UIPopupPanel
 	[SerializeField]
 	private GameObject btnAgree;
 
+	protected virtual string Term
+	{
+		get { return "Privacy_Notice1"; }
+	}
+
 	private void Awake()
 	{
-		labelMessage.text = I2.Loc.LocalizationManager.GetTermTranslation("Privacy_Notice1");
+		labelMessage.text = I2.Loc.LocalizationManager.GetTermTranslation(Term);
 		UIEventListener.Get(btnAgree).onClick = OnClickBtn;
 	}
 

@@ -1,28 +1,10 @@
-using UnityEngine;
-
 /// <summary>
-/// The privacy notice of Korea. Agreeing sends privacy policy value 1; the targeted-ad
-/// question follows.
+/// The privacy notice of Korea: the EU notice's answer with its own text.
 /// </summary>
-public class PanelPopupPrivacy2 : UIPopupPanel
+public class PanelPopupPrivacy2 : PanelPopupPrivacy1
 {
-	private const short AGREED = 1;
-
-	[SerializeField]
-	private UILabel labelMessage;
-	[SerializeField]
-	private GameObject btnAgree;
-
-	private void Awake()
+	protected override string Term
 	{
-		labelMessage.text = I2.Loc.LocalizationManager.GetTermTranslation("Privacy_Notice2");
-		UIEventListener.Get(btnAgree).onClick = OnClickBtn;
-	}
-
-	private void OnClickBtn(GameObject btn)
-	{
-		MonoSingleton<SoundManager>.Instance.PlayBtnSE();
-		Out();
-		Singleton<GameObjectNetworkFrame>.Instance.RequestPrivacyPolicyUpdate(AGREED);
+		get { return "Privacy_Notice2"; }
 	}
 }

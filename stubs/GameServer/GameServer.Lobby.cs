@@ -139,10 +139,10 @@ namespace GameServerStandIn
 			On((RmiID)3518, (s, msg) => Lobby(s, l => Reply(s, 2023, new Pack_NotifyProgressiveVideoADInfo { SequenceID = Progressive(l) })));
 			On<Pack_RewardProgressiveVideoAD>((RmiID)3517, OnRewardProgressiveVideoAD);
 			// Notices without a reply: kept in the player's record.
-			On<Pack_ABTestGroupInfo>((RmiID)3515, (s, p) => Lobby(s, l => { l.ABTestGroups = p.DicABTestGroupInfo; return null; }));
+			On<Pack_ABTestGroupInfo>((RmiID)3515, (s, p) => Lobby(s, l => null));
 			On((RmiID)3516, (s, msg) => Lobby(s, l => { l.OfferwallClicks++; return null; }));
 			On<Pack_Bool>((RmiID)3000, (s, p) => Lobby(s, l => { l.ExtendPingTime = p.flag; return null; }));
-			On<Pack_CompleteChangeServer>((RmiID)3508, (s, p) => Lobby(s, l => { l.ChangedServer = p.eChangeServerType; return null; }));
+			On<Pack_CompleteChangeServer>((RmiID)3508, (s, p) => Lobby(s, l => null));
 			On<Pack_SingleEndResult>((RmiID)1902, (s, p) => Reply(s, 1902, new Pack_SingleResult { errCode = ErrCode.Success, endTicks = DateTime.UtcNow.Ticks }));
 			On((RmiID)1306, (s, msg) => s.Send((RmiID)1308, new Pack_ErrCode { errCode = ErrCode.Success }));
 			On<Pack_ListString>((RmiID)3500, OnNotifySocialFriends);

@@ -13,7 +13,6 @@ namespace GameServerStandIn
 
 		private class MatchState
 		{
-			public int PvpTableID;
 			public List<long> SessionIDs = new List<long>();
 			public int Turn;
 			public HashSet<int> Reserved = new HashSet<int>();
@@ -58,7 +57,7 @@ namespace GameServerStandIn
 		private void StartMatch(ServerSession s, LobbyPlayer l, int pvpTableID, Player rival)
 		{
 			rival.ID = rival.SessionID = RivalSessionID;
-			MatchState match = new MatchState { PvpTableID = pvpTableID };
+			MatchState match = new MatchState();
 			match.SessionIDs.Add(l.Data.SessionID);
 			match.SessionIDs.Add(RivalSessionID);
 			m_matches[s] = match;

@@ -25,9 +25,6 @@ namespace GameServerStandIn
 		public int GamePort { get; private set; }
 		public int HttpPort { get; private set; }
 		public string HttpUrl { get { return "http://" + Address + ":" + HttpPort + "/"; } }
-		public string ServerListUrl { get { return HttpUrl + "serverlist"; } }
-		public string MaintenanceUrl { get { return HttpUrl + "maintenance"; } }
-		public string ReviewUrl { get { return HttpUrl + "review"; } }
 		public string TablesUrl { get { return HttpUrl + "Tables/"; } }
 
 		// Handlers run one at a time under this lock, so the state needs no other locking.

@@ -25,10 +25,8 @@ namespace GameServerStandIn
 		public DateTime ProgressiveDay = DateTime.UtcNow.Date;
 		public int SagaStage;
 		public TableHeader.Enum_SingleRewardType SagaReward;
-		public Dictionary<string, int> ABTestGroups = new Dictionary<string, int>();
 		public int OfferwallClicks;
 		public bool ExtendPingTime;
-		public CommonDefines.EChangeServerType ChangedServer;
 		public bool HaveFirstPurchaseReward;
 		public int RankPropertyRequests;
 		public int ShareRequests;

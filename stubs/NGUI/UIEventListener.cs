@@ -1,4 +1,4 @@
-// Stand-in for NGUI's UIEventListener: runs onClick/onPress when OnClick/OnPress is sent to its object.
+// Stand-in for NGUI's UIEventListener: runs onClick when OnClick is sent to its object.
 using UnityEngine;
 
 public class UIEventListener : MonoBehaviour
@@ -6,7 +6,6 @@ public class UIEventListener : MonoBehaviour
 	public delegate void VoidDelegate(GameObject go);
 	public delegate void BoolDelegate(GameObject go, bool state);
 
-	public object parameter;
 	public VoidDelegate onClick;
 	public BoolDelegate onPress;
 
@@ -14,12 +13,6 @@ public class UIEventListener : MonoBehaviour
 	{
 		if (onClick != null)
 			onClick(gameObject);
-	}
-
-	void OnPress(bool isPressed)
-	{
-		if (onPress != null)
-			onPress(gameObject, isPressed);
 	}
 
 	public static UIEventListener Get(GameObject go)

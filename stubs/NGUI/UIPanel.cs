@@ -5,18 +5,11 @@ using UnityEngine;
 public class UIPanel : MonoBehaviour
 {
 	[SerializeField] private int mDepth;
-	[SerializeField] private float mAlpha = 1f;
 
 	public int depth
 	{
 		get { return mDepth; }
 		set { mDepth = value; }
-	}
-
-	public float alpha
-	{
-		get { return mAlpha; }
-		set { mAlpha = Mathf.Clamp01(value); }
 	}
 
 	public void UpdateAnchors()
@@ -34,13 +27,6 @@ public class UIAnchor : MonoBehaviour
 
 public class UIScrollBar : MonoBehaviour
 {
-	[SerializeField] private float mValue;
-
-	public float value
-	{
-		get { return mValue; }
-		set { mValue = Mathf.Clamp01(value); }
-	}
 }
 
 public class ActiveAnimation : MonoBehaviour

@@ -13,12 +13,6 @@ public class UIWidget : MonoBehaviour
 		set { mColor = value; }
 	}
 
-	public float alpha
-	{
-		get { return mColor.a; }
-		set { mColor.a = value; }
-	}
-
 	public int depth
 	{
 		get { return mDepth; }

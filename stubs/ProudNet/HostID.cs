@@ -3,7 +3,6 @@ namespace Nettention.Proud
 {
 	public enum HostID
 	{
-		HostID_None = 0,
 		HostID_Server = 1,
 	}
 }

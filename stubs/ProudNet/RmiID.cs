@@ -3,7 +3,6 @@ namespace Nettention.Proud
 {
 	public enum RmiID
 	{
-		None = 0,
 		RmiID_ToClient_ReqToVersionServer_CheckVersion = 1001,
 		RmiID_ToClient_VersionServer_Auth = 1002,
 		RmiID_ToClient_FrontServerRegist = 1003,

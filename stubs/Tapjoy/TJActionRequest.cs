@@ -1,13 +1,10 @@
-// Stand-in for the offerwall SDK's action request: records that the game completed it.
+// Stand-in for the offerwall SDK's action request: the game reports it completed.
 namespace TapjoyUnity
 {
 	public class TJActionRequest
 	{
-		public bool IsCompleted { get; private set; }
-
 		public void Completed()
 		{
-			IsCompleted = true;
 		}
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for the offerwall SDK's Tapjoy class: records what it is told; Connect always succeeds.
+// Stand-in for the offerwall SDK's Tapjoy class: records the SDK key; Connect always succeeds.
 namespace TapjoyUnity
 {
 	public static class Tapjoy
@@ -8,9 +8,6 @@ namespace TapjoyUnity
 
 		public static bool IsConnected { get; private set; }
 		public static string SdkKey { get; private set; }
-		public static string UserID { get; private set; }
-		public static string UserConsent { get; private set; }
-		public static bool IsSubjectToGDPR { get; private set; }
 
 		public static void Connect(string sdkKey)
 		{
@@ -26,17 +23,14 @@ namespace TapjoyUnity
 
 		public static void SetUserID(string userId)
 		{
-			UserID = userId;
 		}
 
 		public static void SetUserConsent(string consent)
 		{
-			UserConsent = consent;
 		}
 
 		public static void SubjectToGDPR(bool subject)
 		{
-			IsSubjectToGDPR = subject;
 		}
 	}
 }

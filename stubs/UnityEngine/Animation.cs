@@ -1,6 +1,5 @@
 // Stand-in for the engine's legacy Animation: any clip name plays for the clip's length (default 1 s),
 // firing the clip's events; there is no pose to sample.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -10,8 +9,6 @@ namespace UnityEngine
 	public enum WrapMode
 	{
 		Default = 0,
-		Once = 1,
-		Clamp = 1,
 		Loop = 2,
 		PingPong = 4,
 		ClampForever = 8,
@@ -26,7 +23,6 @@ namespace UnityEngine
 	public enum PlayMode
 	{
 		StopSameLayer,
-		StopAll,
 	}
 
 	public class AnimationEvent
@@ -45,8 +41,6 @@ namespace UnityEngine
 
 		public float length = 1f;
 		public WrapMode wrapMode;
-		public bool legacy = true;
-		public float frameRate = 30f;
 
 		public AnimationEvent[] events
 		{
@@ -66,7 +60,6 @@ namespace UnityEngine
 		public AnimationClip clip;
 		public float time;
 		public float speed = 1f;
-		public float weight = 1f;
 		public bool enabled;
 		public WrapMode wrapMode;
 
@@ -87,7 +80,6 @@ namespace UnityEngine
 		private readonly List<AnimationState> m_states = new List<AnimationState>();
 		private AnimationClip m_clip;
 
-		public bool playAutomatically = true;
 		public WrapMode wrapMode;
 		public AnimationCullingType cullingType;
 
@@ -140,24 +132,9 @@ namespace UnityEngine
 				NewState(c, newName);
 		}
 
-		public AnimationClip GetClip(string name)
-		{
-			return GetState(name)?.clip;
-		}
-
-		public int GetClipCount()
-		{
-			return m_states.Count;
-		}
-
 		public bool Play()
 		{
 			return m_clip != null && Play(m_clip.name);
-		}
-
-		public bool Play(PlayMode mode)
-		{
-			return Play();
 		}
 
 		public bool Play(string animation, PlayMode mode = PlayMode.StopSameLayer)
@@ -175,11 +152,6 @@ namespace UnityEngine
 			return true;
 		}
 
-		public void CrossFade(string animation, float fadeLength = 0.3f)
-		{
-			Play(animation);
-		}
-
 		public bool IsPlaying(string name)
 		{
 			AnimationState s = GetState(name);
@@ -189,16 +161,6 @@ namespace UnityEngine
 		public void Stop()
 		{
 			foreach (AnimationState s in m_states)
-			{
-				s.enabled = false;
-				s.time = 0f;
-			}
-		}
-
-		public void Stop(string name)
-		{
-			AnimationState s = GetState(name);
-			if (s != null)
 			{
 				s.enabled = false;
 				s.time = 0f;

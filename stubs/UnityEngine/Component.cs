@@ -1,6 +1,4 @@
 // Stand-in for the engine's Component and Behaviour: a part of a GameObject; Behaviour can be enabled.
-using System;
-
 namespace UnityEngine
 {
 	public class Component : Object
@@ -25,30 +23,9 @@ namespace UnityEngine
 			set { m_gameObject.name = value; }
 		}
 
-		public string tag
-		{
-			get { return m_gameObject.tag; }
-			set { m_gameObject.tag = value; }
-		}
-
-		public bool CompareTag(string t)
-		{
-			return m_gameObject.tag == t;
-		}
-
 		public T GetComponent<T>()
 		{
 			return m_gameObject.GetComponent<T>();
-		}
-
-		public Component GetComponent(Type type)
-		{
-			return m_gameObject.GetComponent(type);
-		}
-
-		public T[] GetComponents<T>()
-		{
-			return m_gameObject.GetComponents<T>();
 		}
 
 		public T GetComponentInChildren<T>(bool includeInactive = false)
@@ -61,11 +38,6 @@ namespace UnityEngine
 			return m_gameObject.GetComponentsInChildren<T>(includeInactive);
 		}
 
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-		{
-			return m_gameObject.GetComponentsInChildren(type, includeInactive);
-		}
-
 		public T GetComponentInParent<T>()
 		{
 			return m_gameObject.GetComponentInParent<T>();
@@ -74,26 +46,6 @@ namespace UnityEngine
 		public void SendMessage(string methodName)
 		{
 			m_gameObject.SendMessage(methodName);
-		}
-
-		public void SendMessage(string methodName, SendMessageOptions options)
-		{
-			m_gameObject.SendMessage(methodName, options);
-		}
-
-		public void SendMessage(string methodName, object value)
-		{
-			m_gameObject.SendMessage(methodName, value);
-		}
-
-		public void SendMessage(string methodName, object value, SendMessageOptions options)
-		{
-			m_gameObject.SendMessage(methodName, value, options);
-		}
-
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			m_gameObject.BroadcastMessage(methodName, value, options);
 		}
 	}
 
@@ -112,11 +64,6 @@ namespace UnityEngine
 				if (m_awoken && !m_destroyed && gameObject.activeInHierarchy)
 					Host.Call(this, value ? "OnEnable" : "OnDisable");
 			}
-		}
-
-		public bool isActiveAndEnabled
-		{
-			get { return !m_destroyed && m_enabled && m_gameObject.activeInHierarchy; }
 		}
 	}
 }

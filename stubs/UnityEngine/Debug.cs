@@ -5,19 +5,9 @@ namespace UnityEngine
 {
 	public static class Debug
 	{
-		public static bool isDebugBuild
-		{
-			get { return true; }
-		}
-
 		public static void Log(object message)
 		{
 			Console.WriteLine(message);
-		}
-
-		public static void LogFormat(string format, params object[] args)
-		{
-			Console.WriteLine(format, args);
 		}
 
 		public static void LogWarning(object message)
@@ -25,30 +15,14 @@ namespace UnityEngine
 			Console.WriteLine("Warning: " + message);
 		}
 
-		public static void LogWarningFormat(string format, params object[] args)
-		{
-			LogWarning(string.Format(format, args));
-		}
-
 		public static void LogError(object message)
 		{
 			Console.Error.WriteLine("Error: " + message);
 		}
 
-		public static void LogErrorFormat(string format, params object[] args)
-		{
-			LogError(string.Format(format, args));
-		}
-
 		public static void LogException(Exception exception)
 		{
 			Console.Error.WriteLine("Exception: " + exception);
-		}
-
-		public static void Assert(bool condition, object message = null)
-		{
-			if (!condition)
-				LogError("Assertion failed " + message);
 		}
 	}
 }

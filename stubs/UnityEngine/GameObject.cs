@@ -2,8 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
-using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
@@ -19,21 +17,11 @@ namespace UnityEngine
 		public int layer;
 		public string tag = "Untagged";
 
-		public GameObject() : this("New Game Object")
-		{
-		}
-
 		public GameObject(string name)
 		{
 			this.name = name;
 			m_transform = (Transform)Host.Create(this, typeof(Transform));
 			Host.s_objects.Add(this);
-		}
-
-		public GameObject(string name, params Type[] components) : this(name)
-		{
-			foreach (Type t in components)
-				AddComponent(t);
 		}
 
 		internal GameObject(Views.PrefabInfo prefab)
@@ -47,11 +35,6 @@ namespace UnityEngine
 		public Transform transform
 		{
 			get { return m_transform; }
-		}
-
-		public GameObject gameObject
-		{
-			get { return this; }
 		}
 
 		public bool activeSelf
@@ -80,11 +63,6 @@ namespace UnityEngine
 				Host.ActiveChanged(this, !was);
 		}
 
-		public bool CompareTag(string t)
-		{
-			return tag == t;
-		}
-
 		public T AddComponent<T>() where T : Component
 		{
 			return (T)AddComponent(typeof(T));
@@ -110,34 +88,14 @@ namespace UnityEngine
 			return default(T);
 		}
 
-		public Component GetComponent(Type type)
-		{
-			return m_components.FirstOrDefault(c => !c.m_destroyed && type.IsInstanceOfType(c));
-		}
-
 		public T[] GetComponents<T>()
 		{
 			return m_components.Where(c => !c.m_destroyed).OfType<T>().ToArray();
 		}
 
-		public Component[] GetComponents(Type type)
-		{
-			return m_components.Where(c => !c.m_destroyed && type.IsInstanceOfType(c)).ToArray();
-		}
-
-		public T GetComponentInChildren<T>()
-		{
-			return GetComponentInChildren<T>(false);
-		}
-
 		public T GetComponentInChildren<T>(bool includeInactive)
 		{
 			return GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
-		}
-
-		public Component GetComponentInChildren(Type type, bool includeInactive = false)
-		{
-			return GetComponentsInChildren(type, includeInactive).FirstOrDefault();
 		}
 
 		public T[] GetComponentsInChildren<T>()
@@ -150,11 +108,6 @@ namespace UnityEngine
 			List<T> list = new List<T>();
 			Collect(list, includeInactive);
 			return list.ToArray();
-		}
-
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-		{
-			return GetComponentsInChildren<Component>(includeInactive).Where(c => type.IsInstanceOfType(c)).ToArray();
 		}
 
 		private void Collect<T>(List<T> list, bool includeInactive)
@@ -205,13 +158,6 @@ namespace UnityEngine
 			}
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
-		}
-
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-			foreach (Transform child in m_transform.m_children.ToArray())
-				child.gameObject.BroadcastMessage(methodName, value, options);
 		}
 
 		public static GameObject Find(string name)

@@ -1,24 +1,18 @@
 // Stand-in for the engine's Input: touches and mouse that the host (example, tests) sets.
-using System.Collections.Generic;
-
 namespace UnityEngine
 {
 	public enum TouchPhase
 	{
 		Began,
 		Moved,
-		Stationary,
 		Ended,
 		Canceled,
 	}
 
 	public struct Touch
 	{
-		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
 		public Vector2 deltaPosition { get; set; }
-		public float deltaTime { get; set; }
-		public int tapCount { get; set; }
 		public TouchPhase phase { get; set; }
 	}
 
@@ -29,17 +23,11 @@ namespace UnityEngine
 		private static readonly bool[] s_lastButtons = new bool[3];
 
 		public static bool multiTouchEnabled { get; set; } = true;
-		public static bool touchSupported { get; set; } = true;
 		public static Vector3 mousePosition { get; set; }
 
 		public static int touchCount
 		{
 			get { return s_touches.Length; }
-		}
-
-		public static Touch[] touches
-		{
-			get { return (Touch[])s_touches.Clone(); }
 		}
 
 		public static Touch GetTouch(int index)
@@ -55,11 +43,6 @@ namespace UnityEngine
 		public static bool GetMouseButtonDown(int button)
 		{
 			return s_buttons[button] && !s_lastButtons[button];
-		}
-
-		public static bool GetMouseButtonUp(int button)
-		{
-			return !s_buttons[button] && s_lastButtons[button];
 		}
 
 		/// <summary>Host API: the touches seen from now on (none clears them).</summary>

@@ -5,8 +5,6 @@ namespace UnityEngine
 {
 	public class MonoBehaviour : Behaviour
 	{
-		public bool useGUILayout = true;
-
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
 			return Host.StartCoroutine(this, routine, null);
@@ -53,34 +51,9 @@ namespace UnityEngine
 			Host.s_invokes.Add(new Host.InvokeEntry { owner = this, method = methodName, at = Time.time + time, repeat = -1f });
 		}
 
-		public void InvokeRepeating(string methodName, float time, float repeatRate)
-		{
-			Host.s_invokes.Add(new Host.InvokeEntry { owner = this, method = methodName, at = Time.time + time, repeat = repeatRate });
-		}
-
-		public void CancelInvoke()
-		{
-			Host.s_invokes.RemoveAll(e => ReferenceEquals(e.owner, this));
-		}
-
 		public void CancelInvoke(string methodName)
 		{
 			Host.s_invokes.RemoveAll(e => ReferenceEquals(e.owner, this) && e.method == methodName);
-		}
-
-		public bool IsInvoking(string methodName)
-		{
-			return Host.s_invokes.Exists(e => ReferenceEquals(e.owner, this) && e.method == methodName);
-		}
-
-		public bool IsInvoking()
-		{
-			return Host.s_invokes.Exists(e => ReferenceEquals(e.owner, this));
-		}
-
-		public static void print(object message)
-		{
-			Debug.Log(message);
 		}
 	}
 }

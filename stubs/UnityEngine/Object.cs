@@ -18,11 +18,6 @@ namespace UnityEngine
 			set { m_name = value; }
 		}
 
-		public int GetInstanceID()
-		{
-			return m_id;
-		}
-
 		public override string ToString()
 		{
 			return name + " (" + GetType().Name + ")";
@@ -69,36 +64,9 @@ namespace UnityEngine
 			return Views.Instantiate(original, null, false);
 		}
 
-		public static Object Instantiate(Object original, Transform parent)
-		{
-			return Views.Instantiate(original, parent, false);
-		}
-
-		public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
-		{
-			return Views.Instantiate(original, parent, instantiateInWorldSpace);
-		}
-
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			Object o = Views.Instantiate(original, null, false);
-			Transform t = Views.TransformOf(o);
-			if (t != null)
-			{
-				t.position = position;
-				t.rotation = rotation;
-			}
-			return o;
-		}
-
 		public static T Instantiate<T>(T original) where T : Object
 		{
 			return (T)Views.Instantiate(original, null, false);
-		}
-
-		public static T Instantiate<T>(T original, Transform parent) where T : Object
-		{
-			return (T)Views.Instantiate(original, parent, false);
 		}
 
 		public static void Destroy(Object obj)
@@ -118,11 +86,6 @@ namespace UnityEngine
 			Host.DestroyNow(obj);
 		}
 
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
-		{
-			Host.DestroyNow(obj);
-		}
-
 		public static void DontDestroyOnLoad(Object target)
 		{
 			Transform t = Views.TransformOf(target);
@@ -133,11 +96,6 @@ namespace UnityEngine
 		public static T FindObjectOfType<T>() where T : Object
 		{
 			return FindObjectsOfType<T>().FirstOrDefault();
-		}
-
-		public static Object FindObjectOfType(Type type)
-		{
-			return FindObjectsOfType(type).FirstOrDefault();
 		}
 
 		public static T[] FindObjectsOfType<T>() where T : Object

@@ -1,30 +1,18 @@
 // Stand-in for the engine's plain components and assets: Camera, Renderer, Material, Rigidbody, AudioSource,
-// AudioClip, Texture, Texture2D, CrashReport, SystemInfo. They hold values; nothing is drawn or simulated.
+// AudioClip, Texture, Texture2D, CrashReport. They hold values; nothing is drawn or simulated.
 using System;
-using System.Linq;
 
 namespace UnityEngine
 {
 	public class Camera : Behaviour
 	{
 		public bool orthographic;
-		public float orthographicSize = 1f;
-		public float fieldOfView = 60f;
-		public float depth;
-		public int cullingMask = -1;
-
-		public static Camera main
-		{
-			get { return Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera")) ?? Object.FindObjectOfType<Camera>(); }
-		}
 	}
 
 	public class Renderer : Component
 	{
 		private Material m_material;
 
-		public bool enabled = true;
-		public int sortingOrder;
 		public Material sharedMaterial = new Material();
 
 		/// <summary>This renderer's own copy of the shared material, made on first use.</summary>
@@ -41,10 +29,6 @@ namespace UnityEngine
 			}
 			set { m_material = sharedMaterial = value; }
 		}
-	}
-
-	public class MeshRenderer : Renderer
-	{
 	}
 
 	public class Material : Object
@@ -70,29 +54,17 @@ namespace UnityEngine
 	{
 		public Vector3 velocity;
 		public Vector3 angularVelocity;
-		public bool isKinematic;
-		public bool useGravity = true;
-		public float mass = 1f;
-
-		public void AddForce(Vector3 force)
-		{
-			velocity += force / mass;
-		}
 	}
 
 	public class AudioClip : Object
 	{
-		public float length;
 	}
 
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
 		public float volume = 1f;
-		public float pitch = 1f;
 		public bool loop;
-		public bool mute;
-		public bool playOnAwake = true;
 
 		public bool isPlaying { get; private set; }
 
@@ -109,50 +81,22 @@ namespace UnityEngine
 		{
 			isPlaying = false;
 		}
-
-		public void Pause()
-		{
-			isPlaying = false;
-		}
 	}
 
 	public class Texture : Object
 	{
-		public virtual int width { get; protected set; }
-		public virtual int height { get; protected set; }
-	}
-
-	public enum TextureFormat
-	{
-		ARGB32 = 5,
-		RGBA32 = 4,
-		RGB24 = 3,
 	}
 
 	public class Texture2D : Texture
 	{
 		public Texture2D(int width, int height)
 		{
-			this.width = width;
-			this.height = height;
 		}
 
-		public Texture2D(int width, int height, TextureFormat format, bool mipChain) : this(width, height)
-		{
-		}
-
-		/// <summary>Reads the size from PNG data; other data keeps the size.</summary>
+		/// <summary>True for PNG data.</summary>
 		public bool LoadImage(byte[] data)
 		{
-			if (data == null || data.Length < 24 || data[0] != 0x89 || data[1] != (byte)'P')
-				return false;
-			width = data[16] << 24 | data[17] << 16 | data[18] << 8 | data[19];
-			height = data[20] << 24 | data[21] << 16 | data[22] << 8 | data[23];
-			return true;
-		}
-
-		public void Apply()
-		{
+			return data != null && data.Length >= 24 && data[0] == 0x89 && data[1] == (byte)'P';
 		}
 	}
 
@@ -181,13 +125,5 @@ namespace UnityEngine
 			reports[s_reports.Length] = new CrashReport { text = text, time = time };
 			s_reports = reports;
 		}
-	}
-
-	public static class SystemInfo
-	{
-		public static string deviceUniqueIdentifier { get; set; } = "device-0001";
-		public static string deviceModel { get; set; } = "Stand-in Phone";
-		public static string deviceName { get; set; } = "stand-in";
-		public static string operatingSystem { get; set; } = "Android OS 10";
 	}
 }

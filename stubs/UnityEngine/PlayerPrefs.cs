@@ -58,35 +58,9 @@ namespace UnityEngine
 			return Data.ints.TryGetValue(key, out int v) ? v : defaultValue;
 		}
 
-		public static void SetFloat(string key, float value)
-		{
-			Data.floats[key] = value;
-			Save();
-		}
-
-		public static float GetFloat(string key, float defaultValue = 0f)
-		{
-			return Data.floats.TryGetValue(key, out float v) ? v : defaultValue;
-		}
-
 		public static bool HasKey(string key)
 		{
 			return Data.strings.ContainsKey(key) || Data.ints.ContainsKey(key) || Data.floats.ContainsKey(key);
-		}
-
-		public static void DeleteKey(string key)
-		{
-			Data.strings.Remove(key);
-			Data.ints.Remove(key);
-			Data.floats.Remove(key);
-			Save();
-		}
-
-		public static void DeleteAll()
-		{
-			s_store = new Store();
-			s_loadedFrom = FilePath;
-			Save();
 		}
 
 		public static void Save()

@@ -1,5 +1,4 @@
-// Stand-in for the engine's Resources and TextAsset: reads Resources/<path>.prefab views and text files
-// from the app's base directory.
+// Stand-in for the engine's Resources: reads Resources/<path>.prefab views from the app's base directory.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -8,35 +7,9 @@ using System.Text.Json;
 
 namespace UnityEngine
 {
-	public class TextAsset : Object
-	{
-		private readonly byte[] m_bytes;
-
-		public TextAsset(string text)
-		{
-			m_bytes = System.Text.Encoding.UTF8.GetBytes(text ?? string.Empty);
-		}
-
-		internal TextAsset(byte[] bytes)
-		{
-			m_bytes = bytes;
-		}
-
-		public string text
-		{
-			get { return WWW.Decode(m_bytes); }
-		}
-
-		public byte[] bytes
-		{
-			get { return m_bytes; }
-		}
-	}
-
 	public static class Resources
 	{
 		private static readonly Dictionary<string, Object> s_loaded = new Dictionary<string, Object>();
-		private static readonly string[] s_textExtensions = { ".json", ".txt", ".bytes", ".csv", ".xml" };
 
 		private static string Root
 		{
@@ -53,7 +26,7 @@ namespace UnityEngine
 			return Load(path, typeof(T)) as T;
 		}
 
-		/// <summary>A .prefab view gives a GameObject to Instantiate; a text file gives a TextAsset; else null.</summary>
+		/// <summary>A .prefab view gives a GameObject to Instantiate; else null.</summary>
 		public static Object Load(string path, Type systemTypeInstance)
 		{
 			if (!s_loaded.TryGetValue(path, out Object asset))
@@ -61,12 +34,6 @@ namespace UnityEngine
 				string file = Path.Combine(Root, path);
 				if (File.Exists(file + ".prefab"))
 					asset = new GameObject(ReadPrefab(file + ".prefab"));
-				else
-				{
-					string text = s_textExtensions.Select(e => file + e).FirstOrDefault(File.Exists);
-					if (text != null)
-						asset = new TextAsset(File.ReadAllBytes(text)) { name = Path.GetFileName(path) };
-				}
 				if (asset != null)
 					s_loaded[path] = asset;
 			}

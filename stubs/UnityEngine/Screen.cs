@@ -3,7 +3,6 @@ namespace UnityEngine
 {
 	public static class Screen
 	{
-		public static int width { get; set; } = 720;
 		public static int height { get; set; } = 1280;
 		public static float dpi { get; set; } = 320f;
 		public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;

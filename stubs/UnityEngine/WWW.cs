@@ -8,7 +8,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-	public class WWW : IDisposable
+	public class WWW
 	{
 		private static readonly HttpClient s_client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
 		private volatile bool m_done;
@@ -19,13 +19,8 @@ namespace UnityEngine
 		{
 		}
 
-		public WWW(string url, byte[] postData) : this(url, postData, null)
-		{
-		}
-
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
-			this.url = url;
 			if (url.StartsWith("file:", StringComparison.OrdinalIgnoreCase))
 			{
 				try
@@ -66,16 +61,9 @@ namespace UnityEngine
 			});
 		}
 
-		public string url { get; private set; }
-
 		public bool isDone
 		{
 			get { return m_done; }
-		}
-
-		public float progress
-		{
-			get { return m_done ? 1f : 0f; }
 		}
 
 		public string error
@@ -113,15 +101,6 @@ namespace UnityEngine
 			if (b.Length >= 3 && b[0] == 0xEF && b[1] == 0xBB && b[2] == 0xBF)
 				return Encoding.UTF8.GetString(b, 3, b.Length - 3);
 			return Encoding.UTF8.GetString(b);
-		}
-
-		public static string EscapeURL(string s)
-		{
-			return Uri.EscapeDataString(s);
-		}
-
-		public void Dispose()
-		{
 		}
 	}
 }

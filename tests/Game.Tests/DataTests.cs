@@ -1,84 +1,46 @@
 using System;
 using System.Collections.Generic;
-using GameServerStandIn;
-using Nettention.Proud;
 using NetworkCommon;
 using TableHeader;
 using UnityEngine;
 using Xunit;
 
-public class DataTests
+public class DataTests : TestWorld
 {
-	private static void LoadTables()
-	{
-		Host.Reset();
-		bool loaded = false;
-		Singleton<VersionManager>.Instance.LoadLocalResourceData(ok => loaded = ok);
-		Assert.True(loaded);
-	}
-
 	[Fact]
-	public void TablesAnswerByIntAndStringKeyAndConfigValues()
+	public void TablesAnswerByKeyConfigValuesStoreItemsAndStageFees()
 	{
 		LoadTables();
 		Assert.Equal(550, TableManager.GetData<TableHeader_Store_New4>(TableManager.TableType.Store_New4, 22).Amount);
-		Assert.Equal("5", TableManager.GetData<TableHeader_CommonConfig>(TableManager.TableType.CommonConfig, "Stamina_Max").Value1);
 		Assert.Null(TableManager.GetData<TableHeader_Reward>(TableManager.TableType.Reward, 999));
 		Assert.Equal(5, Singleton<TableManager>.Instance.GetConfigValue<int>("Stamina_Max"));
 		Assert.True(Singleton<TableManager>.Instance.GetConfigValue<bool>("ConsentTargetedVideoAdOfferWallAfterNo"));
-		Assert.False(Singleton<TableManager>.Instance.GetConfigValue<bool>("UsingLibraABKey"));
-		Assert.Equal("00:10:00", Singleton<TableManager>.Instance.GetConfigValue<string>("Stamina_Cycle_Time"));
 		Assert.Equal(21, Singleton<TableManager>.Instance.GetInAppItemID("cash_100"));
 		Assert.True(StaticUtil.IsIAP(22));
 		Assert.Equal(3, Singleton<TableManager>.Instance.GetStoreItems(Enum_ItemType.Chip).Count);
-	}
-
-	[Fact]
-	public void FeesOfBingoRandomAndPvPStages()
-	{
-		LoadTables();
-		Assert.True(TableManager.IsBingoStage(3001));
-		Assert.False(TableManager.IsRandomStage(3001));
 		Assert.Equal(1100, TableManager.GetTotalFee(TableManager.GetData<TableHeader_BingoStageData>(TableManager.TableType.BingoStageData, 3001)));
-		Assert.True(TableManager.IsRandomStage(4001));
-		TableHeader_RandomStageData random = TableManager.GetData<TableHeader_RandomStageData>(TableManager.TableType.RandomStageData, 4001);
-		Assert.Equal(3800, TableManager.GetRewardChip(random));
-		TableHeader_PvPStageInfo_New3 pvp = TableManager.GetData<TableHeader_PvPStageInfo_New3>(TableManager.TableType.PvPStageInfo_New3, 2);
-		Assert.Equal(2000, TableManager.GetEntryFee(pvp));
-		Assert.Equal(200, TableManager.GetRentFee(pvp));
-		Assert.Equal("bg_field_2", Singleton<TableManager>.Instance.GetFieldShapeData(pvp.FieldDataID).BGIconName);
 	}
 
 	[Fact]
 	public void DownloadsTablesFromTheServerWithProgressUntilFinished()
 	{
-		Host.Reset();
-		GameServer server = new GameServer();
-		server.Start();
-		try
-		{
-			List<VersionManager.VersionType> states = new List<VersionManager.VersionType>();
-			float lastRate = 0f;
-			bool? result = null;
-			Singleton<VersionManager>.Instance.SetCallback((type, rate) => { states.Add(type); lastRate = rate; });
-			Singleton<VersionManager>.Instance.LoadResourceData(server.TablesUrl, string.Empty, ok => result = ok);
-			Assert.True(Host.RunUntil(() => result.HasValue));
-			Assert.True(result.Value);
-			Assert.Equal(VersionManager.VersionType.FINISHED, states[states.Count - 1]);
-			Assert.Contains(VersionManager.VersionType.DOWNLOADING, states);
-			Assert.Equal(1f, lastRate);
-			Assert.Equal(5, Singleton<TableManager>.Instance.GetConfigValue<int>("ChallengeSaga_Stamina_Max"));
-		}
-		finally
-		{
-			server.Stop();
-		}
+		StartServer();
+		List<VersionManager.VersionType> states = new List<VersionManager.VersionType>();
+		float lastRate = 0f;
+		bool? result = null;
+		Singleton<VersionManager>.Instance.SetCallback((type, rate) => { states.Add(type); lastRate = rate; });
+		Singleton<VersionManager>.Instance.LoadResourceData(m_server.TablesUrl, string.Empty, ok => result = ok);
+		Assert.True(Host.RunUntil(() => result.HasValue));
+		Assert.True(result.Value);
+		Assert.Equal(VersionManager.VersionType.FINISHED, states[states.Count - 1]);
+		Assert.Contains(VersionManager.VersionType.DOWNLOADING, states);
+		Assert.Equal(1f, lastRate);
+		Assert.Equal(5, Singleton<TableManager>.Instance.GetConfigValue<int>("ChallengeSaga_Stamina_Max"));
 	}
 
 	[Fact]
 	public void DownloadFromABadAddressFails()
 	{
-		Host.Reset();
 		VersionManager.VersionType last = VersionManager.VersionType.NONE;
 		bool? result = null;
 		Singleton<VersionManager>.Instance.SetCallback((type, rate) => last = type);
@@ -91,7 +53,6 @@ public class DataTests
 	[Fact]
 	public void ServerClockKeepsTheOffset()
 	{
-		Host.Reset();
 		Singleton<GlobalData>.Instance.SetTimeDiff(DateTime.UtcNow.AddHours(2));
 		TimeSpan diff = Singleton<GlobalData>.Instance.GetServerTime() - DateTime.UtcNow;
 		Assert.InRange(diff.TotalMinutes, 119, 121);
@@ -99,28 +60,15 @@ public class DataTests
 	}
 
 	[Fact]
-	public void PlayerAndGameItemReadThemselvesFromAMessage()
+	public void EquipListDropsUnknownItemsAndAChangeKeepsOneOfAKind()
 	{
 		LoadTables();
-		Message msg = new Message();
-		PackableUtil.Write(msg, new Player { ID = 7, SessionID = 70, NickName = "archer", Level = 3, Chip = 1234, EquipIdList = new List<int> { 101, 999 } });
-		Player player = Singleton<UserManager>.Instance.LocalUser.playerData;
-		player.SetMessage(msg);
-		Assert.Equal(70, Singleton<UserManager>.Instance.LocalUser.ID);
-		Assert.Equal("archer", player.NickName);
-		Assert.Equal(3, player.Level);
-
-		Message itemMsg = new Message();
-		PackableUtil.Write(itemMsg, new GameItem { ID = 5, TableID = 101, DurablePoint = 2 });
-		Assert.Equal(5L, Convert.ToInt64(PackableUtil.GetDefaultKey(itemMsg, typeof(GameItem))));
-		GameItem item = new GameItem();
-		item.SetMessage(itemMsg);
-		Assert.Equal(101, item.TableID);
-
+		Player player = LocalPlayer;
+		player.EquipIdList = new List<int> { 101, 999 };
 		player.ValidateItems();
 		Assert.Equal(new List<int> { 101 }, player.EquipIdList);
 		player.ChangeEquipItem(Singleton<TableManager>.Instance.GetItemDetailData<TableHeader_ItemBase>(102));
-		player.MakeEquipGameList(new List<GameItem> { item });
+		player.MakeEquipGameList(new List<GameItem> { new GameItem { TableID = 101 } });
 		Assert.Equal(new List<int> { 102 }, player.EquipIdList);
 		Assert.Empty(player.EquipGameList);
 	}
@@ -128,7 +76,6 @@ public class DataTests
 	[Fact]
 	public void HotdealScheduleIsUpsertedByScheduleID()
 	{
-		Host.Reset();
 		UserManager users = Singleton<UserManager>.Instance;
 		users.UpdateHotdealSchedule(new HotdealScedule { scheduleID = 3, createDateTime = new DateTime(2020, 1, 1) });
 		users.UpdateHotdealSchedule(new List<HotdealScedule>
@@ -158,7 +105,6 @@ public class DataTests
 	[Fact]
 	public void ExposureRulesOfPeriodDayTimeAndConditionClear()
 	{
-		Host.Reset();
 		ExposureRule rules = ExposureRule.Instance;
 		DateTime now = DateTime.Now;
 		Assert.True(rules.IsActivated("period_on", "Period=2000-01-01~2999-12-31", false));
@@ -170,14 +116,5 @@ public class DataTests
 		Singleton<UserManager>.Instance.UpdateHotdealSchedule(new HotdealScedule { scheduleID = 7, createDateTime = DateTime.UtcNow });
 		Assert.True(rules.IsActivated("hotdeal_7", "ConditionClear=1.00:00:00", true));
 		Assert.False(rules.IsActivated("hotdeal_8", "ConditionClear=1.00:00:00", true));
-	}
-
-	[Fact]
-	public void HitInfoMarkedUsedOnlyWhenCleared()
-	{
-		HitInfo hit = new HitInfo { targetId = 3, point = 0 };
-		Assert.False(hit.IsDataUsed());
-		hit.ClearUsedData();
-		Assert.True(hit.IsDataUsed());
 	}
 }

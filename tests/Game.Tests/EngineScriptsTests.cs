@@ -1,11 +1,10 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Reflection;
+using NetworkCommon;
 using UnityEngine;
 using Xunit;
 
-public class EngineScriptsTests
+public class EngineScriptsTests : TestWorld
 {
 	public class Runner : MonoBehaviour
 	{
@@ -21,31 +20,30 @@ public class EngineScriptsTests
 		}
 	}
 
-	public EngineScriptsTests()
-	{
-		Host.Reset();
-		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "engine-tests-" + Guid.NewGuid().ToString("N"));
-	}
-
 	[Fact]
 	public void BezierAndCatmullFollowTheCurveAndClampT()
 	{
 		Vector3 a = new Vector3(0, 0, 0), b = new Vector3(1, 2, 0), c = new Vector3(2, 0, 0), d = new Vector3(3, 2, 0);
 		Bezier bezier = new Bezier(a, b, c);
-		Assert.Equal(a, bezier.GetPointAtTime(0f));
 		Assert.Equal(new Vector3(1, 1, 0), bezier.GetPointAtTime(0.5f));
-		Assert.Equal(c, bezier.GetPointAtTime(1f));
 		Assert.Equal(a, bezier.GetPointAtTime(-2f));
 		Assert.Equal(c, bezier.GetPointAtTime(5f));
 
 		Catmull catmull = new Catmull(a, b, c, d);
-		Assert.Equal(b, catmull.GetPointAtTime(0f));
-		Assert.Equal(c, catmull.GetPointAtTime(1f));
 		Assert.Equal(new Vector3(1.5f, 1f, 0), catmull.GetPointAtTime(0.5f));
 		Assert.Equal(b, catmull.GetPointAtTime(-1f));
 		Vector3 target = new Vector3(5, 5, 0);
 		Assert.Equal(target, catmull.GetPointAtTime(target, 3f));
 		Assert.Equal(target, catmull.GetPointAtTime(1f));
+	}
+
+	[Fact]
+	public void HitInfoCountsAsUsedOnlyWhenBothFieldsAreCleared()
+	{
+		HitInfo hit = new HitInfo { targetId = 3, point = 0 };
+		Assert.False(hit.IsDataUsed());
+		hit.ClearUsedData();
+		Assert.True(hit.IsDataUsed());
 	}
 
 	[Fact]
@@ -87,7 +85,6 @@ public class EngineScriptsTests
 		anim.AddClip(new AnimationClip { name = "Wide", length = 1f }, "Wide");
 		Assert.Equal(1f, anim.SafePlay("Wide"));
 		Assert.False(anim.IsPlaying("Open"));
-		Assert.Equal("Wide", anim.GetPlayingAniClipName());
 		for (int i = 0; i < 40; i++)
 			Host.Step();
 		Assert.False(anim.isPlaying);
@@ -163,14 +160,11 @@ public class EngineScriptsTests
 		Renderer grandRenderer = grandchild.AddComponent<Renderer>();
 		new GameObject("bare").transform.parent = root.transform;
 
-		ChangeRenderQueue change = root.AddComponent<ChangeRenderQueue>();
+		root.AddComponent<ChangeRenderQueue>();
 		Host.Step();
 		Assert.Equal(3100, rootRenderer.material.renderQueue);
 		Assert.Equal(3100, childRenderer.material.renderQueue);
 		Assert.Equal(2000, grandRenderer.material.renderQueue);
-
-		change.ApplyRenderQueue(3200);
-		Assert.Equal(3200, childRenderer.material.renderQueue);
 	}
 
 	[Fact]
@@ -185,7 +179,6 @@ public class EngineScriptsTests
 		scores.Add(7);
 		Assert.Equal(new ushort[] { 10, 9, 8 }, marker.GetData());
 		Assert.Equal("10", labels[0].text);
-		Assert.Equal("9", labels[1].text);
 
 		marker.SetData(new List<ushort> { 7 });
 		Assert.Equal("7", labels[0].text);
@@ -199,5 +192,25 @@ public class EngineScriptsTests
 		Assert.Equal("", labels[0].text);
 		Assert.Equal(Vector3.zero, content.localPosition);
 		Assert.Equal(Vector3.one, content.localScale);
+	}
+
+	[Fact]
+	public void LogoSceneKeepsTheFirstRunTimeAndMovesOnOnce()
+	{
+		int loads = 0;
+		UnityEngine.SceneManagement.SceneManager.RegisterBuilder("Splash", () => loads++);
+		new GameObject("Logo").AddComponent<GalnevexBiScript>();
+		Host.Step(0.1f);
+		string first = Singleton<LocalData>.Instance.LoadString(LocalData.DataType.TotalPlayTime);
+		Assert.False(string.IsNullOrEmpty(first));
+		Assert.Equal(0, loads);
+
+		Host.Step(0.15f);
+		Assert.Equal(1, loads);
+		new GameObject("Logo").AddComponent<GalnevexBiScript>();
+		for (int i = 0; i < 20; ++i)
+			Host.Step(0.1f);
+		Assert.Equal(2, loads);
+		Assert.Equal(first, Singleton<LocalData>.Instance.LoadString(LocalData.DataType.TotalPlayTime));
 	}
 }

@@ -1,34 +1,17 @@
 using System;
 using System.IO;
-using GameServerStandIn;
-using Nettention.Proud;
 using NetworkCommon;
 using TableHeader;
 using UnityEngine;
 using Xunit;
 
 // The match and its HUD, aiming, items, arrows, AI emoticons and the crash log (jobs 25 to 30, 32).
-public class InGameTests : IDisposable
+public class InGameTests : TestWorld
 {
-	private readonly GameServer m_server = new GameServer();
-	private LobbyPlayer m_lobby;
-	private ServerPlayer m_player;
-
 	public InGameTests()
 	{
-		Host.Reset();
-		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "ingame-tests-" + Guid.NewGuid().ToString("N"));
-		foreach (TableManager.TableType type in Enum.GetValues(typeof(TableManager.TableType)))
-		{
-			string file = Path.Combine(AppContext.BaseDirectory, "Resources", "Tables", type + ".json");
-			if (File.Exists(file))
-				Singleton<TableManager>.Instance.LoadTable(type, File.ReadAllText(file));
-		}
-		GameObject root = new GameObject("UIRoot");
-		root.AddComponent<UIRoot>();
-		GameObject camera = new GameObject("Camera");
-		camera.transform.SetParent(root.transform, false);
-		camera.AddComponent<Camera>().orthographic = true;
+		LoadTables();
+		MakeRoot();
 		Singleton<PopupUI>.Instance.Clear();
 		Singleton<UserManager>.Instance.LocalUser = new UserData();
 		Singleton<UserManager>.Instance.RivalUser = new UserData();
@@ -36,44 +19,29 @@ public class InGameTests : IDisposable
 		Singleton<GlobalData>.Instance.show_intro_camera = false;
 	}
 
-	public void Dispose()
+	public override void Dispose()
 	{
 		if (InGameUI.Instance_noneCreate != null)
 			InGameUI.Instance_noneCreate.Clear();
-		Host.Reset();
-		if (m_player != null)
-			m_server.Stop();
+		base.Dispose();
 	}
 
-	private Player Local
+	// Logs in to the server stand-in and opens a match HUD.
+	private void LogIn()
 	{
-		get { return Singleton<UserManager>.Instance.LocalUser.playerData; }
-	}
-
-	// Logs in to the server stand-in and opens a match HUD of the rule.
-	private InGameUI Connect(CommonDefines.PlayRules rule)
-	{
-		m_server.Start();
-		Singleton<GameObjectNetworkFrame>.Instance.Init();
-		Singleton<MatchNetworkFrame>.Instance.Init();
-		SessionManager session = MonoSingleton<SessionManager>.Instance;
-		bool connected = false;
-		session.ConnectGameServer(GameServer.Address, (ushort)m_server.GamePort, () => connected = true, e => { });
-		Assert.True(Host.RunUntil(() => connected));
-		session.SendMessage(RmiID.RmiID_ToClient_VersionServer_Auth, new Pack_Authorization());
-		Assert.True(Host.RunUntil(() => { lock (m_server.Lock) return m_server.Players.Count > 0; }));
-		lock (m_server.Lock)
-		{
-			foreach (ServerPlayer player in m_server.Players.Values)
-				m_player = player;
-			m_lobby = m_server.GetLobby(m_player);
-		}
-		session.SendMessage(RmiID.RmiID_ToClient_FrontServerRegist, new Pack_FrontServerRegist { playerID = m_player.Id, guid = m_player.InstantKey });
-		Assert.True(Host.RunUntil(() => Local.SessionID == m_player.DatabaseID));
-		Host.RunUntil(() => false, 20);
-
+		Connect();
+		Regist();
 		new GameObject("InGameManager").AddComponent<InGameManager>();
-		return LoadHud(rule);
+		LoadHud(CommonDefines.PlayRules.MatchPoints);
+	}
+
+	private static InGameManager StartFreeBattle()
+	{
+		Singleton<MatchNetworkFrame>.Instance.RequestStartFreeBattle(1);
+		InGameManager game = InGameManager.Instance_noneCreate;
+		Assert.True(Host.RunUntil(() => game.TurnIndex == 0 && game.MatchInfo != null));
+		Host.Step();
+		return game;
 	}
 
 	private static InGameUI LoadHud(CommonDefines.PlayRules rule, CommonDefines.TutorialType tuto = CommonDefines.TutorialType.None)
@@ -101,15 +69,12 @@ public class InGameTests : IDisposable
 	[Fact]
 	public void FreeBattleNoticesReachManagerAndHud()
 	{
-		Connect(CommonDefines.PlayRules.MatchPoints);
-		Singleton<MatchNetworkFrame>.Instance.RequestStartFreeBattle(1);
-		InGameManager game = InGameManager.Instance_noneCreate;
-		Assert.True(Host.RunUntil(() => game.TurnIndex == 0 && game.MatchInfo != null));
-		Host.Step();
+		LogIn();
+		InGameManager game = StartFreeBattle();
 
 		Assert.Equal(1, game.MatchInfo.pvpTableID);
 		Assert.Equal("AI", Singleton<UserManager>.Instance.RivalUser.playerData.NickName);
-		Assert.True(game.IsTurnPlayer(Local.SessionID));
+		Assert.True(game.IsTurnPlayer(LocalPlayer.SessionID));
 		// Set 1 on the banner, and the turn timer counting down from 10.
 		string screen = UIScreen.Print();
 		Assert.Contains("Panel InGamePvPSet", screen);
@@ -118,14 +83,14 @@ public class InGameTests : IDisposable
 
 		m_server.SendHit(9);
 		Assert.True(Host.RunUntil(() => game.TurnIndex == 1 && game.m_listFireEvent.Count == 0));
-		Assert.False(game.IsTurnPlayer(Local.SessionID));
+		Assert.False(game.IsTurnPlayer(LocalPlayer.SessionID));
 		Assert.Equal("IngameNum9", Find<UISprite>("sprScoreEff").spriteName);
 	}
 
 	[Fact]
 	public void FriendBattleStartsOnlyWithFriendWhoPlays()
 	{
-		Connect(CommonDefines.PlayRules.MatchPoints);
+		LogIn();
 		InGameManager game = InGameManager.Instance_noneCreate;
 		Singleton<MatchNetworkFrame>.Instance.RequestFriendBattle("nobody", 2);
 		Host.RunUntil(() => false, 30);
@@ -162,7 +127,7 @@ public class InGameTests : IDisposable
 		return aim;
 	}
 
-	private static float Drag(Vector2 delta, int frames)
+	private static void Drag(Vector2 delta, int frames)
 	{
 		Input.SetTouches(new Touch { position = new Vector2(300, 300), phase = TouchPhase.Began });
 		Host.Step();
@@ -171,13 +136,12 @@ public class InGameTests : IDisposable
 			Input.SetTouches(new Touch { position = new Vector2(300, 300) + delta * (i + 1), deltaPosition = delta, phase = TouchPhase.Moved });
 			Host.Step();
 		}
-		return 0;
 	}
 
 	[Fact]
 	public void DragAimsOnlyOnOwnShotAndFollowsSensitivity()
 	{
-		Local.SessionID = 5;
+		LocalPlayer.SessionID = 5;
 		InGameManager game = new GameObject("InGameManager").AddComponent<InGameManager>();
 		game.SetMatchInfo(new Pack_MatchInfo { sessionIDs = { 6, 5 } });
 		AimController aim = MakeAim();
@@ -296,23 +260,19 @@ public class InGameTests : IDisposable
 	{
 		GameItem item = new GameItem { TableID = tableID, DurablePoint = count };
 		Singleton<UserManager>.Instance.LocalUser.Items.Add(item);
-		lock (m_server.Lock)
-			m_lobby.Items.Add(new GameItem { TableID = tableID, DurablePoint = count });
+		Server(l => l.Items.Add(new GameItem { TableID = tableID, DurablePoint = count }));
 		return item;
 	}
 
 	[Fact]
 	public void ItemsUsedOnOwnShotReservedOtherwiseAndCancelled()
 	{
-		Connect(CommonDefines.PlayRules.MatchPoints);
+		LogIn();
 		Singleton<TutorialManager>.Instance.CompleteTutorial(TutorialManager.Type.IngameConsumableItem1);
 		Singleton<TutorialManager>.Instance.CompleteTutorial(TutorialManager.Type.IngameConsumableItem2);
 		GameItem wind = Give(501, 2);
 		GameItem time = Give(502, 1);
-		Singleton<MatchNetworkFrame>.Instance.RequestStartFreeBattle(1);
-		InGameManager game = InGameManager.Instance_noneCreate;
-		Assert.True(Host.RunUntil(() => game.TurnIndex == 0));
-		Host.Step();
+		InGameManager game = StartFreeBattle();
 		Assert.Contains("[btnItem1]", UIScreen.Print());
 		Assert.Equal("2", Find<UILabel>("labelItem1Amount").text);
 
@@ -326,11 +286,11 @@ public class InGameTests : IDisposable
 		m_server.SendHit(5);
 		Assert.True(Host.RunUntil(() => game.TurnIndex == 1));
 		Singleton<MatchNetworkFrame>.Instance.RequestUseItem(502);
-		Assert.True(Host.RunUntil(() => Local.GetConsumeItemState(502) == Enum_ConsumeItemState.Reserve));
+		Assert.True(Host.RunUntil(() => LocalPlayer.GetConsumeItemState(502) == Enum_ConsumeItemState.Reserve));
 		Host.Step();
 		Assert.True(Find<Transform>("objUseItem2").gameObject.activeSelf);
 		Singleton<MatchNetworkFrame>.Instance.RequestUseItemCancel(502);
-		Assert.True(Host.RunUntil(() => Local.GetConsumeItemState(502) == Enum_ConsumeItemState.None));
+		Assert.True(Host.RunUntil(() => LocalPlayer.GetConsumeItemState(502) == Enum_ConsumeItemState.None));
 		Host.Step();
 		Assert.False(Find<Transform>("objUseItem2").gameObject.activeSelf);
 		Assert.Equal(1, time.DurablePoint);
@@ -339,11 +299,8 @@ public class InGameTests : IDisposable
 	[Fact]
 	public void ItemBuyNeedsCashElseOpensCashShop()
 	{
-		Connect(CommonDefines.PlayRules.MatchPoints);
-		Singleton<MatchNetworkFrame>.Instance.RequestStartFreeBattle(1);
-		InGameManager game = InGameManager.Instance_noneCreate;
-		Assert.True(Host.RunUntil(() => game.TurnIndex == 0));
-		Host.Step();
+		LogIn();
+		StartFreeBattle();
 
 		// None held: the button opens the buy popup; buying brings the item.
 		Assert.True(UIScreen.Click("btnItem1"));
@@ -353,9 +310,9 @@ public class InGameTests : IDisposable
 		Assert.True(UIScreen.Click("btnPopup1Buy"));
 		Assert.True(Host.RunUntil(() => Singleton<UserManager>.Instance.LocalUser.Items.Exists(r => r.TableID == 501)));
 
-		Local.Cash = 0;
+		LocalPlayer.Cash = 0;
 		Assert.True(UIScreen.Click("btnPopup2Buy5"));
-		Assert.True(Singleton<PopupUI>.Instance.GetPanel<PanelPopupShopCashIngame>("PanelShopCashIngame").IsIn);
+		Assert.True(Panel<PanelPopupShopCashIngame>("PanelShopCashIngame").IsIn);
 	}
 
 	[Fact]

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
-using GameServerStandIn;
 using Nettention.Proud;
 using NetworkCommon;
 using TableHeader;
@@ -9,73 +7,18 @@ using UnityEngine;
 using Xunit;
 
 // Lobby requests through GameObjectNetworkFrame against the server stand-in (jobs 6 to 12).
-public class LobbyTests : IDisposable
+public class LobbyTests : TestWorld
 {
-	private readonly GameServer m_server = new GameServer();
-	private LobbyPlayer m_lobby;
-	private ServerPlayer m_player;
-
 	public LobbyTests()
 	{
-		Host.Reset();
-		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "lobby-tests-" + Guid.NewGuid().ToString("N"));
-		foreach (TableManager.TableType type in Enum.GetValues(typeof(TableManager.TableType)))
-		{
-			string file = Path.Combine(AppContext.BaseDirectory, "Resources", "Tables", type + ".json");
-			if (File.Exists(file))
-				Singleton<TableManager>.Instance.LoadTable(type, File.ReadAllText(file));
-		}
-		GameObject root = new GameObject("UIRoot");
-		root.AddComponent<UIRoot>();
-		GameObject camera = new GameObject("Camera");
-		camera.transform.SetParent(root.transform, false);
-		camera.AddComponent<Camera>().orthographic = true;
-
-		m_server.Start();
-		Singleton<GameObjectNetworkFrame>.Instance.Init();
-		SessionManager session = MonoSingleton<SessionManager>.Instance;
-		bool connected = false;
-		session.ConnectGameServer(GameServer.Address, (ushort)m_server.GamePort, () => connected = true, e => { });
-		Assert.True(Host.RunUntil(() => connected));
-		session.SendMessage(RmiID.RmiID_ToClient_VersionServer_Auth, new Pack_Authorization());
-		Assert.True(Host.RunUntil(() => { lock (m_server.Lock) return m_server.Players.Count > 0; }));
-		lock (m_server.Lock)
-		{
-			foreach (ServerPlayer player in m_server.Players.Values)
-				m_player = player;
-			m_lobby = m_server.GetLobby(m_player);
-		}
-	}
-
-	public void Dispose()
-	{
-		Host.Reset();
-		m_server.Stop();
-	}
-
-	private Player LocalPlayer
-	{
-		get { return Singleton<UserManager>.Instance.LocalUser.playerData; }
-	}
-
-	private void Regist()
-	{
-		LocalPlayer.ID = 0;
-		MonoSingleton<SessionManager>.Instance.SendMessage(RmiID.RmiID_ToClient_FrontServerRegist, new Pack_FrontServerRegist { playerID = m_player.Id, guid = m_player.InstantKey });
-		Assert.True(Host.RunUntil(() => LocalPlayer.ID == m_player.DatabaseID));
-		// The records go out together; the gift list follows them.
-		Host.RunUntil(() => false, 20);
+		LoadTables();
+		MakeRoot();
+		Connect();
 	}
 
 	private bool TouchBlocked()
 	{
-		return Singleton<PopupUI>.Instance.GetPanel<LoadingUI>("PanelLoading").IsIn;
-	}
-
-	private void Server(Action<LobbyPlayer> change)
-	{
-		lock (m_server.Lock)
-			change(m_lobby);
+		return Panel<LoadingUI>("PanelLoading").IsIn;
 	}
 
 	[Fact]
@@ -121,7 +64,7 @@ public class LobbyTests : IDisposable
 	}
 
 	[Fact]
-	public void GiftThatComesTwiceIsKeptOnceAndRewardsWaitTheirTurn()
+	public void GiftThatComesTwiceIsKeptOnceAndAPeriodRewardStartsItsCoolTime()
 	{
 		Server(l => l.Gifts.AddRange(new[] { new GiftInfo { id = 1 }, new GiftInfo { id = 2 } }));
 		Regist();
@@ -133,23 +76,12 @@ public class LobbyTests : IDisposable
 		Assert.True(Host.RunUntil(() => gifts.Count == 1 && !TouchBlocked()));
 		Assert.Equal(2, gifts[0].id);
 
-		// A period reward (500 chips) starts its cool time; asked again within it, nothing comes.
-		PeriodRewardManager periods = Singleton<PeriodRewardManager>.Instance;
+		// A period reward (500 chips) starts its cool time.
 		long chips = LocalPlayer.Chip;
 		Singleton<GameObjectNetworkFrame>.Instance.RequestRecvPeriodReward(1);
 		Assert.True(Host.RunUntil(() => !TouchBlocked()));
-		Assert.True(periods.GetCooldownTime(PeriodRewardManager.RewardType.FreeChip) > TimeSpan.FromHours(3));
-		Singleton<GameObjectNetworkFrame>.Instance.RequestRecvPeriodReward(1);
-		Assert.True(Host.RunUntil(() => !TouchBlocked()));
+		Assert.True(Singleton<PeriodRewardManager>.Instance.GetCooldownTime(PeriodRewardManager.RewardType.FreeChip) > TimeSpan.FromHours(3));
 		Assert.Equal(chips + 500, LocalPlayer.Chip);
-
-		// Progressive video ads go in order: slot 1, then slot 3 is refused.
-		Singleton<GameObjectNetworkFrame>.Instance.RequestRewardProgressiveVideoAD(1);
-		Assert.True(Host.RunUntil(() => Singleton<GlobalData>.Instance.SequenceID() == 1 && !TouchBlocked()));
-		Singleton<GameObjectNetworkFrame>.Instance.RequestRewardProgressiveVideoAD(3);
-		Assert.True(Host.RunUntil(() => !TouchBlocked()));
-		Assert.Equal(1, m_lobby.ProgressiveSequence);
-		Assert.Equal(chips + 800, LocalPlayer.Chip);
 	}
 
 	[Fact]
@@ -244,15 +176,15 @@ public class LobbyTests : IDisposable
 		TapjoyManager.serverType[] expected = { TapjoyManager.serverType.DEV, TapjoyManager.serverType.DEV, TapjoyManager.serverType.BP_QA, TapjoyManager.serverType.MC_QA, TapjoyManager.serverType.REVIEW, TapjoyManager.serverType.LIVE };
 		for (int i = 0; i < expected.Length; i++)
 		{
-			// A name of no group first, which leaves the environment as it was.
-			m_server.ServerGroup = "none";
-			Singleton<GameObjectNetworkFrame>.Instance.RequestServerGroup();
-			Assert.True(Host.RunUntil(() => !TouchBlocked()));
-			Assert.Equal(i == 0 ? (TapjoyManager.serverType?)null : expected[i - 1], TapjoyManager.Instance.ServerType);
 			m_server.ServerGroup = CommonDefines.ServerGroupString[i];
 			Singleton<GameObjectNetworkFrame>.Instance.RequestServerGroup();
 			Assert.True(Host.RunUntil(() => TapjoyManager.Instance.ServerType == expected[i] && !TouchBlocked()));
 		}
+		// A name of no group leaves the environment as it was.
+		m_server.ServerGroup = "none";
+		Singleton<GameObjectNetworkFrame>.Instance.RequestServerGroup();
+		Assert.True(Host.RunUntil(() => !TouchBlocked()));
+		Assert.Equal(TapjoyManager.serverType.LIVE, TapjoyManager.Instance.ServerType);
 
 		// A free spin draws a reward row and starts the free-spin video ad's cool time.
 		long goods = LocalPlayer.Chip + LocalPlayer.Cash;

@@ -6,7 +6,7 @@ using NetworkCommon;
 using UnityEngine;
 using Xunit;
 
-public class MessagingTests
+public class MessagingTests : TestWorld
 {
 	public enum Kind : short { A = 1, B = 300 }
 
@@ -170,9 +170,7 @@ public class MessagingTests
 	[Fact]
 	public void SessionManagerTalksToTheServerStandIn()
 	{
-		Host.Reset();
-		GameServer server = new GameServer();
-		server.Start();
+		StartServer();
 		NetOwner owner = new NetOwner();
 		try
 		{
@@ -180,14 +178,14 @@ public class MessagingTests
 			List<Interface.Event.NetworkState> events = new List<Interface.Event.NetworkState>();
 			session.NetworkEvent = (sender, e) => events.Add(e.NetState);
 			bool connected = false;
-			session.ConnectVersionServer(GameServer.Address, (ushort)server.VersionPort, () => connected = true, info => { });
+			session.ConnectVersionServer(GameServer.Address, (ushort)m_server.VersionPort, () => connected = true, info => { });
 			Assert.True(Host.RunUntil(() => connected));
 			Assert.Equal(new[] { Interface.Event.NetworkState.Connected }, events);
 
 			session.SendMessage(RmiID.RmiID_ToClient_ReqToVersionServer_CheckVersion, new Pack_CheckVersion { buildVersion = "1.0.0", resourceVersion = "1" });
 			Assert.True(Host.RunUntil(() => owner.Version != null));
 			Assert.Equal(ErrCode.Success, owner.Version.errCode);
-			Assert.Equal(server.TablesUrl, owner.Version.resUrl);
+			Assert.Equal(m_server.TablesUrl, owner.Version.resUrl);
 
 			// Relay goes through the server and comes back to the match players (here the sender).
 			session.SendRelayMessage(CommonDefines.RelayProtocol.OnFire, 7, new Inner { x = 12, s = "shot" });
@@ -199,14 +197,12 @@ public class MessagingTests
 		{
 			owner.Listener.RemoveListener();
 			MonoSingleton<SessionManager>.Instance.Clear();
-			server.Stop();
 		}
 	}
 
 	[Fact]
 	public void RefusedConnectionCallsOnFail()
 	{
-		Host.Reset();
 		System.Net.Sockets.TcpListener probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
 		probe.Start();
 		ushort port = (ushort)((System.Net.IPEndPoint)probe.LocalEndpoint).Port;

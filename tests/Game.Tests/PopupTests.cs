@@ -1,24 +1,19 @@
 using UnityEngine;
 using Xunit;
 
-public class PopupTests
+public class PopupTests : TestWorld
 {
-	static GameObject MakeRoot()
+	private readonly GameObject m_root;
+
+	public PopupTests()
 	{
-		Host.Reset();
-		UIPopupPanelManager.CloseAll();
-		GameObject root = new GameObject("UIRoot");
-		root.AddComponent<UIRoot>();
-		GameObject cam = new GameObject("Camera");
-		cam.AddComponent<Camera>().orthographic = true;
-		cam.transform.parent = root.transform;
-		return root;
+		m_root = MakeRoot();
 	}
 
-	static UIPopupPanel AddScenePanel(GameObject root, string name)
+	private UIPopupPanel AddScenePanel(string name)
 	{
 		GameObject go = new GameObject(name);
-		go.transform.parent = root.transform;
+		go.transform.parent = m_root.transform;
 		go.AddComponent<UIPanel>();
 		return go.AddComponent<UIPopupPanel>();
 	}
@@ -26,13 +21,12 @@ public class PopupTests
 	[Fact]
 	public void GetPanelFindsScenePanelAndLoadsMissingOne()
 	{
-		GameObject root = MakeRoot();
-		UIPopupPanel title = AddScenePanel(root, "Title");
+		UIPopupPanel title = AddScenePanel("Title");
 
 		Assert.Same(title, Singleton<PopupUI>.Instance.GetPanel("Title"));
-		PanelPopupMessage msg = Singleton<PopupUI>.Instance.GetPanel<PanelPopupMessage>("PanelPopupMessage");
+		PanelPopupMessage msg = Panel<PanelPopupMessage>("PanelPopupMessage");
 		Assert.NotNull(msg);
-		Assert.Same(root.transform, msg.transform.parent);
+		Assert.Same(m_root.transform, msg.transform.parent);
 		Assert.False(msg.gameObject.activeSelf);
 		Assert.Same(msg, Singleton<PopupUI>.Instance.GetPanel("PanelPopupMessage"));
 		Assert.Null(Singleton<PopupUI>.Instance.GetPanel(""));
@@ -41,7 +35,6 @@ public class PopupTests
 	[Fact]
 	public void InOutAndOutNowRaiseEventsAndStop()
 	{
-		MakeRoot();
 		UIPopupPanel panel = Singleton<PopupUI>.Instance.GetPanel("PanelPopupMessage");
 		int ins = 0, outs = 0, stops = 0;
 		panel.eventIn += () => ins++;
@@ -65,8 +58,7 @@ public class PopupTests
 	[Fact]
 	public void ClosingTopPopupGivesFocusBack()
 	{
-		GameObject root = MakeRoot();
-		UIPopupPanel title = AddScenePanel(root, "Title");
+		UIPopupPanel title = AddScenePanel("Title");
 		UIPopupPanel msg = Singleton<PopupUI>.Instance.GetPanel("PanelPopupMessage");
 		UIPopupPanel item = Singleton<PopupUI>.Instance.GetPanel("PanelPopupGetItem");
 
@@ -92,7 +84,6 @@ public class PopupTests
 	[Fact]
 	public void TouchBlockStaysWhileAnyReasonIsSet()
 	{
-		MakeRoot();
 		PopupUI popupUI = Singleton<PopupUI>.Instance;
 		popupUI.PlayTouchDefence(PopupUI.TOUCH_DEFENCE_TYPE.PACKET);
 		popupUI.PlayTouchDefence(PopupUI.TOUCH_DEFENCE_TYPE.CONNECTION);
@@ -112,9 +103,8 @@ public class PopupTests
 	[Fact]
 	public void OfflineShowsBannerAndOnlineHidesIt()
 	{
-		MakeRoot();
 		Singleton<PopupUI>.Instance.NetworkOffline();
-		PanelPopupFloating banner = Singleton<PopupUI>.Instance.GetPanel<PanelPopupFloating>("PanelPopUpFloating");
+		PanelPopupFloating banner = Panel<PanelPopupFloating>("PanelPopUpFloating");
 		GameObject anim = banner.GetComponentInChildren<Animation>(true).gameObject;
 		Assert.True(banner.IsIn);
 		Assert.True(anim.activeSelf);
@@ -132,8 +122,7 @@ public class PopupTests
 	[Fact]
 	public void MessageButtonsRunTheirCallbackOnClose()
 	{
-		MakeRoot();
-		PanelPopupMessage msg = Singleton<PopupUI>.Instance.GetPanel<PanelPopupMessage>("PanelPopupMessage");
+		PanelPopupMessage msg = Panel<PanelPopupMessage>("PanelPopupMessage");
 		int ok = 0, cancel = 0;
 		msg.SetData(CommonDefines.MessageType.OK, "Body text", () => ok++);
 		UIPopupPanelManager.PlayPopup(msg);
@@ -155,8 +144,7 @@ public class PopupTests
 	[Fact]
 	public void GetItemShowsWhatItIsGiven()
 	{
-		MakeRoot();
-		PanelPopupGetItem popup = Singleton<PopupUI>.Instance.GetPanel<PanelPopupGetItem>("PanelPopupGetItem");
+		PanelPopupGetItem popup = Panel<PanelPopupGetItem>("PanelPopupGetItem");
 		popup.SetData(CommonDefines.EPlayerStat.Chip, 1500);
 		popup.SetTitle("Reward");
 		UIPopupPanelManager.PlayPopup(popup);

@@ -1,115 +1,19 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
-using GameServerStandIn;
-using Nettention.Proud;
 using NetworkCommon;
 using TableHeader;
 using UnityEngine;
 using Xunit;
 
 // Reward and shop popups and the profile widgets (jobs 14 to 19), against the server stand-in.
-public class RewardTests : IDisposable
+public class RewardTests : TestWorld
 {
-	private readonly GameServer m_server = new GameServer();
-	private LobbyPlayer m_lobby;
-	private ServerPlayer m_player;
-
 	public RewardTests()
 	{
-		Host.Reset();
-		UIPopupPanelManager.CloseAll();
-		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "reward-tests-" + Guid.NewGuid().ToString("N"));
-		foreach (TableManager.TableType type in Enum.GetValues(typeof(TableManager.TableType)))
-		{
-			string file = Path.Combine(AppContext.BaseDirectory, "Resources", "Tables", type + ".json");
-			if (File.Exists(file))
-				Singleton<TableManager>.Instance.LoadTable(type, File.ReadAllText(file));
-		}
-		GameObject root = new GameObject("UIRoot");
-		root.AddComponent<UIRoot>();
-		GameObject camera = new GameObject("Camera");
-		camera.transform.SetParent(root.transform, false);
-		camera.AddComponent<Camera>().orthographic = true;
+		LoadTables();
+		MakeRoot();
 		Singleton<GlobalData>.Instance.privacy_policy = 0;
-
-		m_server.Start();
-		Singleton<GameObjectNetworkFrame>.Instance.Init();
-		SessionManager session = MonoSingleton<SessionManager>.Instance;
-		bool connected = false;
-		session.ConnectGameServer(GameServer.Address, (ushort)m_server.GamePort, () => connected = true, e => { });
-		Assert.True(Host.RunUntil(() => connected));
-		session.SendMessage(RmiID.RmiID_ToClient_VersionServer_Auth, new Pack_Authorization());
-		Assert.True(Host.RunUntil(() => { lock (m_server.Lock) return m_server.Players.Count > 0; }));
-		lock (m_server.Lock)
-		{
-			foreach (ServerPlayer player in m_server.Players.Values)
-				m_player = player;
-			m_lobby = m_server.GetLobby(m_player);
-		}
-	}
-
-	public void Dispose()
-	{
-		Host.Reset();
-		UIPopupPanelManager.CloseAll();
-		m_server.Stop();
-	}
-
-	private Player LocalPlayer
-	{
-		get { return Singleton<UserManager>.Instance.LocalUser.playerData; }
-	}
-
-	private void Regist()
-	{
-		LocalPlayer.ID = 0;
-		MonoSingleton<SessionManager>.Instance.SendMessage(RmiID.RmiID_ToClient_FrontServerRegist, new Pack_FrontServerRegist { playerID = m_player.Id, guid = m_player.InstantKey });
-		Assert.True(Host.RunUntil(() => LocalPlayer.ID == m_player.DatabaseID));
-		Host.RunUntil(() => false, 20);
-	}
-
-	private void Server(Action<LobbyPlayer> change)
-	{
-		lock (m_server.Lock)
-			change(m_lobby);
-	}
-
-	private static T Panel<T>(string name) where T : UIPopupPanel
-	{
-		return Singleton<PopupUI>.Instance.GetPanel<T>(name);
-	}
-
-	private static T Open<T>(string name) where T : UIPopupPanel
-	{
-		T panel = Panel<T>(name);
-		UIPopupPanelManager.PlayPopup(panel);
-		return panel;
-	}
-
-	private static GameObject Child(Component owner, string name)
-	{
-		foreach (Transform t in owner.GetComponentsInChildren<Transform>(true))
-		{
-			if (t.name == name)
-				return t.gameObject;
-		}
-		throw new Exception("no child " + name);
-	}
-
-	private static string Label(Component owner, string name)
-	{
-		return Child(owner, name).GetComponent<UILabel>().text;
-	}
-
-	private static bool Shown(Component owner, string name)
-	{
-		return Child(owner, name).activeSelf;
-	}
-
-	private static void Click(Component owner, string name)
-	{
-		Child(owner, name).SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+		Connect();
 	}
 
 	[Fact]

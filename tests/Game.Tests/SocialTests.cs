@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using Facebook.Unity;
-using GameServerStandIn;
 using Nettention.Proud;
 using NetworkCommon;
 using UnityEngine;
@@ -10,60 +8,28 @@ using Xunit;
 
 // Social popups against the server stand-in and the Facebook stand-in (jobs 21 to 24). The Facebook
 // stand-in's friends: Ann 900101 and Ben 900102 play, Cat 900103 can be invited.
-public class SocialTests : IDisposable
+public class SocialTests : TestWorld
 {
 	private const string Ann = "900101";
 	private const string Ben = "900102";
-	private readonly GameServer m_server = new GameServer();
-	private ServerPlayer m_player;
 
 	public SocialTests()
 	{
-		Host.Reset();
-		UIPopupPanelManager.CloseAll();
-		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "social-tests-" + Guid.NewGuid().ToString("N"));
-		foreach (TableManager.TableType type in Enum.GetValues(typeof(TableManager.TableType)))
-		{
-			string file = Path.Combine(AppContext.BaseDirectory, "Resources", "Tables", type + ".json");
-			if (File.Exists(file))
-				Singleton<TableManager>.Instance.LoadTable(type, File.ReadAllText(file));
-		}
-		GameObject root = new GameObject("UIRoot");
-		root.AddComponent<UIRoot>();
-		GameObject camera = new GameObject("Camera");
-		camera.transform.SetParent(root.transform, false);
-		camera.AddComponent<Camera>().orthographic = true;
-
+		LoadTables();
+		MakeRoot();
 		// Ann is online with this build; Ben is offline with an older one.
 		m_server.SocialPlayers[Ann] = new SocialFriendInfo { strFBUserID = Ann, i64FrontSessionID = 5, strBuildVersion = VersionValues.BuildVersion, i32Revision = int.Parse(VersionValues.ResourceVersion) };
 		m_server.SocialPlayers[Ben] = new SocialFriendInfo { strFBUserID = Ben, strBuildVersion = "0.9.0" };
-		m_server.Start();
-		Singleton<GameObjectNetworkFrame>.Instance.Init();
-		Singleton<MatchNetworkFrame>.Instance.Init();
-		SessionManager session = MonoSingleton<SessionManager>.Instance;
-		bool connected = false;
-		session.ConnectGameServer(GameServer.Address, (ushort)m_server.GamePort, () => connected = true, e => { });
-		Assert.True(Host.RunUntil(() => connected));
-		session.SendMessage(RmiID.RmiID_ToClient_VersionServer_Auth, new Pack_Authorization());
-		Assert.True(Host.RunUntil(() => { lock (m_server.Lock) return m_server.Players.Count > 0; }));
-		lock (m_server.Lock)
-		{
-			foreach (ServerPlayer player in m_server.Players.Values)
-				m_player = player;
-		}
-		Player local = Singleton<UserManager>.Instance.LocalUser.playerData;
-		local.ID = 0;
-		session.SendMessage(RmiID.RmiID_ToClient_FrontServerRegist, new Pack_FrontServerRegist { playerID = m_player.Id, guid = m_player.InstantKey });
-		Assert.True(Host.RunUntil(() => local.ID == m_player.DatabaseID));
+		Connect();
+		Regist();
 		FB.TestUserId = "900001";
 		FB.LogInWithReadPermissions();
 	}
 
-	public void Dispose()
+	public override void Dispose()
 	{
 		FB.LogOut();
-		Host.Reset();
-		m_server.Stop();
+		base.Dispose();
 	}
 
 	// The server learns which Facebook friends play, as the lobby does after login.
@@ -72,22 +38,6 @@ public class SocialTests : IDisposable
 		Singleton<FriendVsManager>.Instance.SendFBFriendLists();
 		Assert.Equal(2, Singleton<FriendVsManager>.Instance.FriendCount);
 		Assert.True(Host.RunUntil(() => Singleton<FriendVsManager>.Instance.GetFriendDataInPage(0) != null));
-	}
-
-	private static GameObject Child(Component c, string name)
-	{
-		return Find(c.transform, name).gameObject;
-	}
-
-	private static Transform Find(Transform t, string name)
-	{
-		foreach (Transform child in t)
-		{
-			Transform found = child.name == name ? child : Find(child, name);
-			if (found != null)
-				return found;
-		}
-		return null;
 	}
 
 	// The rows a view holds under its wrap content.
@@ -103,40 +53,30 @@ public class SocialTests : IDisposable
 		return rows;
 	}
 
-	private static void Click(Component c, string name)
-	{
-		Child(c, name).SendMessage("OnClick");
-	}
-
-	private static string Text(Component c, string name)
-	{
-		return Child(c, name).GetComponent<UILabel>().text;
-	}
-
 	[Fact]
 	public void VsFriendPopupListsOnlineFriendFirstAndChallengeSendsTheBattle()
 	{
 		SendFriendLists();
-		PanelPopupVsFriend panel = Singleton<PopupUI>.Instance.GetPanel<PanelPopupVsFriend>("PanelPopupVsFriend");
+		PanelPopupVsFriend panel = Panel<PanelPopupVsFriend>("PanelPopupVsFriend");
 		List<UIObjectVsFriendData> rows = AddRows<UIObjectVsFriendData>(panel, "wrapContent", 3);
 		UIPopupPanelManager.PlayPopup(panel);
-		Assert.True(Host.RunUntil(() => rows[0].GetID() != null && !Child(panel, "loading").activeSelf));
+		Assert.True(Host.RunUntil(() => rows[0].GetID() != null && !Shown(panel, "loading")));
 
 		// Both play: online Ann first, Ben offline with another build cannot be challenged.
 		Assert.Equal(Ann, rows[0].GetID());
-		Assert.True(Child(rows[0], "objOnline").activeSelf);
-		Assert.True(Child(rows[0], "BtnChallengeOn").activeSelf);
+		Assert.True(Shown(rows[0], "objOnline"));
+		Assert.True(Shown(rows[0], "BtnChallengeOn"));
 		Assert.Equal(Ben, rows[1].GetID());
-		Assert.Equal("Offline", Text(rows[1], "labelOffline"));
-		Assert.True(Child(rows[1], "BtnNotAble").activeSelf);
-		Assert.False(Child(rows[1], "BtnChallengeOn").activeSelf);
+		Assert.Equal("Offline", Label(rows[1], "labelOffline"));
+		Assert.True(Shown(rows[1], "BtnNotAble"));
+		Assert.False(Shown(rows[1], "BtnChallengeOn"));
 		Assert.False(rows[2].gameObject.activeSelf);
 
 		Click(rows[0], "BtnChallengeOn");
-		PanelPopupStageSelect stages = Singleton<PopupUI>.Instance.GetPanel<PanelPopupStageSelect>("PanelPopupStageSelect");
+		PanelPopupStageSelect stages = Panel<PanelPopupStageSelect>("PanelPopupStageSelect");
 		Assert.True(stages.IsIn);
-		Assert.Equal("Challenge Ann: pick a stage", Text(stages, "labelTitle"));
-		Assert.Equal("550", Text(stages, "labelFees0"));
+		Assert.Equal("Challenge Ann: pick a stage", Label(stages, "labelTitle"));
+		Assert.Equal("550", Label(stages, "labelFees0"));
 		Click(stages, "btnStages0");
 		// The server stand-in has Ann accept at once.
 		List<FriendVsManager.NotiData> notices = Singleton<FriendVsManager>.Instance.m_listNoti;
@@ -144,8 +84,8 @@ public class SocialTests : IDisposable
 		Assert.Equal(Ann, notices[0].strFBUserID);
 		Assert.Equal(1, notices[0].key_value);
 		// The friend waits before the next challenge.
-		Assert.True(Child(rows[0], "BtnChallengeOff").activeSelf);
-		Assert.False(Child(rows[0], "BtnChallengeOn").activeSelf);
+		Assert.True(Shown(rows[0], "BtnChallengeOff"));
+		Assert.False(Shown(rows[0], "BtnChallengeOn"));
 		Assert.False(Singleton<FriendVsManager>.Instance.m_listFriends.Find(r => r.strFBUserID == Ann).IsRequestReady());
 	}
 
@@ -156,61 +96,60 @@ public class SocialTests : IDisposable
 		long now = Singleton<GlobalData>.Instance.GetServerTime().Ticks;
 		FriendVsManager.VsFriendData friend = new FriendVsManager.VsFriendData { strFBUserID = "1", strNickName = "Dan", IsAKFriend = true, WinningChips = -1, iWinCnt = 3, iLoseCnt = 3, LastLoginTicks = now - TimeSpan.FromHours(100).Ticks };
 		row.SetData(friend);
-		Assert.Equal("Tied", Text(row, "labelWinning"));
-		Assert.Equal("3", Text(row, "labelMyScore"));
-		Assert.Equal("4 days ago", Text(row, "labelOffline"));
+		Assert.Equal("Tied", Label(row, "labelWinning"));
+		Assert.Equal("3", Label(row, "labelMyScore"));
+		Assert.Equal("4 days ago", Label(row, "labelOffline"));
 
 		friend.iWinCnt = 0;
 		friend.iLoseCnt = 0;
 		friend.LastLoginTicks = now - TimeSpan.FromHours(5.9).Ticks;
 		row.UpdateData();
-		Assert.Equal("No matches yet", Text(row, "labelWinning"));
-		Assert.Equal(string.Empty, Text(row, "labelMyScore"));
-		Assert.Equal("5 hours ago", Text(row, "labelOffline"));
+		Assert.Equal("No matches yet", Label(row, "labelWinning"));
+		Assert.Equal(string.Empty, Label(row, "labelMyScore"));
+		Assert.Equal("5 hours ago", Label(row, "labelOffline"));
 		friend.iWinCnt = 2;
 		friend.iLoseCnt = 1;
 		row.UpdateData();
-		Assert.Equal("You are winning", Text(row, "labelWinning"));
+		Assert.Equal("You are winning", Label(row, "labelWinning"));
 
 		// A friend who does not play gets an invite; once sent it waits.
 		row.SetData(new FriendVsManager.VsFriendData { strFBUserID = "900103", strNickName = "Cat" });
-		Assert.True(Child(row, "BtnInvite").activeSelf);
+		Assert.True(Shown(row, "BtnInvite"));
 		Click(row, "BtnInvite");
-		Assert.False(Child(row, "BtnInvite").activeSelf);
-		Assert.True(Child(row, "BtnInviteOff").activeSelf);
+		Assert.False(Shown(row, "BtnInvite"));
+		Assert.True(Shown(row, "BtnInviteOff"));
 		Assert.Equal(1, Singleton<MCGoliathManager>.Instance.InvitedFriends);
 	}
 
 	[Fact]
 	public void InviteFriendsPopupInvitesOneThenAll()
 	{
-		PanelPopupInviteFriends panel = Singleton<PopupUI>.Instance.GetPanel<PanelPopupInviteFriends>("PanelPopupInviteFriends");
+		PanelPopupInviteFriends panel = Panel<PanelPopupInviteFriends>("PanelPopupInviteFriends");
 		List<UIObjectFriendData> rows = AddRows<UIObjectFriendData>(panel, "wrapContent", 2);
 		UIPopupPanelManager.PlayPopup(panel);
-		Assert.True(Child(panel, "btnMultiInvite").activeSelf);
-		Assert.False(Child(panel, "objLoadingIndicatorRoot").activeSelf);
-		Assert.Equal("Cat", Text(rows[0], "labelName"));
+		Assert.True(Shown(panel, "btnMultiInvite"));
+		Assert.False(Shown(panel, "objLoadingIndicatorRoot"));
+		Assert.Equal("Cat", Label(rows[0], "labelName"));
 		Assert.False(rows[1].gameObject.activeSelf);
 
 		Click(rows[0], "btnInvite");
-		Assert.True(Child(rows[0], "objInvited").activeSelf);
-		Assert.False(Child(rows[0], "btnInvite").activeSelf);
+		Assert.True(Shown(rows[0], "objInvited"));
+		Assert.False(Shown(rows[0], "btnInvite"));
 
 		Click(panel, "btnMultiInvite");
-		Assert.True(Child(panel, "objMultiInvited").activeSelf);
+		Assert.True(Shown(panel, "objMultiInvited"));
 		Assert.Contains("Invitation sent.", UIScreen.Print());
 
 		// The batch invitation is sent once: it stays marked when the popup opens again.
 		panel.Out();
 		UIPopupPanelManager.PlayPopup(panel);
-		Assert.False(Child(panel, "btnMultiInvite").activeSelf);
+		Assert.False(Shown(panel, "btnMultiInvite"));
 	}
 
 	[Fact]
 	public void FacebookGiftPopupStampsItsShowingAndShowsARefusedAttach()
 	{
-		PanelPopupFacebookGift panel = Singleton<PopupUI>.Instance.GetPanel<PanelPopupFacebookGift>("PanelPopupFacebookGift");
-		UIPopupPanelManager.PlayPopup(panel);
+		PanelPopupFacebookGift panel = Open<PanelPopupFacebookGift>("PanelPopupFacebookGift");
 		long shown = long.Parse(PlayerPrefs.GetString("faceboook_login_popup"));
 		Assert.True(Math.Abs(Singleton<GlobalData>.Instance.GetServerTime().Ticks - shown) < TimeSpan.TicksPerMinute);
 		Click(panel, "btnPlayGuest");
@@ -246,15 +185,15 @@ public class SocialTests : IDisposable
 		// The page comes from the server; the mail box then shows it.
 		Assert.True(Host.RunUntil(() => Singleton<FriendVsManager>.Instance.GetFriendDataInPage(1) != null));
 		picker.CheckPageData(1);
-		Assert.Equal(new[] { "Ann", "Ben" }, new[] { Text(rows[0], "labelName"), Text(rows[1], "labelName") });
+		Assert.Equal(new[] { "Ann", "Ben" }, new[] { Label(rows[0], "labelName"), Label(rows[1], "labelName") });
 		Assert.False(rows[2].gameObject.activeSelf);
-		Assert.True(Child(rows[0], "objChecked").activeSelf);
-		Assert.Equal("Deselect All", Text(picker, "labelSelectAll"));
+		Assert.True(Shown(rows[0], "objChecked"));
+		Assert.Equal("Deselect All", Label(picker, "labelSelectAll"));
 
 		// Unchecking Ann turns select-all off; only Ben is sent chips.
 		Click(rows[0], "btnCheck");
-		Assert.Equal("Select All", Text(picker, "labelSelectAll"));
-		Assert.True(Child(picker, "btnSend").activeSelf);
+		Assert.Equal("Select All", Label(picker, "labelSelectAll"));
+		Assert.True(Shown(picker, "btnSend"));
 		Click(picker, "btnSend");
 		Assert.True(Host.RunUntil(() => !Singleton<GlobalData>.Instance.CheckSocialCoolTime(Ben, CommonDefines.ESocialType.GiftChip)));
 		Assert.True(Singleton<GlobalData>.Instance.CheckSocialCoolTime(Ann, CommonDefines.ESocialType.GiftChip));
@@ -263,16 +202,16 @@ public class SocialTests : IDisposable
 		picker.Activate(PanelPopupMailBox.SendType.None);
 		Assert.False(picker.IsActivated());
 		picker.Activate(PanelPopupMailBox.SendType.SendCoins);
-		Assert.Equal("Ann", Text(rows[0], "labelName"));
+		Assert.Equal("Ann", Label(rows[0], "labelName"));
 		Assert.False(rows[1].gameObject.activeSelf);
 		Click(picker, "btnSend");
 		Assert.True(Host.RunUntil(() => !Singleton<GlobalData>.Instance.CheckSocialCoolTime(Ann, CommonDefines.ESocialType.GiftChip)));
 
 		picker.Activate(PanelPopupMailBox.SendType.None);
 		picker.Activate(PanelPopupMailBox.SendType.SendCoins);
-		Assert.True(Child(picker, "labelEmptyToSend").activeSelf);
-		Assert.Equal("You have sent chips to every friend today.", Text(picker, "labelEmptyToSend"));
-		Assert.False(Child(picker, "btnSelectAll").activeSelf);
+		Assert.True(Shown(picker, "labelEmptyToSend"));
+		Assert.Equal("You have sent chips to every friend today.", Label(picker, "labelEmptyToSend"));
+		Assert.False(Shown(picker, "btnSelectAll"));
 	}
 
 	[Fact]
@@ -288,12 +227,12 @@ public class SocialTests : IDisposable
 		picker.Activate(PanelPopupMailBox.SendType.RequestCoins);
 		Assert.True(Host.RunUntil(() => Singleton<FriendVsManager>.Instance.GetFriendDataInPage(1) != null));
 		picker.CheckPageData(1);
-		Assert.Equal(I2.Loc.LocalizationManager.GetTermTranslation("Request_Free_Coins_Top"), Text(picker, "labelTitle"));
-		Assert.True(Child(rows[0], "objChecked").activeSelf);
+		Assert.Equal(I2.Loc.LocalizationManager.GetTermTranslation("Request_Free_Coins_Top"), Label(picker, "labelTitle"));
+		Assert.True(Shown(rows[0], "objChecked"));
 		// Deselecting all hides the send button.
 		Click(picker, "btnSelectAll");
-		Assert.False(Child(rows[0], "objChecked").activeSelf);
-		Assert.False(Child(picker, "btnSend").activeSelf);
-		Assert.Equal(I2.Loc.LocalizationManager.GetTermTranslation("Request_Free_Coin_Select_All"), Text(picker, "labelSelectAll"));
+		Assert.False(Shown(rows[0], "objChecked"));
+		Assert.False(Shown(picker, "btnSend"));
+		Assert.Equal(I2.Loc.LocalizationManager.GetTermTranslation("Request_Free_Coin_Select_All"), Label(picker, "labelSelectAll"));
 	}
 }

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Net.Sockets;
 using System.Reflection;
 using Facebook.Unity;
@@ -13,38 +12,23 @@ using Xunit;
 
 // The start through InitScene against the server stand-in: title, guest and Facebook logins,
 // offline mode, connection upkeep and the restore of store purchases.
-public class StartTests : IDisposable
+public class StartTests : TestWorld
 {
-	private readonly GameServer m_server = new GameServer();
-
 	public StartTests()
 	{
-		Host.Reset();
-		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "start-tests-" + Guid.NewGuid().ToString("N"));
 		BillingStore.Reset();
 		FB.LogOut();
 		InAppManager.Instance.Clear();
 		m_server.BuildVersion = VersionValues.BuildVersion;
-		m_server.Start();
+		StartServer();
 		UrlData.ServerUrl = m_server.HttpUrl;
+		RegisterScenes();
+	}
+
+	private static void RegisterScenes()
+	{
 		SceneManager.RegisterBuilder("Init", BuildInit);
 		SceneManager.RegisterBuilder("Main", () => MakeRoot());
-	}
-
-	public void Dispose()
-	{
-		Host.Reset();
-		m_server.Stop();
-	}
-
-	private static GameObject MakeRoot()
-	{
-		GameObject root = new GameObject("UIRoot");
-		root.AddComponent<UIRoot>();
-		GameObject camera = new GameObject("Camera");
-		camera.transform.SetParent(root.transform, false);
-		camera.AddComponent<Camera>().orthographic = true;
-		return root;
 	}
 
 	private static void BuildInit()
@@ -101,8 +85,7 @@ public class StartTests : IDisposable
 
 		PlayerPrefs.Save();
 		Host.Reset();
-		SceneManager.RegisterBuilder("Init", BuildInit);
-		SceneManager.RegisterBuilder("Main", () => MakeRoot());
+		RegisterScenes();
 		SceneManager.LoadScene("Init");
 		Assert.True(Host.RunUntil(InMain), UIScreen.Print());
 		Assert.Equal(id, Singleton<LocalData>.Instance.LoadString(LocalData.DataType.PlayerID));
@@ -165,6 +148,19 @@ public class StartTests : IDisposable
 
 		Assert.True(UIScreen.Click("btnOffline"));
 		Assert.True(Host.RunUntil(InMain), UIScreen.Print());
+	}
+
+	[Fact]
+	public void MaintenancePopupShowsItsEndAndOffersOfflineMode()
+	{
+		m_server.MaintenanceText = "2030-01-02 03:04:05";
+		SceneManager.LoadScene("Init");
+		Assert.True(Host.RunUntil(() => Shown("PanelPopupMaintanence")), UIScreen.Print());
+		Assert.Contains("2030", UIScreen.Print());
+
+		Assert.True(UIScreen.Click("btnOffline"));
+		Assert.True(Host.RunUntil(InMain), UIScreen.Print());
+		Assert.Equal(CommonDefines.GameMode.Offline, Singleton<GlobalData>.Instance.game_mode);
 	}
 
 	[Fact]
