@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Nettention.Proud;
 using NetworkCommon;
 using TableHeader;
 using UnityEngine;
@@ -12,6 +13,8 @@ public class DataTests : TestWorld
 	{
 		LoadTables();
 		Assert.Equal(550, TableManager.GetData<TableHeader_Store_New4>(TableManager.TableType.Store_New4, 22).Amount);
+		Assert.Equal("5", TableManager.GetData<TableHeader_CommonConfig>(TableManager.TableType.CommonConfig, "Stamina_Max").Value1);
+		Assert.Equal("00:10:00", Singleton<TableManager>.Instance.GetConfigValue<string>("Stamina_Cycle_Time"));
 		Assert.Null(TableManager.GetData<TableHeader_Reward>(TableManager.TableType.Reward, 999));
 		Assert.Equal(5, Singleton<TableManager>.Instance.GetConfigValue<int>("Stamina_Max"));
 		Assert.True(Singleton<TableManager>.Instance.GetConfigValue<bool>("ConsentTargetedVideoAdOfferWallAfterNo"));
@@ -19,6 +22,9 @@ public class DataTests : TestWorld
 		Assert.True(StaticUtil.IsIAP(22));
 		Assert.Equal(3, Singleton<TableManager>.Instance.GetStoreItems(Enum_ItemType.Chip).Count);
 		Assert.Equal(1100, TableManager.GetTotalFee(TableManager.GetData<TableHeader_BingoStageData>(TableManager.TableType.BingoStageData, 3001)));
+		Assert.True(TableManager.IsRandomStage(4001) && !TableManager.IsRandomStage(3001));
+		Assert.Equal(3800, TableManager.GetRewardChip(TableManager.GetData<TableHeader_RandomStageData>(TableManager.TableType.RandomStageData, 4001)));
+		Assert.Equal(2200, TableManager.GetTotalFee(TableManager.GetData<TableHeader_PvPStageInfo_New3>(TableManager.TableType.PvPStageInfo_New3, 2)));
 	}
 
 	[Fact]
@@ -60,15 +66,25 @@ public class DataTests : TestWorld
 	}
 
 	[Fact]
-	public void EquipListDropsUnknownItemsAndAChangeKeepsOneOfAKind()
+	public void PlayerAndItemReadFromAMessageAndTheEquipListKeepsOneOfAKind()
 	{
 		LoadTables();
+		Message msg = new Message();
+		PackableUtil.Write(msg, new Player { ID = 7, SessionID = 70, NickName = "archer", EquipIdList = new List<int> { 101, 999 } });
 		Player player = LocalPlayer;
-		player.EquipIdList = new List<int> { 101, 999 };
+		player.SetMessage(msg);
+		Assert.Equal(70, Singleton<UserManager>.Instance.LocalUser.ID);
+		Assert.Equal("archer", player.NickName);
+		Message itemMsg = new Message();
+		PackableUtil.Write(itemMsg, new GameItem { ID = 5, TableID = 101 });
+		GameItem item = new GameItem();
+		item.SetMessage(itemMsg);
+		Assert.Equal(101, item.TableID);
+
 		player.ValidateItems();
 		Assert.Equal(new List<int> { 101 }, player.EquipIdList);
 		player.ChangeEquipItem(Singleton<TableManager>.Instance.GetItemDetailData<TableHeader_ItemBase>(102));
-		player.MakeEquipGameList(new List<GameItem> { new GameItem { TableID = 101 } });
+		player.MakeEquipGameList(new List<GameItem> { item });
 		Assert.Equal(new List<int> { 102 }, player.EquipIdList);
 		Assert.Empty(player.EquipGameList);
 	}

@@ -61,6 +61,12 @@ public class LobbyTests : TestWorld
 		Assert.True(Host.RunUntil(() => Singleton<HapticManager>.Instance.Played.Count == 1 && !TouchBlocked()));
 		Assert.Equal(HapticManager.Type.Notification_error, Singleton<HapticManager>.Instance.Played[0]);
 		Assert.Equal(chips - 30000, LocalPlayer.Chip);
+
+		// A store purchase goes through the unpaid store: it fails, the block goes, the error shows.
+		Singleton<PopupUI>.Instance.PlayTouchDefence(PopupUI.TOUCH_DEFENCE_TYPE.INAPP);
+		InAppManager.Instance.Purchase("cash_100");
+		Assert.False(TouchBlocked());
+		Assert.True(Panel<PanelPopupMessage>("PanelPopupMessage").IsIn);
 	}
 
 	[Fact]
