@@ -32,8 +32,6 @@ namespace NetworkCommon
 		private ClientProxy m_proxy;
 		private eSessionState m_state = eSessionState.None;
 
-		public eSessionState SessionState { get { return m_state; } }
-
 		protected override void OnAwake()
 		{
 			base.OnAwake();
