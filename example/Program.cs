@@ -64,6 +64,14 @@ public static class Program
 
 			if (pending == null && input.TryTake(out pending) && pending.Length == 0)
 				pending = null;
+			// The device's network going and coming back.
+			if (pending == "network off" || pending == "network on")
+			{
+				Application.internetReachability = pending == "network off" ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork;
+				Console.WriteLine("> " + pending);
+				pending = null;
+				unchanged = 0;
+			}
 			if (pending != null)
 			{
 				// A button not shown yet is waited for, as a player waits for it.

@@ -31,6 +31,7 @@ namespace NetworkCommon
 		private NetClient m_client;
 		private ClientProxy m_proxy;
 		private eSessionState m_state = eSessionState.None;
+		private bool m_offline;
 
 		protected override void OnAwake()
 		{
@@ -156,6 +157,13 @@ namespace NetworkCommon
 
 		void Update()
 		{
+			// The device losing its network reports Offline, getting it back Online.
+			bool offline = Application.internetReachability == NetworkReachability.NotReachable;
+			if (offline != m_offline)
+			{
+				m_offline = offline;
+				RaiseEvent(offline ? NetworkState.Offline : NetworkState.Online);
+			}
 			if (m_client != null)
 				m_client.FrameMove();
 		}

@@ -1,4 +1,5 @@
-// Stand-in for the engine's Application: settable data path and language, Quit recorded in HasQuit.
+// Stand-in for the engine's Application: settable data path, language and network reachability,
+// Quit recorded in HasQuit.
 using System.IO;
 
 namespace UnityEngine
@@ -15,6 +16,8 @@ namespace UnityEngine
 
 		public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
 		public static int targetFrameRate { get; set; } = -1;
+		/// <summary>The device's network; the host sets it as the device would.</summary>
+		public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 
 		/// <summary>Host API: true once Quit was called.</summary>
 		public static bool HasQuit { get; set; }
@@ -34,5 +37,10 @@ namespace UnityEngine
 	public enum SystemLanguage
 	{
 		Dutch, English, French, German, Italian, Korean, Polish, Spanish, Swedish,
+	}
+
+	public enum NetworkReachability
+	{
+		NotReachable, ReachableViaLocalAreaNetwork,
 	}
 }

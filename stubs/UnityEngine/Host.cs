@@ -103,7 +103,7 @@ namespace UnityEngine
 			return done();
 		}
 
-		/// <summary>Destroys every object, and resets time, scenes, input and the in-memory PlayerPrefs.</summary>
+		/// <summary>Destroys every object, and resets time, scenes, input, the network and the in-memory PlayerPrefs.</summary>
 		public static void Reset()
 		{
 			foreach (GameObject go in s_objects.ToArray())
@@ -122,6 +122,7 @@ namespace UnityEngine
 			SceneManagement.SceneManager.ResetScenes();
 			PlayerPrefs.ResetPrefs();
 			Application.HasQuit = false;
+			Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		}
 
 		private static bool IsLive(Component c)

@@ -196,6 +196,19 @@ public class StartTests : TestWorld
 	}
 
 	[Fact]
+	public void NetworkGoingAndComingBackShowsTheOfflineThenTheOnlineBanner()
+	{
+		GuestToMain();
+		PanelPopupFloating banner = Panel<PanelPopupFloating>("PanelPopUpFloating");
+		GameObject offline = banner.GetComponentInChildren<Animation>(true).gameObject;
+		Application.internetReachability = NetworkReachability.NotReachable;
+		Assert.True(Host.RunUntil(() => banner.IsIn && offline.activeSelf));
+		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+		Assert.True(Host.RunUntil(() => !offline.activeSelf));
+		Assert.True(banner.IsIn);
+	}
+
+	[Fact]
 	public void PingGoesOutEveryTenSecondsWhileConnected()
 	{
 		GuestToMain();
