@@ -50,6 +50,9 @@ public class Player
 	/// </summary>
 	public void ChangeEquipItem(TableHeader_ItemBase item)
 	{
+		// Only an equipment item (bow or arrow) changes the equipment.
+		if (item.ItemType != Enum_ItemType.Bow && item.ItemType != Enum_ItemType.Arrow)
+			return;
 		EquipIdList.RemoveAll(id =>
 		{
 			TableHeader_ItemBase equipped = TableManager.GetData<TableHeader_ItemBase>(TableManager.TableType.ItemBase, id);

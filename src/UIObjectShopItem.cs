@@ -45,6 +45,8 @@ public class UIObjectShopItem : MonoBehaviour
 
 		if (StaticUtil.IsIAP(m_data.ID))
 		{
+			// Blocks touches while the store works; the purchase reply or the store releases it.
+			Singleton<PopupUI>.Instance.PlayTouchDefence(PopupUI.TOUCH_DEFENCE_TYPE.INAPP);
 			InAppManager.Instance.Purchase(m_data.ProductID);
 			return;
 		}

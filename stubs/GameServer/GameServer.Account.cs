@@ -78,17 +78,13 @@ namespace GameServerStandIn
 			return new Pack_AttachResult { code = ErrCode.Success, id = player.DatabaseID, guidKey = player.Key };
 		}
 
-		// A receipt is granted once; a second restore of it is reported as a duplicate.
+		// A receipt is granted once, as a store purchase: its product is given; a second restore of
+		// it is reported as a duplicate.
 		private Packable OnRestorePurchase(ServerSession s, Pack_Purchase p)
 		{
-			ErrCode code = ErrCode.Success;
 			if (s.Player == null || string.IsNullOrEmpty(p.receipt))
-				code = ErrCode.IAP_Error_Not_Exist_InAppPurchaseInfo;
-			else if (RestoredReceipts.Contains(p.receipt))
-				code = ErrCode.Receipt_Verify_Duplicated;
-			else
-				RestoredReceipts.Add(p.receipt);
-			return new Pack_PurchaseItems { errCode = code, shopID = p.shopId };
+				return new Pack_PurchaseItems { errCode = ErrCode.IAP_Error_Not_Exist_InAppPurchaseInfo, shopID = p.shopId };
+			return OnPurchase(s, p);
 		}
 	}
 }

@@ -17,6 +17,8 @@ namespace GameServerStandIn
 		// Waiting and playing counts by PvP table id; tables without an entry count none.
 		public readonly Dictionary<int, MatchUserCountInfo> MatchUserCounts = new Dictionary<int, MatchUserCountInfo>();
 		private readonly Random m_random = new Random();
+		// The Reward row the first-purchase reward gives.
+		public int FirstPurchaseRewardID = 8;
 		public List<RankProperty> RankProperties = new List<RankProperty> { new RankProperty { rankType = Enum_RankingType.Challenge, periodNumber = 1 } };
 		// The players who play, by Facebook id, as friend lists report them.
 		public readonly Dictionary<string, SocialFriendInfo> SocialPlayers = new Dictionary<string, SocialFriendInfo>();
@@ -69,9 +71,19 @@ namespace GameServerStandIn
 			On<Pack_Int32>((RmiID)1501, OnRecvPeriodReward);
 			On<Pack_Bool>((RmiID)1502, (s, p) => Lobby(s, l =>
 			{
-				ErrCode code = l.HaveFirstPurchaseReward ? ErrCode.Success : ErrCode.NotExist_Item;
+				Pack_RecvFirstPurchaseRewardResult reply = new Pack_RecvFirstPurchaseRewardResult { errCode = l.HaveFirstPurchaseReward ? ErrCode.Success : ErrCode.NotExist_Item };
+				JsonElement row;
+				// The reward row's chips and cash are given and reported in the reply.
+				if (l.HaveFirstPurchaseReward && FindRow("Reward", FirstPurchaseRewardID, out row))
+				{
+					GiveReward(s, l, FirstPurchaseRewardID);
+					if (Int(row, "Chip") > 0)
+						reply.updatePlayerStat[CommonDefines.EPlayerStat.Chip] = Int(row, "Chip");
+					if (Int(row, "Cash") > 0)
+						reply.updatePlayerStat[CommonDefines.EPlayerStat.Cash] = Int(row, "Cash");
+				}
 				l.HaveFirstPurchaseReward = false;
-				s.Send((RmiID)1505, new Pack_RecvFirstPurchaseRewardResult { errCode = code });
+				s.Send((RmiID)1505, reply);
 				return null;
 			}));
 			On((RmiID)2500, (s, msg) => Lobby(s, l =>
@@ -88,7 +100,7 @@ namespace GameServerStandIn
 				list.Sort((a, b) => b.Record.CompareTo(a.Record));
 				return new Pack_RankRecord { code = ErrCode.Success, rankType = p.rankType, list = list };
 			}));
-			On((RmiID)2502, (s, msg) => Lobby(s, l => new Pack_MyRecord { sessionID = l.Data.SessionID, list = l.RankRecords }));
+			On((RmiID)2502, (s, msg) => Lobby(s, l => Reply(s, 2502, new Pack_MyRecord { sessionID = l.Data.SessionID, list = l.RankRecords })));
 			On<Pack_SingleStart>((RmiID)1900, (s, p) => Reply(s, 1900, new Pack_ErrCode { errCode = ErrCode.Success }));
 			On<Pack_SingleStart>((RmiID)1907, (s, p) => Reply(s, 1900, new Pack_ErrCode { errCode = ErrCode.Success }));
 			// Saga start and end, then their second form: a start with no heart left is played with a video ad.

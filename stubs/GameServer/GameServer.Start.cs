@@ -63,7 +63,7 @@ namespace GameServerStandIn
 			if (!Players.TryGetValue(p.playerID ?? string.Empty, out player) || player.InstantKey != p.guid)
 				return new Pack_FrontServerRegistResult { code = ErrCode.ID_OR_Key_MisMatch };
 			s.Player = player;
-			return new Pack_FrontServerRegistResult { code = ErrCode.Success, ticks = DateTime.Now.Ticks };
+			return new Pack_FrontServerRegistResult { code = ErrCode.Success, ticks = DateTime.UtcNow.Ticks };
 		}
 	}
 }

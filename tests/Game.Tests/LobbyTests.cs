@@ -62,9 +62,20 @@ public class LobbyTests : TestWorld
 		Assert.Equal(HapticManager.Type.Notification_error, Singleton<HapticManager>.Instance.Played[0]);
 		Assert.Equal(chips - 30000, LocalPlayer.Chip);
 
-		// A store purchase goes through the unpaid store: it fails, the block goes, the error shows.
-		Singleton<PopupUI>.Instance.PlayTouchDefence(PopupUI.TOUCH_DEFENCE_TYPE.INAPP);
-		InAppManager.Instance.Purchase("cash_100");
+		// A consumable goes to the items, not the equipment.
+		Singleton<GameObjectNetworkFrame>.Instance.RequestPurchaseItem(501);
+		Assert.True(Host.RunUntil(() => !TouchBlocked()));
+		Assert.Contains(Singleton<UserManager>.Instance.LocalUser.Items, r => r.TableID == 501);
+		Assert.DoesNotContain(501, LocalPlayer.EquipIdList);
+
+		// The shop's store button blocks touches while the unpaid store works: it fails, the block
+		// goes, the error shows.
+		bool blocked = false;
+		Panel<LoadingUI>("PanelLoading").eventIn = () => blocked = true;
+		UIObjectShopItem entry = new GameObject("entry").AddComponent<UIObjectShopItem>();
+		entry.Activate(TableManager.GetData<TableHeader_Store_New4>(TableManager.TableType.Store_New4, 21), null);
+		Click(entry, "btnBuy");
+		Assert.True(blocked);
 		Assert.False(TouchBlocked());
 		Assert.True(Panel<PanelPopupMessage>("PanelPopupMessage").IsIn);
 	}
@@ -91,7 +102,7 @@ public class LobbyTests : TestWorld
 	}
 
 	[Fact]
-	public void RankPropertiesGoAtMostOnceInTenSecondsAndRecordsFillTheRanking()
+	public void RankPropertiesGoAtMostOnceInTenSecondsAndRecordsAndOwnRecordFillTheRanking()
 	{
 		Server(l => l.RankRecords.Add(new RankUserItem { rankType = Enum_RankingType.Challenge, periodNumber = 1, SessionID = m_player.DatabaseID, Record = 12 }));
 		Regist();
@@ -104,6 +115,11 @@ public class LobbyTests : TestWorld
 		Singleton<GameObjectNetworkFrame>.Instance.RequestPeriodRankRecord(Enum_RankingType.Challenge, 1);
 		Assert.True(Host.RunUntil(() => Singleton<RankingManager>.Instance.GetMyItem(Enum_RankingType.Challenge, 1) != null));
 		Assert.Single(Singleton<RankingManager>.Instance.GetRankData(Enum_RankingType.Challenge));
+
+		// The own record reply holds the records of every period.
+		Server(l => l.RankRecords.Add(new RankUserItem { rankType = Enum_RankingType.Challenge, periodNumber = 2, SessionID = m_player.DatabaseID, Record = 9 }));
+		Singleton<GameObjectNetworkFrame>.Instance.RequestMyRankRecord();
+		Assert.True(Host.RunUntil(() => Singleton<RankingManager>.Instance.GetMyItem(Enum_RankingType.Challenge, 2) != null));
 	}
 
 	[Fact]

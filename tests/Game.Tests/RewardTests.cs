@@ -155,11 +155,15 @@ public class RewardTests : TestWorld
 	{
 		Server(l => l.HaveFirstPurchaseReward = true);
 		Regist();
+		long chips = LocalPlayer.Chip;
 		PanelPopupFirstPurchase popup = Open<PanelPopupFirstPurchase>("PanelPopupFirstPurchase");
 		Assert.True(Shown(popup, "btnReward"));
 		Assert.False(Shown(popup, "btnShop"));
 		Click(popup, "btnReward");
 		Assert.True(Host.RunUntil(() => !popup.IsIn && !Singleton<GlobalData>.Instance.HaveFristPurchaseReward));
+		Assert.Equal(chips + 3000, LocalPlayer.Chip);
+		Assert.True(Panel<PanelPopupGetItem>("PanelPopupGetItem").IsIn);
+		Assert.Contains("x3,000", UIScreen.Print());
 
 		UIPopupPanelManager.PlayPopup(popup);
 		Assert.True(Shown(popup, "btnShop"));

@@ -80,7 +80,19 @@ public class StartTests : TestWorld
 	[Fact]
 	public void GuestLoginReachesMainAndTheNextStartNeedsNoClick()
 	{
-		GuestToMain();
+		// The server clock is read as UTC whatever the device's time zone.
+		Environment.SetEnvironmentVariable("TZ", "Asia/Seoul");
+		TimeZoneInfo.ClearCachedData();
+		try
+		{
+			GuestToMain();
+			Assert.InRange((Singleton<GlobalData>.Instance.GetServerTime() - DateTime.UtcNow).TotalMinutes, -1, 1);
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable("TZ", null);
+			TimeZoneInfo.ClearCachedData();
+		}
 		string id = Singleton<LocalData>.Instance.LoadString(LocalData.DataType.PlayerID);
 
 		PlayerPrefs.Save();
@@ -227,5 +239,11 @@ public class StartTests : TestWorld
 
 		Assert.Contains("receipt-1", m_server.RestoredReceipts);
 		Assert.Empty(BillingStore.GetPurchased());
+		Assert.Equal(200, LocalPlayer.Cash);
+
+		// The same receipt again gives nothing.
+		Singleton<GameObjectNetworkFrame>.Instance.RequestRestorePurchasedItem(21, "receipt-1", 7);
+		Host.RunUntil(() => false, 20);
+		Assert.Equal(200, LocalPlayer.Cash);
 	}
 }
