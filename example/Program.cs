@@ -3,6 +3,7 @@ using System.Collections.Concurrent;
 using System.IO;
 using System.Threading;
 using GameServerStandIn;
+using NetworkCommon;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -31,15 +32,19 @@ public static class Program
 		{
 			server = new GameServer();
 			server.BuildVersion = VersionValues.BuildVersion;
+			// The Facebook stand-in's friends who play: Ann online, Ben away.
+			server.SocialPlayers["900101"] = new SocialFriendInfo { strFBUserID = "900101", i64UserID = 900101, strNickName = "Ann", i32Level = 3, i64FrontSessionID = 1, strBuildVersion = VersionValues.BuildVersion, i32Revision = int.Parse(VersionValues.ResourceVersion) };
+			server.SocialPlayers["900102"] = new SocialFriendInfo { strFBUserID = "900102", i64UserID = 900102, strNickName = "Ben", i32Level = 2, strBuildVersion = VersionValues.BuildVersion, i32Revision = int.Parse(VersionValues.ResourceVersion) };
 			server.Start();
 			UrlData.ServerUrl = server.HttpUrl;
 		}
 		else
 			UrlData.ServerUrl = "http://127.0.0.1:9/";
 
-		SceneManager.RegisterBuilder(CommonDefines.Scenes.Init.ToString(), Scenes.BuildInit);
+		SceneManager.RegisterBuilder(Scenes.Logo, Scenes.BuildLogo);
+		SceneManager.RegisterBuilder(CommonDefines.Scenes.Splash.ToString(), Scenes.BuildSplash);
 		SceneManager.RegisterBuilder(CommonDefines.Scenes.Main.ToString(), Scenes.BuildMain);
-		SceneManager.LoadScene(CommonDefines.Scenes.Init.ToString());
+		SceneManager.LoadScene(Scenes.Logo);
 
 		BlockingCollection<string> input = new BlockingCollection<string>();
 		Thread reader = new Thread(() =>
@@ -108,7 +113,6 @@ public static class Program
 		if (scene == s_scene && screen == s_screen)
 			return false;
 		if (scene != s_scene)
-			Console.WriteLine("== scene " + scene + " ==");
 		if (screen != s_screen)
 			Console.WriteLine(screen);
 		s_scene = scene;

@@ -62,7 +62,7 @@ public static class BasePhase
 		UIPopupPanelManager.CloseAll();
 		Singleton<PopupUI>.Instance.Clear();
 
-		SceneManager.LoadScene(CommonDefines.Scenes.Init.ToString());
+		SceneManager.LoadScene(CommonDefines.Scenes.Splash.ToString());
 	}
 
 	private static void ShowMessage(CommonDefines.MessageType type, string title, string msg, System.Action callbackOK)

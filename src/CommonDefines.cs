@@ -18,7 +18,7 @@ public static class CommonDefines
 
 	public enum Scenes
 	{
-		Init,
+		Splash,
 		Main,
 	}
 

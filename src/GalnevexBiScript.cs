@@ -20,6 +20,8 @@ public class GalnevexBiScript : MonoBehaviour
 			Singleton<LocalData>.Instance.SaveString(LocalData.DataType.TotalPlayTime, DateTime.UtcNow.Ticks.ToString());
 		}
 
+		// The last run's crash reports go to the file log.
+		MonoSingleton<Crashes>.Instance.Log();
 		Singleton<HapticManager>.Instance.Init();
 		Application.targetFrameRate = 60;
 		Input.multiTouchEnabled = true;

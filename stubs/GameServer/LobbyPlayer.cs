@@ -30,5 +30,9 @@ namespace GameServerStandIn
 		public bool HaveFirstPurchaseReward;
 		public int RankPropertyRequests;
 		public int ShareRequests;
+		// The friend's challenge, once sent; open until the player answers it.
+		public RegistedFriendBattleInfo Challenge;
+		public bool ChallengeOpen;
+		public int FriendPings;
 	}
 }

@@ -26,12 +26,16 @@ namespace UnityEngine
 		private static readonly Dictionary<(Type, string), MethodInfo[]> s_methods = new Dictionary<(Type, string), MethodInfo[]>();
 		internal static bool s_inFrame;
 		private static bool s_endOfFrame;
-		internal static Action s_afterFrame;
+		internal static Action s_nextFrame;
 
-		/// <summary>One frame: Start, coroutines, Invoke, Update, LateUpdate, end-of-frame coroutines, destroys.</summary>
+		/// <summary>One frame: the scene loaded last frame, Start, coroutines, Invoke, Update, LateUpdate, end-of-frame coroutines, destroys.</summary>
 		public static void Step(float deltaTime = 1f / 30f)
 		{
 			Time.Advance(deltaTime);
+			Action next = s_nextFrame;
+			s_nextFrame = null;
+			if (next != null)
+				next();
 			s_inFrame = true;
 			try
 			{
@@ -86,10 +90,6 @@ namespace UnityEngine
 				}
 			}
 			Input.EndFrame();
-			Action after = s_afterFrame;
-			s_afterFrame = null;
-			if (after != null)
-				after();
 		}
 
 		/// <summary>Steps frames, sleeping 1 ms between them so replies can arrive, until done() holds.</summary>
@@ -116,7 +116,7 @@ namespace UnityEngine
 			s_coroutines.Clear();
 			s_invokes.Clear();
 			s_destroyQueue.Clear();
-			s_afterFrame = null;
+			s_nextFrame = null;
 			Time.ResetClock();
 			Input.ResetInput();
 			SceneManagement.SceneManager.ResetScenes();

@@ -206,6 +206,7 @@ public class EngineScriptsTests : TestWorld
 		Assert.Equal(0, loads);
 
 		Host.Step(0.15f);
+		Host.Step();
 		Assert.Equal(1, loads);
 		new GameObject("Logo").AddComponent<GalnevexBiScript>();
 		for (int i = 0; i < 20; ++i)

@@ -1,6 +1,5 @@
 using System;
 using System.Net.Sockets;
-using System.Reflection;
 using Facebook.Unity;
 using GameServerStandIn;
 using Nettention.Proud;
@@ -25,23 +24,12 @@ public class StartTests : TestWorld
 		RegisterScenes();
 	}
 
+	// The scenes as the start registers them.
 	private static void RegisterScenes()
 	{
-		SceneManager.RegisterBuilder("Init", BuildInit);
-		SceneManager.RegisterBuilder("Main", () => MakeRoot());
-	}
-
-	private static void BuildInit()
-	{
-		GameObject root = MakeRoot();
-		GameObject title = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("UI/Title"));
-		title.transform.SetParent(root.transform, false);
-		title.SetActive(true);
-
-		InitScene init = new GameObject("InitScene").AddComponent<InitScene>();
-		FieldInfo field = typeof(InitScene).GetField("scriptTitle", BindingFlags.Instance | BindingFlags.NonPublic);
-		UnityEngine.Object.DestroyImmediate(((Component)field.GetValue(init)).gameObject);
-		field.SetValue(init, title.GetComponent<TitleScript>());
+		SceneManager.RegisterBuilder(Scenes.Logo, Scenes.BuildLogo);
+		SceneManager.RegisterBuilder("Splash", Scenes.BuildSplash);
+		SceneManager.RegisterBuilder("Main", Scenes.BuildMain);
 	}
 
 	private static bool Shown(string name)
@@ -55,9 +43,10 @@ public class StartTests : TestWorld
 		return SceneManager.GetActiveScene().name == "Main";
 	}
 
+	// From the logo scene, as the start loads it.
 	private static void Boot()
 	{
-		SceneManager.LoadScene("Init");
+		SceneManager.LoadScene(Scenes.Logo);
 		Assert.True(Host.RunUntil(() => Shown("btnGuestLogin") && !Shown("objWait")), UIScreen.Print());
 	}
 
@@ -74,7 +63,7 @@ public class StartTests : TestWorld
 		Boot();
 		Assert.True(Shown("btnFacebookLogin"));
 		Assert.False(string.IsNullOrEmpty(Singleton<LocalData>.Instance.LoadString(LocalData.DataType.PlayerID)));
-		Assert.Equal("Init", SceneManager.GetActiveScene().name);
+		Assert.Equal("Splash", SceneManager.GetActiveScene().name);
 	}
 
 	[Fact]
@@ -98,7 +87,7 @@ public class StartTests : TestWorld
 		PlayerPrefs.Save();
 		Host.Reset();
 		RegisterScenes();
-		SceneManager.LoadScene("Init");
+		SceneManager.LoadScene("Splash");
 		Assert.True(Host.RunUntil(InMain), UIScreen.Print());
 		Assert.Equal(id, Singleton<LocalData>.Instance.LoadString(LocalData.DataType.PlayerID));
 	}
@@ -143,11 +132,55 @@ public class StartTests : TestWorld
 	public void OfflineButtonRestartsOnTheShippedTables()
 	{
 		// The button shows while the client connects.
-		SceneManager.LoadScene("Init");
+		SceneManager.LoadScene("Splash");
 		Assert.True(Host.RunUntil(() => Shown("btnOffline")));
 		Assert.True(UIScreen.Click("btnOffline"));
 		Assert.True(Host.RunUntil(InMain), UIScreen.Print());
 		Assert.Equal(CommonDefines.GameMode.Offline, Singleton<GlobalData>.Instance.game_mode);
+		// The lobby shows the offline bar.
+		Assert.True(Host.RunUntil(() => Shown("btnStamina") && !Shown("btnTicket")));
+	}
+
+	[Fact]
+	public void LobbyMenuOpensTheRewardCenterAndTheItemBarShowsItsChips()
+	{
+		GuestToMain();
+		UIObjectProfile bar = UnityEngine.Object.FindObjectOfType<UIObjectProfile>();
+		Assert.True(Host.RunUntil(() => Label(bar, "labelChip") == "50,000"));
+		Assert.True(UIScreen.Click("btnRewardCenter"));
+		Assert.True(Singleton<PopupUI>.Instance.GetPanel("PanelPopupRewardCenter").IsIn);
+		Assert.True(UIScreen.Click("btnReward"));
+		Assert.True(Host.RunUntil(() => Label(bar, "labelChip") == "50,500"), UIScreen.Print());
+	}
+
+	[Fact]
+	public void FriendChallengeOffersChipsWhenTooFewElseOkReplies()
+	{
+		m_server.SocialPlayers["900101"] = new SocialFriendInfo { strFBUserID = "900101", i64UserID = 900101, i64FrontSessionID = 1 };
+		FB.TestUserId = "900001";
+		Boot();
+		Assert.True(UIScreen.Click("btnFacebookLogin"));
+		Assert.True(Host.RunUntil(InMain), UIScreen.Print());
+		LobbyPlayer lobby = m_server.GetLobby(m_server.FacebookAccounts["900001"]);
+
+		// Stage 3 costs 11,000: with fewer chips OK offers a chip pack and sends no reply.
+		Assert.True(Host.RunUntil(() => UIScreen.Print().Contains("Ann challenges you on stage 3. Accept?")), UIScreen.Print());
+		LocalPlayer.Chip = 8000;
+		Assert.True(UIScreen.Click("btnOK"));
+		Assert.True(Host.RunUntil(() => Singleton<PopupUI>.Instance.GetPanel("PanelPopupExchange").IsIn));
+		Assert.True(UIScreen.Click("btnClose"));
+
+		// The friend asks again; with enough chips OK replies and the friend starts the match.
+		lock (m_server.Lock)
+		{
+			lobby.Challenge = null;
+			lobby.FriendPings = 0;
+		}
+		LocalPlayer.Chip = 50000;
+		Assert.True(Host.RunUntil(() => Singleton<PopupUI>.Instance.GetPanel("PanelPopupMessage").IsIn));
+		Assert.True(UIScreen.Click("btnOK"));
+		Assert.True(Host.RunUntil(() => Singleton<GlobalData>.Instance.selected_pvp_id == 3));
+		Assert.False(lobby.ChallengeOpen);
 	}
 
 	[Fact]
@@ -155,7 +188,7 @@ public class StartTests : TestWorld
 	{
 		m_server.Stop();
 		UrlData.ServerUrl = "http://127.0.0.1:9";
-		SceneManager.LoadScene("Init");
+		SceneManager.LoadScene("Splash");
 		Assert.True(Host.RunUntil(() => Shown("PanelPopupOfflineMode")), UIScreen.Print());
 
 		Assert.True(UIScreen.Click("btnOffline"));
@@ -166,7 +199,7 @@ public class StartTests : TestWorld
 	public void MaintenancePopupShowsItsEndAndOffersOfflineMode()
 	{
 		m_server.MaintenanceText = "2030-01-02 03:04:05";
-		SceneManager.LoadScene("Init");
+		SceneManager.LoadScene("Splash");
 		Assert.True(Host.RunUntil(() => Shown("PanelPopupMaintanence")), UIScreen.Print());
 		Assert.Contains("2030", UIScreen.Print());
 

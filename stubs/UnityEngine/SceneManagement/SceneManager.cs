@@ -36,7 +36,7 @@ namespace UnityEngine.SceneManagement
 			LoadScene(sceneName, LoadSceneMode.Single);
 		}
 
-		/// <summary>Inside a frame the load happens at the frame's end; outside one, at once.</summary>
+		/// <summary>Inside a frame the load happens at the next frame's start, as the engine loads it; outside one, at once.</summary>
 		public static void LoadScene(string sceneName, LoadSceneMode mode)
 		{
 			if (!s_builders.TryGetValue(sceneName, out Action build))
@@ -45,7 +45,7 @@ namespace UnityEngine.SceneManagement
 				return;
 			}
 			if (Host.s_inFrame)
-				Host.s_afterFrame += () => Load(sceneName, mode, build);
+				Host.s_nextFrame += () => Load(sceneName, mode, build);
 			else
 				Load(sceneName, mode, build);
 		}
