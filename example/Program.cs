@@ -113,6 +113,7 @@ public static class Program
 		if (scene == s_scene && screen == s_screen)
 			return false;
 		if (scene != s_scene)
+			Console.WriteLine("== scene " + scene + " ==");
 		if (screen != s_screen)
 			Console.WriteLine(screen);
 		s_scene = scene;
