@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.IO;
 using System.Threading;
 using GameServerStandIn;
@@ -16,7 +17,11 @@ public static class Program
 {
 	private const int SETTLE_FRAMES = 300;
 	private const int AFTER_INPUT_FRAMES = 3000;
-	private const int MAX_FRAMES = 20000;
+	private const int WAIT_FRAMES = 5000;
+	private const int MAX_FRAMES = 200000;
+	// A drag moves the touch over this many frames.
+	private const int DRAG_FRAMES = 5;
+	private static readonly Vector2 TOUCH_START = new Vector2(360f, 640f);
 
 	private static string s_screen = string.Empty;
 	private static string s_scene = string.Empty;
@@ -44,6 +49,7 @@ public static class Program
 		SceneManager.RegisterBuilder(Scenes.Logo, Scenes.BuildLogo);
 		SceneManager.RegisterBuilder(CommonDefines.Scenes.Splash.ToString(), Scenes.BuildSplash);
 		SceneManager.RegisterBuilder(CommonDefines.Scenes.Main.ToString(), Scenes.BuildMain);
+		SceneManager.RegisterBuilder(CommonDefines.Scenes.InGame.ToString(), Scenes.BuildInGame);
 		SceneManager.LoadScene(Scenes.Logo);
 
 		BlockingCollection<string> input = new BlockingCollection<string>();
@@ -61,8 +67,13 @@ public static class Program
 		int waited = 0;
 		int unchanged = 0;
 		int afterInput = 0;
+		// The touches of the frames to come, one frame each.
+		Queue<Touch[]> touches = new Queue<Touch[]>();
+		Vector2 touchPos = TOUCH_START;
 		for (int frame = 0; frame < MAX_FRAMES && !Application.HasQuit; ++frame)
 		{
+			if (touches.Count > 0)
+				Input.SetTouches(touches.Dequeue());
 			Host.Step();
 			Thread.Sleep(1);
 			unchanged = PrintIfChanged() ? 0 : unchanged + 1;
@@ -77,7 +88,31 @@ public static class Program
 				pending = null;
 				unchanged = 0;
 			}
-			if (pending != null)
+			// A drag waits for the game to take touches (the player's shot), then moves the touch and
+			// holds it; a release lifts it.
+			string[] words = pending != null ? pending.Split(' ') : new string[0];
+			if (words.Length == 3 && words[0] == "drag" && DragProcessor.IsActivated && touches.Count == 0)
+			{
+				Vector2 delta = new Vector2(float.Parse(words[1]), float.Parse(words[2])) / DRAG_FRAMES;
+				touchPos = TOUCH_START;
+				touches.Enqueue(new[] { new Touch { position = touchPos, phase = TouchPhase.Began } });
+				for (int i = 0; i < DRAG_FRAMES; ++i)
+				{
+					touchPos += delta;
+					touches.Enqueue(new[] { new Touch { position = touchPos, deltaPosition = delta, phase = TouchPhase.Moved } });
+				}
+				touches.Enqueue(new[] { new Touch { position = touchPos, phase = TouchPhase.Stationary } });
+				Console.WriteLine("> " + pending);
+				pending = null;
+			}
+			else if (pending == "release" && touches.Count == 0)
+			{
+				touches.Enqueue(new[] { new Touch { position = touchPos, phase = TouchPhase.Ended } });
+				touches.Enqueue(new Touch[0]);
+				Console.WriteLine("> " + pending);
+				pending = null;
+			}
+			else if (pending != null && words[0] != "drag" && pending != "release")
 			{
 				// A button not shown yet is waited for, as a player waits for it.
 				if (UIScreen.Click(pending))
@@ -86,14 +121,14 @@ public static class Program
 					pending = null;
 					waited = 0;
 				}
-				else if (++waited > MAX_FRAMES / 4)
+				else if (++waited > WAIT_FRAMES)
 				{
 					Console.WriteLine("> " + pending + ": no such button");
 					pending = null;
 					waited = 0;
 				}
 			}
-			else if (input.IsCompleted && (unchanged >= SETTLE_FRAMES || ++afterInput >= AFTER_INPUT_FRAMES))
+			else if (pending == null && input.IsCompleted && (unchanged >= SETTLE_FRAMES || ++afterInput >= AFTER_INPUT_FRAMES))
 				break;
 		}
 		if (Application.HasQuit)

@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// The scenes of the start, as the host builds them: Logo (the publisher logo), Splash (the title and
-/// InitScene) and Main (the lobby).
+/// InitScene), Main (the lobby) and InGame (the match).
 /// </summary>
 public static class Scenes
 {
@@ -45,6 +45,37 @@ public static class Scenes
 		// The picker is shown and hidden as a whole.
 		Wire(picker, "goRootCoins", picker.gameObject);
 		picker.gameObject.SetActive(false);
+	}
+
+	/// <summary>
+	/// The match: the field with its target 70 m ahead, a shooter for each player side by side, the
+	/// aim rig at the first shooter, the input, the arrow pool and the AI. The HUD loads as it starts.
+	/// </summary>
+	public static void BuildInGame()
+	{
+		MakeRoot();
+		new GameObject("InGameManager").AddComponent<InGameManager>();
+		FieldManager field = new GameObject("FieldManager").AddComponent<FieldManager>();
+		GameObject target = Child(field.transform, "Target", new Vector3(0f, 1.5f, 70f));
+		target.AddComponent<TargetObject>();
+		target.transform.localScale = new Vector3(1.22f, 1.22f, 1f);
+		ShooterManager shooters = new GameObject("ShooterManager").AddComponent<ShooterManager>();
+		Child(shooters.transform, "Shooter0", new Vector3(-1f, 1.5f, 0f)).AddComponent<Shooter>();
+		Child(shooters.transform, "Shooter1", new Vector3(1f, 1.5f, 0f)).AddComponent<Shooter>();
+		GameObject pivot = Child(null, "AimPivot", new Vector3(-1f, 1.5f, 0f));
+		Child(Child(pivot.transform, "AimParent", Vector3.zero).transform, "Aim", Vector3.zero).AddComponent<AimController>();
+		new GameObject("InputManager").AddComponent<InputManager>();
+		ArrowManager arrows = new GameObject("ArrowManager").AddComponent<ArrowManager>();
+		Wire(arrows, "prefabArrow", Resources.Load("Prefab/Arrow"));
+		new GameObject("AIManager").AddComponent<AIManager>();
+	}
+
+	private static GameObject Child(Transform parent, string name, Vector3 position)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.SetParent(parent, false);
+		go.transform.localPosition = position;
+		return go;
 	}
 
 	private static GameObject MakeRoot()

@@ -20,6 +20,7 @@ public static class CommonDefines
 	{
 		Splash,
 		Main,
+		InGame,
 	}
 
 	/// <summary>

@@ -1,4 +1,8 @@
 using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using NetworkCommon;
+using TableHeader;
 
 /// <summary>
 /// Keeps the state of the running match as the match notices give it; the HUD reads it from here.
@@ -29,6 +33,12 @@ public class InGameManager : VolatileMonoSingleton<InGameManager>
 	AimController m_aim;
 	InputManager m_input;
 	bool m_isAiming;
+	bool m_isPlaying;
+
+	const int ARROW_POOL_COUNT = 4;
+	const float ARROW_SPEED = 70f;
+	// The result stays on screen this long before the lobby.
+	const float LOBBY_DELAY = 3f;
 
 	public bool IsExtendedMode()
 	{
@@ -50,6 +60,12 @@ public class InGameManager : VolatileMonoSingleton<InGameManager>
 		m_isWindBreak = enabled;
 	}
 
+	// The drags of this match go with it.
+	protected override void OnDestroyed()
+	{
+		DragProcessor.ClearAll();
+	}
+
 	public void SetAim(AimController aim, InputManager input)
 	{
 		m_aim = aim;
@@ -67,8 +83,9 @@ public class InGameManager : VolatileMonoSingleton<InGameManager>
 		m_isAiming = aiming;
 		if (aiming)
 		{
+			m_aim.AimCancel();
 			m_aim.OnReady();
-			m_input.SetEvent(pos => m_aim.BeginTouch(), null, pos => m_aim.EndTouch());
+			m_input.SetEvent(pos => OnTouch(), null, pos => OnRelease());
 		}
 		else
 		{
@@ -87,6 +104,61 @@ public class InGameManager : VolatileMonoSingleton<InGameManager>
 		StartTeamIndex = index;
 		TurnIndex = index;
 		IsReadyToShot = true;
+		if (!m_isPlaying)
+			Play();
+	}
+
+	/// <summary>
+	/// The match starts: the HUD of its stage, the arrows, each player's shooter and the aim's input.
+	/// </summary>
+	void Play()
+	{
+		m_isPlaying = true;
+		TableHeader_PvPStageInfo_New3 stage = TableManager.GetData<TableHeader_PvPStageInfo_New3>(TableManager.TableType.PvPStageInfo_New3, MatchInfo.pvpTableID);
+		IngameData data = new IngameData { rule_type = stage.PlayRule, max_round = stage.MaxRound, fire_per_turn = stage.FirePerTurn };
+		InGameUI.Instance.Load(data, Singleton<TableManager>.Instance.GetConfigValue<float>("PvPRoundTime"), false);
+		InGameUI.Instance.Play();
+		ArrowManager.Instance.InitPool(ARROW_POOL_COUNT);
+		Shooter[] shooters = ShooterManager.Instance.GetComponentsInChildren<Shooter>(true);
+		for (int i = 0; i < shooters.Length && i < MatchInfo.sessionIDs.Count; i++)
+			shooters[i].SessionID = MatchInfo.sessionIDs[i];
+		SetAim(FindObjectOfType<AimController>(), FindObjectOfType<InputManager>());
+	}
+
+	void OnTouch()
+	{
+		m_aim.BeginTouch();
+		MonoSingleton<SessionManager>.Instance.SendRelayMessage(CommonDefines.RelayProtocol.OnPull, Singleton<UserManager>.Instance.LocalUser.playerData.SessionID, true);
+	}
+
+	/// <summary>
+	/// Letting go shoots: where the aim meets the target, in rates of the target's radius from its
+	/// centre, goes to the match, and an arrow leaves the player's shooter along the aim.
+	/// </summary>
+	void OnRelease()
+	{
+		m_aim.EndTouch();
+		Player player = Singleton<UserManager>.Instance.LocalUser.playerData;
+		Shooter shooter = ShooterManager.Instance.GetShooter(player);
+		Transform target = FieldManager.Instance.GetComponentInChildren<TargetObject>().transform;
+		Vector3 dir = m_aim.m_aimTrans.rotation * Vector3.forward;
+		Vector3 hit = shooter.FireStartPos + dir * ((target.position.z - shooter.FireStartPos.z) / dir.z);
+		float radius = target.localScale.x * 0.5f;
+		ShootData shot = new ShootData { x = (hit.x - target.position.x) / radius, y = (hit.y - target.position.y) / radius, z = hit.z };
+		MonoSingleton<SessionManager>.Instance.SendRelayMessage(CommonDefines.RelayProtocol.OnFire, player.SessionID, shot);
+		Launch(shooter, dir);
+	}
+
+	// An arrow of the shooter's equipped kind flies from it; it goes back to the pool at the hit.
+	void Launch(Shooter shooter, Vector3 dir)
+	{
+		Player player = Singleton<UserManager>.Instance.GetPlayerData(shooter.SessionID);
+		int arrowID = player.EquipIdList.Find(id => Singleton<TableManager>.Instance.GetItemShapeData<TableHeader_ArrowResource>(id) != null);
+		ArrowObject arrow = ArrowManager.Instance.GetArrow(arrowID, false);
+		if (arrow == null)
+			return;
+		arrow.transform.position = shooter.FireStartPos;
+		arrow.RigidBody.velocity = dir * ARROW_SPEED;
 	}
 
 	public void SetMatchRandomInfo(NetworkCommon.Pack_MatchRandomStageField packet)
@@ -102,6 +174,7 @@ public class InGameManager : VolatileMonoSingleton<InGameManager>
 	public void SetFireEvent(NetworkCommon.Pack_HitSync packet)
 	{
 		m_listFireEvent.Add(packet);
+		ArrowManager.Instance.ClearArrows();
 		// A shot ends the turn; the next one waits for the round sync.
 		PassTurn(packet.sessionID);
 	}
@@ -142,6 +215,11 @@ public class InGameManager : VolatileMonoSingleton<InGameManager>
 	{
 		m_dicPull[id] = false;
 		m_listFire.Add(new KeyValuePair<long, NetworkCommon.ShootData>(id, data));
+		// The other player's arrow flies to where its shot meets the target.
+		Shooter shooter = ShooterManager.Instance.GetShooter(Singleton<UserManager>.Instance.GetPlayerData(id));
+		Transform target = FieldManager.Instance.GetComponentInChildren<TargetObject>().transform;
+		Vector3 hit = target.position + new Vector3(data.x, data.y, 0f) * (target.localScale.x * 0.5f);
+		Launch(shooter, (hit - shooter.FireStartPos).normalized);
 	}
 
 	public void SetPlayerOut()
@@ -153,5 +231,12 @@ public class InGameManager : VolatileMonoSingleton<InGameManager>
 	{
 		GameEnd = packet;
 		IsReadyToShot = false;
+		Invoke("BackToLobby", LOBBY_DELAY);
+	}
+
+	void BackToLobby()
+	{
+		InGameUI.Instance.Clear();
+		SceneManager.LoadScene(CommonDefines.Scenes.Main.ToString());
 	}
 }

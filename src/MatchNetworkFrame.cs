@@ -80,6 +80,9 @@ public class MatchNetworkFrame : Singleton<MatchNetworkFrame>, IMessageListener
     [ProtocolMethod( RmiMatchEnter )]
     void OnMatchEnter(Pack_ErrCode packet)
     {
+        // The match scene loads before the match notices that follow are handled.
+        if (packet.errCode == ErrCode.Succeed)
+            UnityEngine.SceneManagement.SceneManager.LoadScene(CommonDefines.Scenes.InGame.ToString());
     }
 
     /// <summary>

@@ -3,12 +3,21 @@ using System.Collections.Generic;
 using TableHeader;
 
 /// <summary>
-/// Lobby panel to choose a game mode; shows how many social friends are online, and each friend
-/// notice as it comes, one message at a time.
+/// Lobby panel to choose a game mode: a free battle on each PvP stage (button i is stage i + 1) with
+/// its fee. It shows how many social friends are online, and each friend notice as it comes, one
+/// message at a time.
 /// </summary>
 public class PanelModeSelect : UIPopupPanel
 {
 	[SerializeField] private UILabel labelOnlineCount;
+	[SerializeField] private GameObject[] btnFreeBattles;
+	[SerializeField] private UILabel[] labelFees;
+
+	private void Awake()
+	{
+		for (int i = 0; i < btnFreeBattles.Length; i++)
+			UIEventListener.Get(btnFreeBattles[i]).onClick = OnClickBtn;
+	}
 
 	public void UpdateOnlineCount()
 	{
@@ -19,6 +28,28 @@ public class PanelModeSelect : UIPopupPanel
 	{
 		base.OnIn(isFirstCall);
 		UpdateOnlineCount();
+		for (int i = 0; i < btnFreeBattles.Length; i++)
+		{
+			TableHeader_PvPStageInfo_New3 stage = TableManager.GetData<TableHeader_PvPStageInfo_New3>(TableManager.TableType.PvPStageInfo_New3, i + 1);
+			btnFreeBattles[i].SetActive(stage != null);
+			if (stage != null)
+				labelFees[i].text = TableManager.GetTotalFee(stage).ToString("#,0");
+		}
+	}
+
+	// A stage the player cannot pay for is refused with a message.
+	private void OnClickBtn(GameObject btn)
+	{
+		MonoSingleton<SoundManager>.Instance.PlayBtnSE(btn);
+		TableHeader_PvPStageInfo_New3 stage = TableManager.GetData<TableHeader_PvPStageInfo_New3>(TableManager.TableType.PvPStageInfo_New3, System.Array.IndexOf(btnFreeBattles, btn) + 1);
+		if (Singleton<UserManager>.Instance.LocalUser.playerData.Chip < TableManager.GetTotalFee(stage))
+		{
+			PanelPopupMessage popup = Singleton<PopupUI>.Instance.GetPanel<PanelPopupMessage>("PanelPopupMessage");
+			popup.SetData(CommonDefines.MessageType.OK, I2.Loc.LocalizationManager.GetTermTranslation("NotEnough_Money"), null);
+			UIPopupPanelManager.PlayPopup(popup);
+			return;
+		}
+		Singleton<MatchNetworkFrame>.Instance.RequestStartFreeBattle(stage.ID);
 	}
 
 	private void Update()

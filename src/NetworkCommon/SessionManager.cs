@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Interface.Event;
 using Nettention.Proud;
 using UnityEngine;
@@ -32,6 +33,7 @@ namespace NetworkCommon
 		private ClientProxy m_proxy;
 		private eSessionState m_state = eSessionState.None;
 		private bool m_offline;
+		private readonly List<KeyValuePair<RmiID, Message>> m_held = new List<KeyValuePair<RmiID, Message>>();
 
 		protected override void OnAwake()
 		{
@@ -80,7 +82,16 @@ namespace NetworkCommon
 			client.Connect(ip, port);
 		}
 
+		// Messages that come while a scene loads wait for its objects, in order.
 		private void OnReceived(RmiID id, Message msg)
+		{
+			if (Application.isLoadingLevel || m_held.Count > 0)
+				m_held.Add(new KeyValuePair<RmiID, Message>(id, msg));
+			else
+				Dispatch(id, msg);
+		}
+
+		private void Dispatch(RmiID id, Message msg)
 		{
 			if (id == RmiRelay)
 				MessageListener.DispatchRelay(msg);
@@ -152,6 +163,7 @@ namespace NetworkCommon
 		public void Clear()
 		{
 			Disconnect();
+			m_held.Clear();
 			m_state = eSessionState.None;
 		}
 
@@ -163,6 +175,12 @@ namespace NetworkCommon
 			{
 				m_offline = offline;
 				RaiseEvent(offline ? NetworkState.Offline : NetworkState.Online);
+			}
+			while (m_held.Count > 0 && !Application.isLoadingLevel)
+			{
+				KeyValuePair<RmiID, Message> held = m_held[0];
+				m_held.RemoveAt(0);
+				Dispatch(held.Key, held.Value);
 			}
 			if (m_client != null)
 				m_client.FrameMove();

@@ -121,11 +121,14 @@ namespace GameServerStandIn
 				m_sessions.Remove(session);
 		}
 
-		// Echoes a relay message to the players of the sender's match.
+		// Echoes a relay message to the players of the sender's match; a match played here reads it.
 		private void OnRelay(ServerSession s, Message msg)
 		{
 			foreach (ServerSession target in s.MatchPlayers ?? new List<ServerSession> { s })
 				target.Send(SessionManager.RmiRelay, new Message(msg.ToArray()));
+			MatchState match;
+			if (m_matches.TryGetValue(s, out match))
+				OnMatchRelay(s, match, msg);
 		}
 
 		private void StartHttp()

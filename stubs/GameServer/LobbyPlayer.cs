@@ -8,8 +8,11 @@ namespace GameServerStandIn
 {
 	public class LobbyPlayer
 	{
-		public Player Data = new Player { NickName = "Guest", Level = 1, Chip = 50000, Cash = 100, Stamina = 5 };
-		public List<GameItem> Items = new List<GameItem>();
+		// Every archer starts with the basic bow and arrow, held and equipped.
+		public static readonly int[] StartGear = { 101, 201 };
+
+		public Player Data = new Player { NickName = "Guest", Level = 1, Chip = 50000, Cash = 100, Stamina = 5, EquipIdList = new List<int>(StartGear) };
+		public List<GameItem> Items = new List<GameItem> { new GameItem { ID = 1, TableID = StartGear[0], DurablePoint = 1 }, new GameItem { ID = 2, TableID = StartGear[1], DurablePoint = 1 } };
 		public List<PlayHistory> Histories = new List<PlayHistory>();
 		public List<SingleHistory> SingleHistories = new List<SingleHistory>();
 		public List<GiftInfo> Gifts = new List<GiftInfo>();

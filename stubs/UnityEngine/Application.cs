@@ -1,5 +1,5 @@
 // Stand-in for the engine's Application: settable data path, language and network reachability,
-// Quit recorded in HasQuit.
+// whether a scene load is pending, Quit recorded in HasQuit.
 using System.IO;
 
 namespace UnityEngine
@@ -18,6 +18,12 @@ namespace UnityEngine
 		public static int targetFrameRate { get; set; } = -1;
 		/// <summary>The device's network; the host sets it as the device would.</summary>
 		public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
+
+		/// <summary>A scene load asked for this frame is still to come.</summary>
+		public static bool isLoadingLevel
+		{
+			get { return SceneManagement.SceneManager.s_loading; }
+		}
 
 		/// <summary>Host API: true once Quit was called.</summary>
 		public static bool HasQuit { get; set; }

@@ -5,6 +5,7 @@ namespace UnityEngine
 	{
 		Began,
 		Moved,
+		Stationary,
 		Ended,
 		Canceled,
 	}

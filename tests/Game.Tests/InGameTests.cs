@@ -26,22 +26,91 @@ public class InGameTests : TestWorld
 		base.Dispose();
 	}
 
-	// Logs in to the server stand-in and opens a match HUD.
+	// Logs in to the server stand-in; the match scene loads as a match is entered.
 	private void LogIn()
 	{
 		Connect();
 		Regist();
-		new GameObject("InGameManager").AddComponent<InGameManager>();
-		LoadHud(CommonDefines.PlayRules.MatchPoints);
+		RegisterScenes();
 	}
 
 	private static InGameManager StartFreeBattle()
 	{
 		Singleton<MatchNetworkFrame>.Instance.RequestStartFreeBattle(1);
-		InGameManager game = InGameManager.Instance_noneCreate;
-		Assert.True(Host.RunUntil(() => game.TurnIndex == 0 && game.MatchInfo != null));
+		Assert.True(Host.RunUntil(() => InGameManager.Instance_noneCreate != null && InGameManager.Instance_noneCreate.TurnIndex == 0));
 		Host.Step();
-		return game;
+		return InGameManager.Instance_noneCreate;
+	}
+
+	// The hits and penalties the stand-in sends, as a HUD would read them.
+	class MatchLog
+	{
+		public readonly System.Collections.Generic.List<HitInfo> Hits = new System.Collections.Generic.List<HitInfo>();
+		public readonly System.Collections.Generic.List<long> Shooters = new System.Collections.Generic.List<long>();
+		public Pack_TimeOutPenalty Penalty;
+		public Pack_MatchEnd End;
+		public MessageListener Listener;
+		public MatchLog() { Listener = new MessageListener(this); }
+		[ProtocolMethod((Nettention.Proud.RmiID)2006, eMethodSequence.Third)]
+		void OnHit(Pack_HitSync p) { Shooters.Add(p.sessionID); Hits.AddRange(p.hitList); }
+		[ProtocolMethod((Nettention.Proud.RmiID)2010, eMethodSequence.Third)]
+		void OnPenalty(Pack_TimeOutPenalty p) { Penalty = p; }
+		[ProtocolMethod((Nettention.Proud.RmiID)2007, eMethodSequence.Third)]
+		void OnEnd(Pack_MatchEnd p) { End = p; }
+	}
+
+	// A sideways drag and a release on the player's shot, as a touch screen gives them.
+	private static void Shoot(float dx)
+	{
+		Assert.True(Host.RunUntil(() => DragProcessor.IsActivated));
+		Drag(new Vector2(dx / 5, 0), 5);
+		Input.SetTouches(new Touch { position = new Vector2(300 + dx, 300), phase = TouchPhase.Ended });
+		Host.Step();
+		Input.SetTouches();
+		Host.Step();
+	}
+
+	[Fact]
+	public void FreeBattleFromTheLobbyIsShotToItsEndAndPaysItsChips()
+	{
+		StartGame();
+		GuestToMain();
+		MatchLog log = new MatchLog();
+		Assert.True(UIScreen.Click("btnFreeBattles0"));
+		// Near the middle, straight ahead (1 m left of the centre: off the target), near the middle.
+		foreach (float dx in new[] { 650f, 0f, 650f })
+		{
+			int hits = log.Hits.Count;
+			Shoot(dx);
+			Assert.True(Host.RunUntil(() => log.Hits.Count == hits + 2 || log.End != null), UIScreen.Print());
+			Assert.Equal(LocalPlayer.SessionID, log.Shooters[hits]);
+			Assert.True(dx == 0 ? log.Hits[hits].point == 0 : log.Hits[hits].point >= 7, "scored " + log.Hits[hits].point);
+			Assert.Equal(GameServerStandIn.GameServer.RivalSessionID, log.Shooters[hits + 1]);
+		}
+		Assert.True(Host.RunUntil(() => log.End != null && InScene("Main")), UIScreen.Print());
+		bool won = log.End.winnerSessionID == LocalPlayer.SessionID;
+		UIObjectProfile bar = UnityEngine.Object.FindObjectOfType<UIObjectProfile>();
+		Assert.True(Host.RunUntil(() => Label(bar, "labelChip") == (won ? "50,400" : "49,450")), UIScreen.Print());
+		log.Listener.RemoveListener();
+	}
+
+	[Fact]
+	public void TurnNotShotInTheRoundTimeGetsThePenalty()
+	{
+		StartGame();
+		GuestToMain();
+		MatchLog log = new MatchLog();
+		Assert.True(UIScreen.Click("btnFreeBattles0"));
+		Assert.True(Host.RunUntil(() => InGameManager.Instance_noneCreate != null && InGameManager.Instance_noneCreate.TurnIndex == 0));
+		InGameManager game = InGameManager.Instance_noneCreate;
+		// The round time is 20 s; the client's pings every 10 s are the stand-in's clock.
+		for (int i = 0; i < 30 * 20; ++i)
+			Host.Step();
+		Assert.Null(log.Penalty);
+		Assert.True(Host.RunUntil(() => log.Penalty != null && game.TurnIndex == 1));
+		Assert.Equal(LocalPlayer.SessionID, log.Penalty.sessionID);
+		Assert.Empty(log.Hits);
+		log.Listener.RemoveListener();
 	}
 
 	private static InGameUI LoadHud(CommonDefines.PlayRules rule, CommonDefines.TutorialType tuto = CommonDefines.TutorialType.None)
@@ -67,31 +136,9 @@ public class InGameTests : TestWorld
 	}
 
 	[Fact]
-	public void FreeBattleNoticesReachManagerAndHud()
-	{
-		LogIn();
-		InGameManager game = StartFreeBattle();
-
-		Assert.Equal(1, game.MatchInfo.pvpTableID);
-		Assert.Equal("AI", Singleton<UserManager>.Instance.RivalUser.playerData.NickName);
-		Assert.True(game.IsTurnPlayer(LocalPlayer.SessionID));
-		// Set 1 on the banner, and the turn timer counting down from 10.
-		string screen = UIScreen.Print();
-		Assert.Contains("Panel InGamePvPSet", screen);
-		Assert.Contains("\"1\"", screen);
-		Assert.Contains("\"9\"", screen);
-
-		m_server.SendHit(9);
-		Assert.True(Host.RunUntil(() => game.TurnIndex == 1 && game.m_listFireEvent.Count == 0));
-		Assert.False(game.IsTurnPlayer(LocalPlayer.SessionID));
-		Assert.Equal("IngameNum9", Find<UISprite>("sprScoreEff").spriteName);
-	}
-
-	[Fact]
 	public void FriendBattleStartsOnlyWithFriendWhoPlays()
 	{
 		LogIn();
-		InGameManager game = InGameManager.Instance_noneCreate;
 		Singleton<MatchNetworkFrame>.Instance.RequestFriendBattle("nobody", 2);
 		Host.RunUntil(() => false, 30);
 		Assert.Empty(Singleton<FriendVsManager>.Instance.m_listNoti);
@@ -104,27 +151,10 @@ public class InGameTests : TestWorld
 		Assert.Equal(FriendVsManager.NotiType.FinalReply, noti.type);
 
 		Singleton<MatchNetworkFrame>.Instance.RequestFinalReplyFriendBattle(noti.i64UserID, noti.strFBUserID, noti.key_value);
-		Assert.True(Host.RunUntil(() => game.TurnIndex == 0));
+		Assert.True(Host.RunUntil(() => InGameManager.Instance_noneCreate != null && InGameManager.Instance_noneCreate.TurnIndex == 0));
 		Assert.Equal(2, Singleton<GlobalData>.Instance.selected_pvp_id);
 		Assert.Equal(2000, Singleton<GlobalData>.Instance.entry_fee);
 		Assert.Equal("Robin", Singleton<UserManager>.Instance.RivalUser.playerData.NickName);
-	}
-
-	// Builds the aim rig under a pivot: pivot / parent / AimController.
-	private static AimController MakeAim()
-	{
-		new GameObject("ShooterManager").AddComponent<ShooterManager>();
-		GameObject pivot = new GameObject("pivot");
-		GameObject parent = new GameObject("parent");
-		parent.transform.SetParent(pivot.transform, false);
-		GameObject obj = new GameObject("aim");
-		obj.transform.SetParent(parent.transform, false);
-		AimController aim = obj.AddComponent<AimController>();
-		aim.m_aimTrans = new GameObject("aimNode").transform;
-		aim.m_aimTrans.SetParent(obj.transform, false);
-		Host.Step();
-		aim.Init(-5, 5, -5, 5);
-		return aim;
 	}
 
 	private static void Drag(Vector2 delta, int frames)
@@ -138,15 +168,21 @@ public class InGameTests : TestWorld
 		}
 	}
 
+	// The aim's turn to the right, in degrees.
+	private static float Yaw(AimController aim)
+	{
+		return Mathf.DeltaAngle(0f, aim.m_aimTrans.eulerAngles.y);
+	}
+
 	[Fact]
 	public void DragAimsOnlyOnOwnShotAndFollowsSensitivity()
 	{
 		LocalPlayer.SessionID = 5;
-		InGameManager game = new GameObject("InGameManager").AddComponent<InGameManager>();
-		game.SetMatchInfo(new Pack_MatchInfo { sessionIDs = { 6, 5 } });
-		AimController aim = MakeAim();
-		InputManager input = new GameObject("input").AddComponent<InputManager>();
-		game.SetAim(aim, input);
+		Scenes.BuildInGame();
+		InGameManager game = InGameManager.Instance_noneCreate;
+		AimController aim = UnityEngine.Object.FindObjectOfType<AimController>();
+		game.SetMatchInfo(new Pack_MatchInfo { pvpTableID = 1, sessionIDs = { 6, 5 } });
+		Host.Step();
 		AimController.SetSensitivity();
 		// Screen 320 dpi between the table's 100 and 400.
 		Assert.Equal(73, AimController.GetSensitivity());
@@ -154,17 +190,18 @@ public class InGameTests : TestWorld
 		// The rival's shot: drags go nowhere.
 		game.SetStartTeamIndex(0);
 		Drag(new Vector2(20, 0), 5);
-		Assert.Equal(0f, aim.m_aimTrans.localEulerAngles.y);
+		Assert.Equal(0f, Yaw(aim));
 		Input.SetTouches();
 		Host.Step();
 
-		// Own shot: while pulling only sideways drags turn the aim, then both once aiming.
-		game.SetStartTeamIndex(1);
+		// Own shot: while pulling only sideways drags turn the aim.
+		game.SetFireEvent(new Pack_HitSync { sessionID = 6 });
+		game.ProcessReadyToShot();
 		Host.Step();
 		Drag(new Vector2(0, 20), 5);
-		Assert.Equal(0f, aim.m_aimTrans.localEulerAngles.x);
+		Assert.Equal(0f, Mathf.DeltaAngle(0f, aim.m_aimTrans.eulerAngles.x));
 		Drag(new Vector2(10, 0), 3);
-		float fast = aim.m_aimTrans.localEulerAngles.y;
+		float fast = Yaw(aim);
 		Assert.True(fast > 0f);
 		Input.SetTouches();
 		Host.Step();
@@ -175,7 +212,7 @@ public class InGameTests : TestWorld
 		Assert.Equal(0, AimController.GetSensitivity());
 		aim.AimCancel();
 		Drag(new Vector2(10, 0), 3);
-		Assert.InRange(aim.m_aimTrans.localEulerAngles.y, 0.001f, fast * 0.9f);
+		Assert.InRange(Yaw(aim), 0.001f, fast * 0.9f);
 		Input.SetTouches();
 		Host.Step();
 	}
@@ -283,7 +320,8 @@ public class InGameTests : TestWorld
 		Assert.DoesNotContain("[btnItem1]", UIScreen.Print());
 
 		// Asked on the rival's shot: reserved, then cancelled.
-		m_server.SendHit(5);
+		m_server.RivalShotDelay = 60000;
+		Shoot(0f);
 		Assert.True(Host.RunUntil(() => game.TurnIndex == 1));
 		Singleton<MatchNetworkFrame>.Instance.RequestUseItem(502);
 		Assert.True(Host.RunUntil(() => LocalPlayer.GetConsumeItemState(502) == Enum_ConsumeItemState.Reserve));

@@ -32,14 +32,15 @@ public class LobbyTests : TestWorld
 		Regist();
 		Server(l =>
 		{
-			l.Items[0].DurablePoint = 5;
+			l.Items[2].DurablePoint = 5;
 			l.Histories[0].FirstCount = 4;
 		});
 		Regist();
 
 		UserData user = Singleton<UserManager>.Instance.LocalUser;
-		Assert.Single(user.Items);
-		Assert.Equal(5, user.Items[0].DurablePoint);
+		// The basic bow and arrow, and the item.
+		Assert.Equal(3, user.Items.Count);
+		Assert.Equal(5, user.Items[2].DurablePoint);
 		Assert.Single(user.Histories);
 		Assert.Equal(4, user.Histories[0].FirstCount);
 	}

@@ -15,46 +15,7 @@ public class StartTests : TestWorld
 {
 	public StartTests()
 	{
-		BillingStore.Reset();
-		FB.LogOut();
-		InAppManager.Instance.Clear();
-		m_server.BuildVersion = VersionValues.BuildVersion;
-		StartServer();
-		UrlData.ServerUrl = m_server.HttpUrl;
-		RegisterScenes();
-	}
-
-	// The scenes as the start registers them.
-	private static void RegisterScenes()
-	{
-		SceneManager.RegisterBuilder(Scenes.Logo, Scenes.BuildLogo);
-		SceneManager.RegisterBuilder("Splash", Scenes.BuildSplash);
-		SceneManager.RegisterBuilder("Main", Scenes.BuildMain);
-	}
-
-	private static bool Shown(string name)
-	{
-		GameObject go = GameObject.Find(name);
-		return go != null && go.activeInHierarchy;
-	}
-
-	private static bool InMain()
-	{
-		return SceneManager.GetActiveScene().name == "Main";
-	}
-
-	// From the logo scene, as the start loads it.
-	private static void Boot()
-	{
-		SceneManager.LoadScene(Scenes.Logo);
-		Assert.True(Host.RunUntil(() => Shown("btnGuestLogin") && !Shown("objWait")), UIScreen.Print());
-	}
-
-	private void GuestToMain()
-	{
-		Boot();
-		Assert.True(UIScreen.Click("btnGuestLogin"));
-		Assert.True(Host.RunUntil(InMain), UIScreen.Print());
+		StartGame();
 	}
 
 	[Fact]
@@ -88,7 +49,7 @@ public class StartTests : TestWorld
 		Host.Reset();
 		RegisterScenes();
 		SceneManager.LoadScene("Splash");
-		Assert.True(Host.RunUntil(InMain), UIScreen.Print());
+		Assert.True(Host.RunUntil(() => InScene("Main")), UIScreen.Print());
 		Assert.Equal(id, Singleton<LocalData>.Instance.LoadString(LocalData.DataType.PlayerID));
 	}
 
@@ -98,7 +59,7 @@ public class StartTests : TestWorld
 		FB.TestUserId = "900777";
 		Boot();
 		Assert.True(UIScreen.Click("btnFacebookLogin"));
-		Assert.True(Host.RunUntil(InMain), UIScreen.Print());
+		Assert.True(Host.RunUntil(() => InScene("Main")), UIScreen.Print());
 
 		// The restart logged in as the account the Facebook id was attached to.
 		ServerPlayer account = m_server.FacebookAccounts["900777"];
@@ -119,7 +80,7 @@ public class StartTests : TestWorld
 			Assert.True(UIScreen.Click("btnAgree"));
 			Assert.True(Host.RunUntil(() => Shown("PanelPopupTargetedAd")), UIScreen.Print());
 			Assert.True(UIScreen.Click("btnYes"));
-			Assert.True(Host.RunUntil(InMain), UIScreen.Print());
+			Assert.True(Host.RunUntil(() => InScene("Main")), UIScreen.Print());
 			Assert.Equal(2, Singleton<GlobalData>.Instance.privacy_policy);
 		}
 		finally
@@ -135,7 +96,7 @@ public class StartTests : TestWorld
 		SceneManager.LoadScene("Splash");
 		Assert.True(Host.RunUntil(() => Shown("btnOffline")));
 		Assert.True(UIScreen.Click("btnOffline"));
-		Assert.True(Host.RunUntil(InMain), UIScreen.Print());
+		Assert.True(Host.RunUntil(() => InScene("Main")), UIScreen.Print());
 		Assert.Equal(CommonDefines.GameMode.Offline, Singleton<GlobalData>.Instance.game_mode);
 		// The lobby shows the offline bar.
 		Assert.True(Host.RunUntil(() => Shown("btnStamina") && !Shown("btnTicket")));
@@ -160,7 +121,7 @@ public class StartTests : TestWorld
 		FB.TestUserId = "900001";
 		Boot();
 		Assert.True(UIScreen.Click("btnFacebookLogin"));
-		Assert.True(Host.RunUntil(InMain), UIScreen.Print());
+		Assert.True(Host.RunUntil(() => InScene("Main")), UIScreen.Print());
 		LobbyPlayer lobby = m_server.GetLobby(m_server.FacebookAccounts["900001"]);
 
 		// Stage 3 costs 11,000: with fewer chips OK offers a chip pack and sends no reply.
@@ -192,7 +153,7 @@ public class StartTests : TestWorld
 		Assert.True(Host.RunUntil(() => Shown("PanelPopupOfflineMode")), UIScreen.Print());
 
 		Assert.True(UIScreen.Click("btnOffline"));
-		Assert.True(Host.RunUntil(InMain), UIScreen.Print());
+		Assert.True(Host.RunUntil(() => InScene("Main")), UIScreen.Print());
 	}
 
 	[Fact]
@@ -204,7 +165,7 @@ public class StartTests : TestWorld
 		Assert.Contains("2030", UIScreen.Print());
 
 		Assert.True(UIScreen.Click("btnOffline"));
-		Assert.True(Host.RunUntil(InMain), UIScreen.Print());
+		Assert.True(Host.RunUntil(() => InScene("Main")), UIScreen.Print());
 		Assert.Equal(CommonDefines.GameMode.Offline, Singleton<GlobalData>.Instance.game_mode);
 	}
 

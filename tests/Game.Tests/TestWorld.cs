@@ -3,7 +3,10 @@ using System.IO;
 using GameServerStandIn;
 using Nettention.Proud;
 using NetworkCommon;
+using Facebook.Unity;
+using Store;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 // Base of the test classes: a fresh engine world with PlayerPrefs in a new temp folder, the server
@@ -57,6 +60,52 @@ public class TestWorld : IDisposable
 	{
 		m_server.Start();
 		m_started = true;
+	}
+
+	// The start as the example runs it: the server stand-in, no store purchase nor Facebook login
+	// left from another test, and the scenes.
+	protected void StartGame()
+	{
+		BillingStore.Reset();
+		FB.LogOut();
+		InAppManager.Instance.Clear();
+		m_server.BuildVersion = VersionValues.BuildVersion;
+		StartServer();
+		UrlData.ServerUrl = m_server.HttpUrl;
+		RegisterScenes();
+	}
+
+	protected static void RegisterScenes()
+	{
+		SceneManager.RegisterBuilder(Scenes.Logo, Scenes.BuildLogo);
+		SceneManager.RegisterBuilder("Splash", Scenes.BuildSplash);
+		SceneManager.RegisterBuilder("Main", Scenes.BuildMain);
+		SceneManager.RegisterBuilder("InGame", Scenes.BuildInGame);
+	}
+
+	protected static bool Shown(string name)
+	{
+		GameObject go = GameObject.Find(name);
+		return go != null && go.activeInHierarchy;
+	}
+
+	protected static bool InScene(string name)
+	{
+		return SceneManager.GetActiveScene().name == name;
+	}
+
+	// From the logo scene, as the start loads it.
+	protected static void Boot()
+	{
+		SceneManager.LoadScene(Scenes.Logo);
+		Assert.True(Host.RunUntil(() => Shown("btnGuestLogin") && !Shown("objWait")), UIScreen.Print());
+	}
+
+	protected static void GuestToMain()
+	{
+		Boot();
+		Assert.True(UIScreen.Click("btnGuestLogin"));
+		Assert.True(Host.RunUntil(() => InScene("Main")), UIScreen.Print());
 	}
 
 	// Connects the frames to the game server and authorises as a new player.

@@ -19,6 +19,7 @@ namespace UnityEngine.SceneManagement
 	{
 		private static readonly Dictionary<string, Action> s_builders = new Dictionary<string, Action>();
 		private static Scene s_active;
+		internal static bool s_loading;
 
 		/// <summary>Host API: the code that builds the named scene's objects.</summary>
 		public static void RegisterBuilder(string name, Action build)
@@ -45,13 +46,17 @@ namespace UnityEngine.SceneManagement
 				return;
 			}
 			if (Host.s_inFrame)
+			{
+				s_loading = true;
 				Host.s_nextFrame += () => Load(sceneName, mode, build);
+			}
 			else
 				Load(sceneName, mode, build);
 		}
 
 		private static void Load(string sceneName, LoadSceneMode mode, Action build)
 		{
+			s_loading = false;
 			if (mode == LoadSceneMode.Single)
 			{
 				foreach (GameObject go in Host.s_objects.ToArray())
@@ -69,6 +74,7 @@ namespace UnityEngine.SceneManagement
 		{
 			s_builders.Clear();
 			s_active = new Scene();
+			s_loading = false;
 		}
 	}
 }
