@@ -112,7 +112,13 @@ public static class Program
 				Console.WriteLine("> " + pending);
 				pending = null;
 			}
-			else if (pending != null && words[0] != "drag" && pending != "release")
+			else if (pending == "tap" && touches.Count == 0)
+			{
+				// A touch of the screen away from any button.
+				Console.WriteLine(UIScreen.Tap() ? "> tap" : "> tap: nothing takes it");
+				pending = null;
+			}
+			else if (pending != null && words[0] != "drag" && pending != "release" && pending != "tap")
 			{
 				// A button not shown yet is waited for, as a player waits for it.
 				if (UIScreen.Click(pending))

@@ -1,11 +1,25 @@
 using UnityEngine;
 
 /// <summary>
-/// The field of the match: its targets, and the consumable items offered in it (shop ids from the
-/// settings, slot 1 and slot 2 separated by a comma; the Sub list holds the bundles).
+/// The field of the match: its targets, the wind it draws for each shot, and the consumable items
+/// offered in it (shop ids from the settings, slot 1 and slot 2 separated by a comma; the Sub list
+/// holds the bundles).
 /// </summary>
 public class FieldManager : VolatileMonoSingleton<FieldManager>
 {
+	// The strongest side wind the field blows, in m/s.
+	const float MAX_WIND = 4f;
+
+	// The wind of the coming shot: across the field, to the right when positive.
+	public Vector3 Wind { get; private set; }
+
+	// A new wind for the next shot.
+	public Vector3 DrawWind()
+	{
+		Wind = new Vector3(Random.Range(-MAX_WIND, MAX_WIND), 0f, 0f);
+		return Wind;
+	}
+
 	public string GetConsumableItemIds()
 	{
 		return Singleton<TableManager>.Instance.GetConfigValue<string>("IngameConsumableItems") ?? ",";

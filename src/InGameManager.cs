@@ -19,12 +19,12 @@ public class InGameManager : VolatileMonoSingleton<InGameManager>
 	public bool IsPlayerOut { get; private set; }
 	public bool IsReadyToShot { get; private set; }
 
-	// Shot and penalty notices wait here in arrival order until the HUD plays them.
-	public readonly List<NetworkCommon.Pack_HitSync> m_listFireEvent = new List<NetworkCommon.Pack_HitSync>();
-	public readonly List<NetworkCommon.Pack_TimeOutPenalty> m_listPenaltyEvent = new List<NetworkCommon.Pack_TimeOutPenalty>();
-	// Relayed from the other players: who is drawing the bow, and the shots they fired.
+	// Each hit and penalty waits here, in arrival order, until the HUD plays it.
+	public readonly List<ScoreUpdateData> m_listScoreUpdate = new List<ScoreUpdateData>();
+	// Relayed from the other players: who is drawing the bow.
 	public readonly Dictionary<long, bool> m_dicPull = new Dictionary<long, bool>();
-	public readonly List<KeyValuePair<long, NetworkCommon.ShootData>> m_listFire = new List<KeyValuePair<long, NetworkCommon.ShootData>>();
+	// Where each player's last arrow met the target's face.
+	readonly Dictionary<long, Vector3> m_dicShotPos = new Dictionary<long, Vector3>();
 
 	// A shoot-off after the last set, and a wind-stop item in force this turn; the HUD sets both.
 	bool m_isExtendedMode;
@@ -37,6 +37,8 @@ public class InGameManager : VolatileMonoSingleton<InGameManager>
 
 	const int ARROW_POOL_COUNT = 4;
 	const float ARROW_SPEED = 70f;
+	// How far the wind carries an arrow sideways, in metres for each m/s over each second of flight.
+	const float WIND_DRIFT = 0.1f;
 	// The result stays on screen this long before the lobby.
 	const float LOBBY_DELAY = 3f;
 
@@ -114,6 +116,8 @@ public class InGameManager : VolatileMonoSingleton<InGameManager>
 	void Play()
 	{
 		m_isPlaying = true;
+		// No intro camera flies over this field: the HUD's buttons show from the first shot.
+		Singleton<GlobalData>.Instance.show_intro_camera = false;
 		TableHeader_PvPStageInfo_New3 stage = TableManager.GetData<TableHeader_PvPStageInfo_New3>(TableManager.TableType.PvPStageInfo_New3, MatchInfo.pvpTableID);
 		IngameData data = new IngameData { rule_type = stage.PlayRule, max_round = stage.MaxRound, fire_per_turn = stage.FirePerTurn };
 		InGameUI.Instance.Load(data, Singleton<TableManager>.Instance.GetConfigValue<float>("PvPRoundTime"), false);
@@ -132,17 +136,22 @@ public class InGameManager : VolatileMonoSingleton<InGameManager>
 	}
 
 	/// <summary>
-	/// Letting go shoots: where the aim meets the target, in rates of the target's radius from its
-	/// centre, goes to the match, and an arrow leaves the player's shooter along the aim.
+	/// Letting go shoots: where the aim meets the target, carried by the wind unless a wind stop is
+	/// in force, goes to the match in rates of the target's radius from its centre, and an arrow
+	/// leaves the player's shooter along the aim.
 	/// </summary>
 	void OnRelease()
 	{
 		m_aim.EndTouch();
 		Player player = Singleton<UserManager>.Instance.LocalUser.playerData;
 		Shooter shooter = ShooterManager.Instance.GetShooter(player);
-		Transform target = FieldManager.Instance.GetComponentInChildren<TargetObject>().transform;
+		Transform target = GetTarget().transform;
 		Vector3 dir = m_aim.m_aimTrans.rotation * Vector3.forward;
-		Vector3 hit = shooter.FireStartPos + dir * ((target.position.z - shooter.FireStartPos.z) / dir.z);
+		float distance = target.position.z - shooter.FireStartPos.z;
+		Vector3 hit = shooter.FireStartPos + dir * (distance / dir.z);
+		if (!m_isWindBreak)
+			hit += FieldManager.Instance.Wind * (distance / ARROW_SPEED * WIND_DRIFT);
+		m_dicShotPos[player.SessionID] = hit;
 		float radius = target.localScale.x * 0.5f;
 		ShootData shot = new ShootData { x = (hit.x - target.position.x) / radius, y = (hit.y - target.position.y) / radius, z = hit.z };
 		MonoSingleton<SessionManager>.Instance.SendRelayMessage(CommonDefines.RelayProtocol.OnFire, player.SessionID, shot);
@@ -171,9 +180,22 @@ public class InGameManager : VolatileMonoSingleton<InGameManager>
 		BingoBlockInfo = packet;
 	}
 
+	public TargetObject GetTarget()
+	{
+		return FieldManager.Instance.GetComponentInChildren<TargetObject>();
+	}
+
+	// A hit scores where its arrow met the target (the centre when its shot was not seen).
 	public void SetFireEvent(NetworkCommon.Pack_HitSync packet)
 	{
-		m_listFireEvent.Add(packet);
+		int score = 0;
+		foreach (NetworkCommon.HitInfo info in packet.hitList)
+			score += info.point;
+		Vector3 pos;
+		if (!m_dicShotPos.TryGetValue(packet.sessionID, out pos))
+			pos = GetTarget().transform.position;
+		m_listScoreUpdate.Add(ScoreUpdateData.GetData(packet.sessionID, score, CommonDefines.ScoreUpdateArgument.None, score > 0, pos, GetTarget(), m_isExtendedMode));
+		m_dicShotPos.Remove(packet.sessionID);
 		ArrowManager.Instance.ClearArrows();
 		// A shot ends the turn; the next one waits for the round sync.
 		PassTurn(packet.sessionID);
@@ -181,7 +203,7 @@ public class InGameManager : VolatileMonoSingleton<InGameManager>
 
 	public void SetPenaltyEvent(NetworkCommon.Pack_TimeOutPenalty packet)
 	{
-		m_listPenaltyEvent.Add(packet);
+		m_listScoreUpdate.Add(ScoreUpdateData.GetData(packet.sessionID, 0, CommonDefines.ScoreUpdateArgument.TimeOut, false, GetTarget().transform.position, GetTarget(), m_isExtendedMode));
 		PassTurn(packet.sessionID);
 	}
 
@@ -214,11 +236,11 @@ public class InGameManager : VolatileMonoSingleton<InGameManager>
 	public void SetFire(long id, NetworkCommon.ShootData data)
 	{
 		m_dicPull[id] = false;
-		m_listFire.Add(new KeyValuePair<long, NetworkCommon.ShootData>(id, data));
 		// The other player's arrow flies to where its shot meets the target.
 		Shooter shooter = ShooterManager.Instance.GetShooter(Singleton<UserManager>.Instance.GetPlayerData(id));
-		Transform target = FieldManager.Instance.GetComponentInChildren<TargetObject>().transform;
+		Transform target = GetTarget().transform;
 		Vector3 hit = target.position + new Vector3(data.x, data.y, 0f) * (target.localScale.x * 0.5f);
+		m_dicShotPos[id] = hit;
 		Launch(shooter, (hit - shooter.FireStartPos).normalized);
 	}
 

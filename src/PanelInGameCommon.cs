@@ -4,8 +4,8 @@ using NetworkCommon;
 
 /// <summary>
 /// Base of the mode panels of the HUD: turn banner, timer, item bar, score effects and target
-/// indicator. It reads the match from InGameManager each frame: a new turn, the start of a shot,
-/// and the shots and penalties waiting to be played.
+/// indicator. It reads the match from InGameManager each frame: a new turn, the start of a shot
+/// with its wind, and the hits and penalties waiting to be played.
 /// </summary>
 public class PanelInGameCommon : UIPopupPanel, IMessageListener
 {
@@ -38,6 +38,26 @@ public class PanelInGameCommon : UIPopupPanel, IMessageListener
 	protected virtual UIObjectTurn Turn
 	{
 		get { return turnUI; }
+	}
+
+	protected virtual UIObjectTargetIndicator Target
+	{
+		get { return targetIndicator; }
+	}
+
+	// Shots played so far, the set they make, and the shots of a set.
+	protected int ShotCount
+	{
+		get { return m_shotCount; }
+	}
+
+	protected int ShotsPerSet
+	{
+		get
+		{
+			InGameManager game = InGameManager.Instance_noneCreate;
+			return Mathf.Max(1, game.MatchInfo.sessionIDs.Count * Mathf.Max(1, m_firePerTurn));
+		}
 	}
 
 	void Awake()
@@ -76,7 +96,7 @@ public class PanelInGameCommon : UIPopupPanel, IMessageListener
 		m_shotCount = 0;
 		m_isReady = false;
 		timer.Clear();
-		targetIndicator.Clear();
+		Target.Clear();
 		itemUI.SetData();
 	}
 
@@ -90,7 +110,7 @@ public class PanelInGameCommon : UIPopupPanel, IMessageListener
 			profiles[i].SetData(datas[i]);
 		}
 		Turn.SetData(users.RivalUser);
-		targetIndicator.Activate();
+		Target.Activate();
 	}
 
 	public void UpdateEnv(int max_fire_count)
@@ -105,7 +125,7 @@ public class PanelInGameCommon : UIPopupPanel, IMessageListener
 			profile.SetTurn(next_player);
 		itemUI.UpdateData(next_player);
 		itemUI.SetItemEffect();
-		targetIndicator.UpdateData(m_firePerTurn - m_shotCount % Mathf.Max(1, m_firePerTurn), m_firePerTurn, roundInfo, next_player);
+		Target.UpdateData(m_firePerTurn - m_shotCount % Mathf.Max(1, m_firePerTurn), m_firePerTurn, roundInfo, next_player);
 	}
 
 	public void ReadyToShot()
@@ -157,43 +177,35 @@ public class PanelInGameCommon : UIPopupPanel, IMessageListener
 		if (game == null || game.MatchInfo == null || !IsIn)
 			return;
 
-		// Shots and penalties in arrival order; each one counts toward the set.
-		while (game.m_listFireEvent.Count > 0)
+		// Hits and penalties in arrival order; each one counts toward the set.
+		while (game.m_listScoreUpdate.Count > 0)
 		{
-			Pack_HitSync hit = game.m_listFireEvent[0];
-			game.m_listFireEvent.RemoveAt(0);
-			int score = 0;
-			foreach (HitInfo info in hit.hitList)
-				score += info.point;
-			PlayScore(Mathf.Min(score, 10), CommonDefines.ScoreUpdateArgument.None);
-		}
-		while (game.m_listPenaltyEvent.Count > 0)
-		{
-			game.m_listPenaltyEvent.RemoveAt(0);
-			PlayScore(0, CommonDefines.ScoreUpdateArgument.TimeOut);
-		}
-		while (game.m_listFire.Count > 0)
-		{
-			ShootData shot = game.m_listFire[0].Value;
-			game.m_listFire.RemoveAt(0);
-			targetIndicator.AddHit(false, shot.x, shot.y);
+			ScoreUpdateData data = game.m_listScoreUpdate[0];
+			game.m_listScoreUpdate.RemoveAt(0);
+			PlayScore(data);
 		}
 
-		if (game.TurnIndex != m_turnIndex && game.TurnIndex >= 0)
+		bool new_turn = game.TurnIndex != m_turnIndex && game.TurnIndex >= 0;
+		if (new_turn)
 		{
 			m_turnIndex = game.TurnIndex;
-			int shots_per_set = Mathf.Max(1, game.MatchInfo.sessionIDs.Count * Mathf.Max(1, m_firePerTurn));
-			m_roundInfo.set_count = m_shotCount / shots_per_set;
+			m_roundInfo.set_count = m_shotCount / ShotsPerSet;
 			InGameUI.Instance.Activate(m_roundInfo, Singleton<UserManager>.Instance.GetPlayerData(game.MatchInfo.sessionIDs[m_turnIndex]));
 		}
 
+		// Each shot gets the round time; the player's own gets the field's new wind, shown while
+		// aiming. A hit and the next round can come in one frame, so a new turn counts too.
 		bool is_turn = game.IsTurnPlayer(Singleton<UserManager>.Instance.LocalUser.playerData.SessionID);
-		if (game.IsReadyToShot != m_isReady)
+		if (game.IsReadyToShot != m_isReady || new_turn)
 		{
 			m_isReady = game.IsReadyToShot;
 			m_timeLeft = m_roundTime;
+			game.SetWindBreak(false);
 			if (m_isReady && is_turn)
+			{
 				InGameUI.Instance.ReadyToShot();
+				EventManager.ExecuteEvent_ChangeWind(VolatileMonoSingleton<FieldManager>.Instance.DrawWind());
+			}
 			else
 				InGameUI.Instance.ShotInputEnd();
 		}
@@ -204,10 +216,10 @@ public class PanelInGameCommon : UIPopupPanel, IMessageListener
 		}
 	}
 
-	void PlayScore(int score, CommonDefines.ScoreUpdateArgument arg)
+	protected virtual void PlayScore(ScoreUpdateData data)
 	{
 		++m_shotCount;
-		scoreMoveEff.PlayNoEffect(score, arg, timer.transform.position);
+		scoreMoveEff.PlayNoEffect(Mathf.Min(data.score, 10), data.arg, timer.transform.position);
 	}
 
 	// A use is confirmed (the button goes for this turn) or reserved for the next turn.
@@ -220,6 +232,13 @@ public class PanelInGameCommon : UIPopupPanel, IMessageListener
 		{
 			itemUI.SetUseBtn(packet.tableID);
 			itemUI.SetItemButton();
+			// The first slot's item stops the wind for this shot.
+			TableHeader.TableHeader_Store_New4 windStop = TableManager.GetData<TableHeader.TableHeader_Store_New4>(TableManager.TableType.Store_New4, VolatileMonoSingleton<FieldManager>.Instance.GetConsumableItemIds().Split(',')[0]);
+			if (windStop != null && windStop.ItemTableID == packet.tableID)
+			{
+				InGameManager.Instance_noneCreate.SetWindBreak(true);
+				EventManager.ExecuteEvent_ChangeWind(Vector3.zero);
+			}
 		}
 		else
 			itemUI.SetReserveBtn(packet.tableID, packet.errCode == ErrCode.ReservedUseItem);

@@ -12,8 +12,8 @@ public class PanelPopupShop : UINetPopupPanel
 	[SerializeField] private UILabel labelTitle;
 	[SerializeField] private UIObjectShopItem[] scriptItems;
 
-	Enum_ShopCategoryType m_category;
-	bool m_isPopup;
+	protected Enum_ShopCategoryType m_category;
+	protected bool m_isPopup;
 
 	protected override void OnAwake()
 	{

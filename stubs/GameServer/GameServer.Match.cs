@@ -1,7 +1,7 @@
 // Stand-in for the game server's match side: free battles against an AI, friend battles against a
 // friend it plays itself. It scores the player's relayed shots, shoots the rival's turns through the
-// same relays, penalises a turn not shot in time, ends the match after the stage's last set with its
-// fees and reward, and takes consumable items used or reserved in play.
+// same relays, penalises a turn not shot in time, plays a shoot-off after a level last set, ends the
+// match with its fees and reward, and takes consumable items used or reserved in play.
 using System;
 using System.Collections.Generic;
 using System.Text.Json;
@@ -32,6 +32,9 @@ namespace GameServerStandIn
 			public int[] SetScores = new int[2];
 			public int[] SetPoints = new int[2];
 			public int TurnPings;
+			// A shoot-off after a level last set: one more shot each, the nearest the centre wins.
+			public bool Extended;
+			public float[] Distances = new float[2];
 			public bool Ended;
 			public HashSet<int> Reserved = new HashSet<int>();
 		}
@@ -78,7 +81,7 @@ namespace GameServerStandIn
 				if (m_matches.TryGetValue(s, out match) && !match.Ended && match.Turn == 0 && ++match.TurnPings * PING_SECONDS > RoundTime())
 				{
 					s.Send((RmiID)2010, new Pack_TimeOutPenalty { sessionID = match.SessionIDs[0], penalty = 0 });
-					Scored(s, match, 0);
+					Scored(s, match, 0, float.MaxValue);
 				}
 			});
 		}
@@ -119,30 +122,34 @@ namespace GameServerStandIn
 			Hit(s, match, shot);
 		}
 
-		// Rings from the centre: 10 in the middle, 1 at the edge, 0 off the target.
-		private static int Score(ShootData shot)
-		{
-			float r = (float)Math.Sqrt(shot.x * shot.x + shot.y * shot.y);
-			return r >= 1f ? 0 : 10 - (int)(r * 10f);
-		}
-
+		// Rings from the centre (the distance in target radii): 10 in the middle, 1 at the edge, 0 off.
 		private void Hit(ServerSession s, MatchState match, ShootData shot)
 		{
+			float r = (float)Math.Sqrt(shot.x * shot.x + shot.y * shot.y);
 			Pack_HitSync hit = new Pack_HitSync { sessionID = match.SessionIDs[match.Turn] };
-			hit.hitList.Add(new HitInfo { targetId = 1, point = Score(shot) });
+			hit.hitList.Add(new HitInfo { targetId = 1, point = r >= 1f ? 0 : 10 - (int)(r * 10f) });
 			s.Send((RmiID)2006, hit);
-			Scored(s, match, hit.hitList[0].point);
+			Scored(s, match, hit.hitList[0].point, r);
 		}
 
 		/// <summary>
 		/// The turn's score counts for the set; the turn passes, the reserved items of the next
-		/// player are used, and the next round begins, or after the last set the match ends.
+		/// player are used, and the next round begins, or after the last set (or the shoot-off)
+		/// the match ends.
 		/// </summary>
-		private void Scored(ServerSession s, MatchState match, int point)
+		private void Scored(ServerSession s, MatchState match, int point, float distance)
 		{
 			match.SetScores[match.Turn] += point;
+			match.Distances[match.Turn] = distance;
 			match.Turn = (match.Turn + 1) % match.SessionIDs.Count;
 			match.TurnPings = 0;
+			if (match.Extended && match.Turn == 0)
+			{
+				match.SetPoints[0] += match.Distances[0] < match.Distances[1] ? 1 : 0;
+				match.SetPoints[1] += match.Distances[1] < match.Distances[0] ? 1 : 0;
+				EndMatch(s, match);
+				return;
+			}
 			if (++match.Shots % match.SessionIDs.Count == 0)
 			{
 				// A set won gives 2 points, a tied set 1 each.
@@ -152,10 +159,15 @@ namespace GameServerStandIn
 				match.SetScores = new int[2];
 				if (match.Shots / match.SessionIDs.Count >= match.MaxSet)
 				{
-					EndMatch(s, match);
-					return;
+					match.Extended = match.SetPoints[0] == match.SetPoints[1];
+					if (!match.Extended)
+					{
+						EndMatch(s, match);
+						return;
+					}
 				}
 			}
+			s.Send((RmiID)2014, (Packable)null);
 			if (match.Turn == 0)
 			{
 				foreach (int id in match.Reserved)
@@ -163,10 +175,10 @@ namespace GameServerStandIn
 					GameItem item = match.Lobby.Items.Find(r => r.TableID == id);
 					if (item != null)
 						item.DurablePoint--;
+					s.Send((RmiID)1401, new Pack_UseItem { errCode = ErrCode.Success, sessionID = match.SessionIDs[0], tableID = id });
 				}
 				match.Reserved.Clear();
 			}
-			s.Send((RmiID)2014, (Packable)null);
 			if (match.Turn == 1)
 				Task.Delay(RivalShotDelay).ContinueWith(t => RivalShot(s, match));
 		}
@@ -196,7 +208,7 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// More set points wins. The player pays the stage's entry and rent fees, the winner gets its
+		/// More set points wins (a shoot-off won gives one more). The player pays the stage's entry and rent fees, the winner gets its
 		/// reward, and the player's record of the mode counts the game (and the win).
 		/// </summary>
 		private void EndMatch(ServerSession s, MatchState match)

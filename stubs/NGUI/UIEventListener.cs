@@ -1,4 +1,5 @@
-// Stand-in for NGUI's UIEventListener: runs onClick when OnClick is sent to its object.
+// Stand-in for NGUI's UIEventListener: runs onClick when OnClick is sent to its object, onPress when
+// OnPress is.
 using UnityEngine;
 
 public class UIEventListener : MonoBehaviour
@@ -13,6 +14,12 @@ public class UIEventListener : MonoBehaviour
 	{
 		if (onClick != null)
 			onClick(gameObject);
+	}
+
+	void OnPress(bool isPressed)
+	{
+		if (onPress != null)
+			onPress(gameObject, isPressed);
 	}
 
 	public static UIEventListener Get(GameObject go)

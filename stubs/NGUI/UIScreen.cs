@@ -1,5 +1,5 @@
 // Stand-in for what the widget library's camera shows and how it clicks: prints the active panels with their
-// labels and buttons, and sends OnClick to a button by name.
+// labels and buttons, sends OnClick to a button by name, and OnPress to the press areas on a tap.
 using System.Linq;
 using System.Text;
 using UnityEngine;
@@ -57,6 +57,18 @@ public static class UIScreen
 			return false;
 		target.gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 		return true;
+	}
+
+	/// <summary>Presses and lets go of the screen where nothing but the active press areas take it; false when none.</summary>
+	public static bool Tap()
+	{
+		UIEventListener[] areas = Object.FindObjectsOfType<UIEventListener>().Where(l => l.enabled && l.onPress != null).ToArray();
+		foreach (UIEventListener area in areas)
+		{
+			area.gameObject.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+			area.gameObject.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+		}
+		return areas.Length > 0;
 	}
 
 	private static int PanelDepth(Transform t)

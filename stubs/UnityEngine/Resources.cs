@@ -1,4 +1,5 @@
-// Stand-in for the engine's Resources: reads Resources/<path>.prefab views from the app's base directory.
+// Stand-in for the engine's Resources: reads Resources/<path>.prefab views from the app's base directory:
+// the root's components, array lengths, and the components a field's child carries besides its own.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -51,6 +52,11 @@ namespace UnityEngine
 				{
 					foreach (JsonProperty p in arrays.EnumerateObject())
 						info.arrays[p.Name] = p.Value.GetInt32();
+				}
+				if (doc.RootElement.TryGetProperty("children", out JsonElement children))
+				{
+					foreach (JsonProperty p in children.EnumerateObject())
+						info.children[p.Name] = p.Value.EnumerateArray().Select(e => e.GetString()).ToArray();
 				}
 			}
 			return info;

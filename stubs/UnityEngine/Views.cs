@@ -15,10 +15,12 @@ namespace UnityEngine
 			public string name;
 			public string[] components = new string[0];
 			public Dictionary<string, int> arrays = new Dictionary<string, int>();
+			public Dictionary<string, string[]> children = new Dictionary<string, string[]>();
 		}
 
 		private const int MaxDepth = 6;
 		[ThreadStatic] private static Dictionary<string, int> t_arrays;
+		[ThreadStatic] private static Dictionary<string, string[]> t_children;
 		[ThreadStatic] private static int t_depth;
 		[ThreadStatic] private static bool t_cloning;
 		private static readonly Dictionary<string, Type> s_types = new Dictionary<string, Type>();
@@ -152,10 +154,17 @@ namespace UnityEngine
 			return false;
 		}
 
+		// A child for a field; the view names the components it carries besides the field's own.
 		private static Transform Child(GameObject owner, string name)
 		{
 			GameObject go = new GameObject(name);
 			go.transform.SetParent(owner.transform, false);
+			string[] components;
+			if (t_children != null && t_children.TryGetValue(name, out components))
+			{
+				foreach (string n in components)
+					go.AddComponent(FindType(n));
+			}
 			return go.transform;
 		}
 
@@ -211,7 +220,9 @@ namespace UnityEngine
 			GameObject go = new GameObject(info.name);
 			go.m_activeSelf = false;
 			Dictionary<string, int> old = t_arrays;
+			Dictionary<string, string[]> oldChildren = t_children;
 			t_arrays = info.arrays;
+			t_children = info.children;
 			try
 			{
 				foreach (string n in info.components)
@@ -226,6 +237,7 @@ namespace UnityEngine
 			finally
 			{
 				t_arrays = old;
+				t_children = oldChildren;
 			}
 			return go;
 		}

@@ -59,11 +59,16 @@ public class InGameTests : TestWorld
 		void OnEnd(Pack_MatchEnd p) { End = p; }
 	}
 
-	// A sideways drag and a release on the player's shot, as a touch screen gives them.
-	private static void Shoot(float dx)
+	// A sideways drag, held a frame, and a release on the player's shot, as the example gives them.
+	// Aimed, the drag turns the aim onto the centre (655 px) and against the side wind (66 px a m/s).
+	private static void Shoot(bool aimed)
 	{
 		Assert.True(Host.RunUntil(() => DragProcessor.IsActivated));
+		Host.Step();
+		float dx = aimed ? 655f - 66f * FieldManager.Instance_noneCreate.Wind.x : 0f;
 		Drag(new Vector2(dx / 5, 0), 5);
+		Input.SetTouches(new Touch { position = new Vector2(300 + dx, 300), phase = TouchPhase.Stationary });
+		Host.Step();
 		Input.SetTouches(new Touch { position = new Vector2(300 + dx, 300), phase = TouchPhase.Ended });
 		Host.Step();
 		Input.SetTouches();
@@ -77,14 +82,15 @@ public class InGameTests : TestWorld
 		GuestToMain();
 		MatchLog log = new MatchLog();
 		Assert.True(UIScreen.Click("btnFreeBattles0"));
-		// Near the middle, straight ahead (1 m left of the centre: off the target), near the middle.
-		foreach (float dx in new[] { 650f, 0f, 650f })
+		// Aimed, then straight ahead (1 m left of the centre: off the target, or its edge with a
+		// wind from the left), then aimed.
+		foreach (bool aimed in new[] { true, false, true })
 		{
 			int hits = log.Hits.Count;
-			Shoot(dx);
+			Shoot(aimed);
 			Assert.True(Host.RunUntil(() => log.Hits.Count == hits + 2 || log.End != null), UIScreen.Print());
 			Assert.Equal(LocalPlayer.SessionID, log.Shooters[hits]);
-			Assert.True(dx == 0 ? log.Hits[hits].point == 0 : log.Hits[hits].point >= 7, "scored " + log.Hits[hits].point);
+			Assert.True(aimed ? log.Hits[hits].point >= 8 : log.Hits[hits].point <= 1, "scored " + log.Hits[hits].point);
 			Assert.Equal(GameServerStandIn.GameServer.RivalSessionID, log.Shooters[hits + 1]);
 		}
 		Assert.True(Host.RunUntil(() => log.End != null && InScene("Main")), UIScreen.Print());
@@ -127,10 +133,13 @@ public class InGameTests : TestWorld
 	// Shown or hidden, anywhere under the UI root.
 	private static T Find<T>(string name) where T : Component
 	{
-		foreach (T c in UnityEngine.Object.FindObjectOfType<UIRoot>().GetComponentsInChildren<T>(true))
+		foreach (UIRoot root in UnityEngine.Object.FindObjectsOfType<UIRoot>())
 		{
-			if (c.name == name)
-				return c;
+			foreach (T c in root.GetComponentsInChildren<T>(true))
+			{
+				if (c.name == name)
+					return c;
+			}
 		}
 		return null;
 	}
@@ -293,6 +302,100 @@ public class InGameTests : TestWorld
 		Assert.Empty(obj.GetComponentsInChildren<UISprite>());
 	}
 
+	// A match notice as the network hands it to the client, then a frame.
+	private static void Receive(int id, Packable body)
+	{
+		Nettention.Proud.Message msg = new Nettention.Proud.Message();
+		if (body != null)
+			PackableUtil.Write(msg, body);
+		MessageListener.Dispatch((Nettention.Proud.RmiID)id, msg);
+		Host.Step();
+	}
+
+	// The match scene on stage 1 (three sets), player 5 against 6, started by its notices.
+	private static InGameManager StartHud()
+	{
+		Singleton<MatchNetworkFrame>.Instance.Init();
+		LocalPlayer.SessionID = 5;
+		Singleton<UserManager>.Instance.RivalUser.playerData.SessionID = 6;
+		Scenes.BuildInGame();
+		Host.Step();
+		Receive(2003, new Pack_MatchInfo { pvpTableID = 1, sessionIDs = { 5, 6 } });
+		Receive(2004, null);
+		return InGameManager.Instance_noneCreate;
+	}
+
+	// The hits of turns in order, the player's first, each followed by the round sync.
+	private static void Hits(params int[] points)
+	{
+		for (int i = 0; i < points.Length; i++)
+		{
+			Pack_HitSync hit = new Pack_HitSync { sessionID = i % 2 == 0 ? 5 : 6 };
+			hit.hitList.Add(new HitInfo { targetId = 1, point = points[i] });
+			Receive(2006, hit);
+			Receive(2014, null);
+		}
+	}
+
+	private static string Row(int row, string label)
+	{
+		return Label(Find<UIObjectScoreProfile>("scoreProfiles" + row), label);
+	}
+
+	[Fact]
+	public void HitsOfTwoSetsFillBothRowsAndMarkTheTarget()
+	{
+		StartHud();
+		// Set 1 to the player (2 points), set 2 to the rival.
+		Hits(9, 7, 5, 8);
+		Assert.Equal(new[] { "9", "5", "2" }, new[] { Row(0, "labelScores0"), Row(0, "labelScores1"), Row(0, "labellTotalScore") });
+		Assert.Equal(new[] { "7", "8", "2" }, new[] { Row(1, "labelScores0"), Row(1, "labelScores1"), Row(1, "labellTotalScore") });
+		UISprite[] marks = Find<UIObjectTargetRecordIndicator>("targetRecord").GetComponentsInChildren<UISprite>();
+		Assert.Equal(2, Array.FindAll(marks, m => m.spriteName == "PointDotMe").Length);
+		Assert.Equal(2, Array.FindAll(marks, m => m.spriteName == "PointDotEnemy").Length);
+		// The set's scores so far and the last hit's points.
+		Assert.Equal(new ushort[] { 5, 8 }, Find<UIObjectScoreMarker>("scoreMarker").GetData());
+		Assert.Equal("8", Find<UILabel>("labelTargets").text);
+	}
+
+	[Fact]
+	public void LevelLastSetGoesToAShootOffOnTheBanner()
+	{
+		InGameManager game = StartHud();
+		Hits(9, 7, 5, 8, 6, 7);
+		Assert.False(game.IsExtendedMode());
+
+		game = StartHud();
+		Hits(9, 7, 5, 8, 6, 6);
+		Assert.True(game.IsExtendedMode());
+		Assert.True(Find<Transform>("objShootoff").gameObject.activeInHierarchy);
+		// The shoot-off arrow shows its distance from the centre.
+		Hits(8);
+		Assert.Equal("0.00", Find<UILabel>("labelDistance").text);
+	}
+
+	[Fact]
+	public void TurnsWindShowsOnTheIndicatorAndAWindStopStopsIt()
+	{
+		LogIn();
+		Singleton<TutorialManager>.Instance.CompleteTutorial(TutorialManager.Type.IngameConsumableItem1);
+		Give(501, 1);
+		InGameManager game = StartFreeBattle();
+		UIObjectWindIndicator indicator = Find<UIObjectWindIndicator>("windIndicator");
+		float speed = Mathf.Abs(FieldManager.Instance_noneCreate.Wind.x);
+		Assert.True(indicator.gameObject.activeSelf);
+		Assert.Equal(Math.Max(Math.Round(speed - 0.05f, 2), 0.1f).ToString("F1"), Find<UILabel>("labelSpeed").text);
+
+		Assert.True(UIScreen.Click("btnItem1"));
+		Assert.True(Host.RunUntil(() => game.GetWindBreak()));
+		// Stopped, not hidden as a calm turn would be.
+		Assert.True(indicator.gameObject.activeSelf);
+
+		// Either player's profile opens from the HUD.
+		Assert.True(UIScreen.Click("btnProfile"));
+		Assert.True(Panel<PanelPopupProfile>("PanelPopupProfile").IsIn);
+	}
+
 	private GameItem Give(int tableID, int count)
 	{
 		GameItem item = new GameItem { TableID = tableID, DurablePoint = count };
@@ -321,7 +424,7 @@ public class InGameTests : TestWorld
 
 		// Asked on the rival's shot: reserved, then cancelled.
 		m_server.RivalShotDelay = 60000;
-		Shoot(0f);
+		Shoot(false);
 		Assert.True(Host.RunUntil(() => game.TurnIndex == 1));
 		Singleton<MatchNetworkFrame>.Instance.RequestUseItem(502);
 		Assert.True(Host.RunUntil(() => LocalPlayer.GetConsumeItemState(502) == Enum_ConsumeItemState.Reserve));
@@ -350,7 +453,13 @@ public class InGameTests : TestWorld
 
 		LocalPlayer.Cash = 0;
 		Assert.True(UIScreen.Click("btnPopup2Buy5"));
-		Assert.True(Panel<PanelPopupShopCashIngame>("PanelShopCashIngame").IsIn);
+		PanelPopupShopCashIngame shop = Panel<PanelPopupShopCashIngame>("PanelShopCashIngame");
+		Assert.True(shop.IsIn);
+		// The cash is sold through the store, which answers unpaid.
+		Assert.Equal("Cash", Label(shop, "labelTitle"));
+		Assert.True(UIScreen.Click("btnBuy"));
+		Assert.True(Host.RunUntil(() => UIScreen.Print().Contains("The purchase failed.")));
+		Assert.Equal(0, LocalPlayer.Cash);
 	}
 
 	[Fact]
