@@ -80,6 +80,13 @@ public class InGameTests : TestWorld
 	{
 		StartGame();
 		GuestToMain();
+		// A stage the player can't pay for is refused.
+		LocalPlayer.Chip = 500;
+		Assert.True(UIScreen.Click("btnFreeBattles0"));
+		Assert.Contains("You do not have enough chips.", UIScreen.Print());
+		Assert.True(UIScreen.Click("btnOK"));
+		LocalPlayer.Chip = 50000;
+
 		MatchLog log = new MatchLog();
 		Assert.True(UIScreen.Click("btnFreeBattles0"));
 		// Aimed, then straight ahead (1 m left of the centre: off the target, or its edge with a
