@@ -2,7 +2,7 @@ using Nettention.Proud;
 using TableHeader;
 
 /// <summary>
-/// A player's record in one kind of match: wins (FirstCount) out of games played (SecondCount).
+/// A player's record in one kind of match: games played (FirstCount) and wins (SecondCount).
 /// </summary>
 public class PlayHistory
 {
