@@ -78,7 +78,8 @@ public static class Scenes
 		return go;
 	}
 
-	private static GameObject MakeRoot()
+	// The UI root with its 2D camera, where the views go.
+	public static GameObject MakeRoot()
 	{
 		GameObject root = new GameObject("UIRoot");
 		root.AddComponent<UIRoot>();

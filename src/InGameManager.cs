@@ -145,15 +145,15 @@ public class InGameManager : VolatileMonoSingleton<InGameManager>
 		m_aim.EndTouch();
 		Player player = Singleton<UserManager>.Instance.LocalUser.playerData;
 		Shooter shooter = ShooterManager.Instance.GetShooter(player);
-		Transform target = GetTarget().transform;
+		TargetObject target = GetTarget();
 		Vector3 dir = m_aim.m_aimTrans.rotation * Vector3.forward;
-		float distance = target.position.z - shooter.FireStartPos.z;
+		float distance = target.transform.position.z - shooter.FireStartPos.z;
 		Vector3 hit = shooter.FireStartPos + dir * (distance / dir.z);
 		if (!m_isWindBreak)
 			hit += FieldManager.Instance.Wind * (distance / ARROW_SPEED * WIND_DRIFT);
 		m_dicShotPos[player.SessionID] = hit;
-		float radius = target.localScale.x * 0.5f;
-		ShootData shot = new ShootData { x = (hit.x - target.position.x) / radius, y = (hit.y - target.position.y) / radius, z = hit.z };
+		Vector3 rate = (hit - target.transform.position) / target.Radius;
+		ShootData shot = new ShootData { x = rate.x, y = rate.y, z = hit.z };
 		MonoSingleton<SessionManager>.Instance.SendRelayMessage(CommonDefines.RelayProtocol.OnFire, player.SessionID, shot);
 		Launch(shooter, dir);
 	}
@@ -180,7 +180,7 @@ public class InGameManager : VolatileMonoSingleton<InGameManager>
 		BingoBlockInfo = packet;
 	}
 
-	public TargetObject GetTarget()
+	TargetObject GetTarget()
 	{
 		return FieldManager.Instance.GetComponentInChildren<TargetObject>();
 	}
@@ -238,8 +238,8 @@ public class InGameManager : VolatileMonoSingleton<InGameManager>
 		m_dicPull[id] = false;
 		// The other player's arrow flies to where its shot meets the target.
 		Shooter shooter = ShooterManager.Instance.GetShooter(Singleton<UserManager>.Instance.GetPlayerData(id));
-		Transform target = GetTarget().transform;
-		Vector3 hit = target.position + new Vector3(data.x, data.y, 0f) * (target.localScale.x * 0.5f);
+		TargetObject target = GetTarget();
+		Vector3 hit = target.transform.position + new Vector3(data.x, data.y, 0f) * target.Radius;
 		m_dicShotPos[id] = hit;
 		Launch(shooter, (hit - shooter.FireStartPos).normalized);
 	}

@@ -70,10 +70,9 @@ public class PanelInGamePvP : PanelInGameCommon
 		int set = ShotCount / ShotsPerSet;
 		base.PlayScore(data);
 		int row = Row(data.shoot_id);
-		Transform target = data.target_obj.transform;
-		Vector3 offset = data.hit_pos - target.position;
+		Vector3 offset = data.hit_pos - data.target_obj.transform.position;
 		if (data.arg != CommonDefines.ScoreUpdateArgument.TimeOut)
-			Target.AddHit(row == 0, offset.x / (target.localScale.x * 0.5f), offset.y / (target.localScale.y * 0.5f));
+			Target.AddHit(row == 0, offset.x / data.target_obj.Radius, offset.y / data.target_obj.Radius);
 		if (data.is_extratime)
 		{
 			scoreInMatchEff.Activate(null, data.score, (ushort)(offset.magnitude * 100f), false);

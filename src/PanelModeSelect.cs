@@ -28,28 +28,16 @@ public class PanelModeSelect : UIPopupPanel
 	{
 		base.OnIn(isFirstCall);
 		UpdateOnlineCount();
-		for (int i = 0; i < btnFreeBattles.Length; i++)
-		{
-			TableHeader_PvPStageInfo_New3 stage = TableManager.GetData<TableHeader_PvPStageInfo_New3>(TableManager.TableType.PvPStageInfo_New3, i + 1);
-			btnFreeBattles[i].SetActive(stage != null);
-			if (stage != null)
-				labelFees[i].text = TableManager.GetTotalFee(stage).ToString("#,0");
-		}
+		PanelPopupStageSelect.ShowStages(btnFreeBattles, labelFees);
 	}
 
 	// A stage the player cannot pay for is refused with a message.
 	private void OnClickBtn(GameObject btn)
 	{
 		MonoSingleton<SoundManager>.Instance.PlayBtnSE(btn);
-		TableHeader_PvPStageInfo_New3 stage = TableManager.GetData<TableHeader_PvPStageInfo_New3>(TableManager.TableType.PvPStageInfo_New3, System.Array.IndexOf(btnFreeBattles, btn) + 1);
-		if (Singleton<UserManager>.Instance.LocalUser.playerData.Chip < TableManager.GetTotalFee(stage))
-		{
-			PanelPopupMessage popup = Singleton<PopupUI>.Instance.GetPanel<PanelPopupMessage>("PanelPopupMessage");
-			popup.SetData(CommonDefines.MessageType.OK, I2.Loc.LocalizationManager.GetTermTranslation("NotEnough_Money"), null);
-			UIPopupPanelManager.PlayPopup(popup);
-			return;
-		}
-		Singleton<MatchNetworkFrame>.Instance.RequestStartFreeBattle(stage.ID);
+		TableHeader_PvPStageInfo_New3 stage = PanelPopupStageSelect.GetPayableStage(System.Array.IndexOf(btnFreeBattles, btn));
+		if (stage != null)
+			Singleton<MatchNetworkFrame>.Instance.RequestStartFreeBattle(stage.ID);
 	}
 
 	private void Update()

@@ -5,4 +5,9 @@ using UnityEngine;
 /// </summary>
 public class TargetObject : MonoBehaviour
 {
+	// A round face as wide as the target's scale.
+	public float Radius
+	{
+		get { return transform.localScale.x * 0.5f; }
+	}
 }

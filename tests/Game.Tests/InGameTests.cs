@@ -11,7 +11,7 @@ public class InGameTests : TestWorld
 	public InGameTests()
 	{
 		LoadTables();
-		MakeRoot();
+		Scenes.MakeRoot();
 		Singleton<PopupUI>.Instance.Clear();
 		Singleton<UserManager>.Instance.LocalUser = new UserData();
 		Singleton<UserManager>.Instance.RivalUser = new UserData();

@@ -12,7 +12,7 @@ public class LobbyTests : TestWorld
 	public LobbyTests()
 	{
 		LoadTables();
-		MakeRoot();
+		Scenes.MakeRoot();
 		Connect();
 	}
 

@@ -7,7 +7,7 @@ public class PopupTests : TestWorld
 
 	public PopupTests()
 	{
-		m_root = MakeRoot();
+		m_root = Scenes.MakeRoot();
 	}
 
 	private UIPopupPanel AddScenePanel(string name)

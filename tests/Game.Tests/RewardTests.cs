@@ -11,7 +11,7 @@ public class RewardTests : TestWorld
 	public RewardTests()
 	{
 		LoadTables();
-		MakeRoot();
+		Scenes.MakeRoot();
 		Singleton<GlobalData>.Instance.privacy_policy = 0;
 		Connect();
 	}

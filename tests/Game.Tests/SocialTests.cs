@@ -16,7 +16,7 @@ public class SocialTests : TestWorld
 	public SocialTests()
 	{
 		LoadTables();
-		MakeRoot();
+		Scenes.MakeRoot();
 		// Ann is online with this build; Ben is offline with an older one.
 		m_server.SocialPlayers[Ann] = new SocialFriendInfo { strFBUserID = Ann, i64FrontSessionID = 5, strBuildVersion = VersionValues.BuildVersion, i32Revision = int.Parse(VersionValues.ResourceVersion) };
 		m_server.SocialPlayers[Ben] = new SocialFriendInfo { strFBUserID = Ben, strBuildVersion = "0.9.0" };

@@ -46,16 +46,6 @@ public class TestWorld : IDisposable
 		Assert.True(loaded);
 	}
 
-	protected static GameObject MakeRoot()
-	{
-		GameObject root = new GameObject("UIRoot");
-		root.AddComponent<UIRoot>();
-		GameObject camera = new GameObject("Camera");
-		camera.transform.SetParent(root.transform, false);
-		camera.AddComponent<Camera>().orthographic = true;
-		return root;
-	}
-
 	protected void StartServer()
 	{
 		m_server.Start();
