@@ -7,6 +7,12 @@ public class PanelPopupProfile : UIPopupPanel
 {
 	[SerializeField] UILabel labelName;
 	[SerializeField] UILabel labelLevel;
+	[SerializeField] GameObject btnClose;
+
+	void Awake()
+	{
+		UIEventListener.Get(btnClose).onClick = OnClickBtn;
+	}
 
 	public void Show(bool is_mine)
 	{
@@ -15,5 +21,16 @@ public class PanelPopupProfile : UIPopupPanel
 		labelName.text = player.NickName;
 		labelLevel.text = player.Level.ToString();
 		UIPopupPanelManager.PlayPopup(this);
+	}
+
+	protected override void OnEventEscape()
+	{
+		OnClickBtn(btnClose);
+	}
+
+	void OnClickBtn(GameObject obj)
+	{
+		MonoSingleton<SoundManager>.Instance.PlayBtnSE(obj);
+		Out();
 	}
 }

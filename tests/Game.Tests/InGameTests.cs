@@ -398,9 +398,11 @@ public class InGameTests : TestWorld
 		// Stopped, not hidden as a calm turn would be.
 		Assert.True(indicator.gameObject.activeSelf);
 
-		// Either player's profile opens from the HUD.
+		// Either player's profile opens from the HUD and closes on its button.
 		Assert.True(UIScreen.Click("btnProfile"));
 		Assert.True(Panel<PanelPopupProfile>("PanelPopupProfile").IsIn);
+		Assert.True(UIScreen.Click("btnClose"));
+		Assert.False(Panel<PanelPopupProfile>("PanelPopupProfile").IsIn);
 	}
 
 	private GameItem Give(int tableID, int count)
