@@ -92,9 +92,12 @@ namespace GameServerStandIn
 			return int.Parse(row.GetProperty("Value1").GetString());
 		}
 
-		// Enter, the rival's record, the match info, then the start with the requester's shot first.
+		// Enter, the rival's record, the match info, then the start with the requester's shot first. A session
+		// already in a match is given no other.
 		private void StartMatch(ServerSession s, LobbyPlayer l, int pvpTableID, Player rival)
 		{
+			if (m_matches.ContainsKey(s))
+				return;
 			JsonElement stage;
 			FindRow("PvPStageInfo_New3", pvpTableID, out stage);
 			rival.ID = rival.SessionID = RivalSessionID;

@@ -1,5 +1,6 @@
 // Stand-in for what the widget library's camera shows and how it clicks: prints the active panels with their
-// labels and buttons, sends OnClick to a button by name, and OnPress to the press areas on a tap.
+// labels and buttons, sends OnClick to a button by name, and OnPress to the press areas on a tap. A panel
+// with a collider on its root (a touch block) takes the touches of every panel beneath it.
 using System.Linq;
 using System.Text;
 using UnityEngine;
@@ -46,14 +47,14 @@ public static class UIScreen
 			Walk(child, indent, sb);
 	}
 
-	/// <summary>Sends OnClick to the active object of that name with a UIEventListener (the topmost panel's first); false when none.</summary>
+	/// <summary>Sends OnClick to the active object of that name with a UIEventListener (the topmost panel's first); false when none or a touch block covers it.</summary>
 	public static bool Click(string name)
 	{
 		UIEventListener target = Object.FindObjectsOfType<UIEventListener>()
 			.Where(l => l.enabled && l.name == name)
 			.OrderByDescending(l => PanelDepth(l.transform))
 			.FirstOrDefault();
-		if (target == null)
+		if (target == null || IsCovered(target.transform))
 			return false;
 		target.gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 		return true;
@@ -62,13 +63,19 @@ public static class UIScreen
 	/// <summary>Presses and lets go of the screen where nothing but the active press areas take it; false when none.</summary>
 	public static bool Tap()
 	{
-		UIEventListener[] areas = Object.FindObjectsOfType<UIEventListener>().Where(l => l.enabled && l.onPress != null).ToArray();
+		UIEventListener[] areas = Object.FindObjectsOfType<UIEventListener>().Where(l => l.enabled && l.onPress != null && !IsCovered(l.transform)).ToArray();
 		foreach (UIEventListener area in areas)
 		{
 			area.gameObject.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
 			area.gameObject.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 		}
 		return areas.Length > 0;
+	}
+
+	private static bool IsCovered(Transform t)
+	{
+		int depth = PanelDepth(t);
+		return Object.FindObjectsOfType<BoxCollider>().Any(c => c.GetComponent<UIPanel>() != null && PanelDepth(c.transform) > depth);
 	}
 
 	private static int PanelDepth(Transform t)

@@ -1,5 +1,5 @@
-// Stand-in for the engine's plain components and assets: Camera, Renderer, Material, Rigidbody, AudioSource,
-// AudioClip, Texture, Texture2D, CrashReport. They hold values; nothing is drawn or simulated.
+// Stand-in for the engine's plain components and assets: Camera, Renderer, Material, Rigidbody, BoxCollider,
+// AudioSource, AudioClip, Texture, Texture2D, CrashReport. They hold values; nothing is drawn or simulated.
 using System;
 
 namespace UnityEngine
@@ -29,6 +29,11 @@ namespace UnityEngine
 			}
 			set { m_material = sharedMaterial = value; }
 		}
+	}
+
+	/// <summary>Takes touches; on a panel's root, every touch of the screen (NGUI's full-screen collider).</summary>
+	public class BoxCollider : Component
+	{
 	}
 
 	public class Material : Object

@@ -89,6 +89,9 @@ public class InGameTests : TestWorld
 
 		MatchLog log = new MatchLog();
 		Assert.True(UIScreen.Click("btnFreeBattles0"));
+		// A second request while in the match starts no second match.
+		Assert.True(Host.RunUntil(() => InGameManager.Instance_noneCreate != null));
+		Singleton<MatchNetworkFrame>.Instance.RequestStartFreeBattle(1);
 		// Aimed, then straight ahead (1 m left of the centre: off the target, or its edge with a
 		// wind from the left), then aimed.
 		foreach (bool aimed in new[] { true, false, true })

@@ -84,16 +84,26 @@ public class PopupTests : TestWorld
 	[Fact]
 	public void TouchBlockStaysWhileAnyReasonIsSet()
 	{
+		UIPopupPanel title = AddScenePanel("Title");
+		UIPopupPanelManager.Play(title);
+		GameObject button = new GameObject("btnOK");
+		button.transform.parent = title.transform;
+		int clicks = 0;
+		UIEventListener.Get(button).onClick = go => clicks++;
 		PopupUI popupUI = Singleton<PopupUI>.Instance;
 		popupUI.PlayTouchDefence(PopupUI.TOUCH_DEFENCE_TYPE.PACKET);
 		popupUI.PlayTouchDefence(PopupUI.TOUCH_DEFENCE_TYPE.CONNECTION);
 		UIPopupPanel loading = popupUI.GetPanel("PanelLoading");
 		Assert.True(loading.IsIn);
+		// The block takes the touches of the panels beneath it.
+		Assert.False(UIScreen.Click("btnOK"));
 
 		popupUI.StopTouchDefence(PopupUI.TOUCH_DEFENCE_TYPE.PACKET);
 		Assert.True(loading.IsIn);
 		popupUI.StopTouchDefence(PopupUI.TOUCH_DEFENCE_TYPE.CONNECTION);
 		Assert.False(loading.IsIn);
+		Assert.True(UIScreen.Click("btnOK"));
+		Assert.Equal(1, clicks);
 
 		// With no reason left, restoring shows nothing.
 		popupUI.RestoreTouchDefence();
