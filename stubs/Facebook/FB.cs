@@ -1,5 +1,6 @@
 // Stand-in for the Facebook SDK's FB entry point: sign-in succeeds at once as a local test user
-// (TestUserId/TestUserName, or the FB_TEST_USER_ID environment variable), graph calls answer from
+// (TestUserId/TestUserName, or the FB_TEST_USER_ID environment variable) whose token is kept until
+// LogOut, even from one launch to the next (AccessToken), graph calls answer from
 // a small friend list of its own, and dialogs report success. Callbacks run synchronously.
 using System;
 using System.Collections.Generic;

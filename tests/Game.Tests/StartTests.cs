@@ -45,12 +45,19 @@ public class StartTests : TestWorld
 		}
 		string id = Singleton<LocalData>.Instance.LoadString(LocalData.DataType.PlayerID);
 
+		Relaunch();
+		Assert.Equal(id, Singleton<LocalData>.Instance.LoadString(LocalData.DataType.PlayerID));
+		Assert.False(FB.IsLoggedIn);
+	}
+
+	// The next launch of the program on the same device, with the login it saved.
+	private static void Relaunch()
+	{
 		PlayerPrefs.Save();
 		Host.Reset();
 		RegisterScenes();
 		SceneManager.LoadScene("Splash");
 		Assert.True(Host.RunUntil(() => InScene("Main")), UIScreen.Print());
-		Assert.Equal(id, Singleton<LocalData>.Instance.LoadString(LocalData.DataType.PlayerID));
 	}
 
 	[Fact]
@@ -66,6 +73,11 @@ public class StartTests : TestWorld
 		Assert.Same(account, m_server.Players[Singleton<LocalData>.Instance.LoadString(LocalData.DataType.PlayerID)]);
 		Assert.Equal(account.Key, Singleton<LocalData>.Instance.LoadString(LocalData.DataType.PlayerKey));
 		Assert.Equal("facebook", PlayerPrefs.GetString("platform"));
+
+		// The next launch finds the Facebook token and lists the friends who play from the start.
+		m_server.SocialPlayers["900101"] = new SocialFriendInfo { strFBUserID = "900101", i64UserID = 900101, i64FrontSessionID = 1 };
+		Relaunch();
+		Assert.True(Host.RunUntil(() => Singleton<FriendVsManager>.Instance.OnlineCount == 1), UIScreen.Print());
 	}
 
 	[Fact]
