@@ -27,14 +27,15 @@ namespace Facebook.Unity
 			}
 			internal set
 			{
+				string path = TokenPath();
 				if (value == null)
 				{
-					if (File.Exists(TokenPath()))
-						File.Delete(TokenPath());
+					if (File.Exists(path))
+						File.Delete(path);
 					return;
 				}
 				Directory.CreateDirectory(Application.persistentDataPath);
-				File.WriteAllLines(TokenPath(), new[] { value.TokenString, value.UserId, value.ExpirationTime.Ticks.ToString() });
+				File.WriteAllLines(path, new[] { value.TokenString, value.UserId, value.ExpirationTime.Ticks.ToString() });
 			}
 		}
 

@@ -3,7 +3,6 @@ using System.IO;
 using GameServerStandIn;
 using Nettention.Proud;
 using NetworkCommon;
-using Facebook.Unity;
 using Store;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -52,12 +51,11 @@ public class TestWorld : IDisposable
 		m_started = true;
 	}
 
-	// The start as the example runs it: the server stand-in, no store purchase nor Facebook login
-	// left from another test, and the scenes.
+	// The start as the example runs it: the server stand-in, no store purchase left from another test
+	// (a Facebook login stays in its test's own data folder), and the scenes.
 	protected void StartGame()
 	{
 		BillingStore.Reset();
-		FB.LogOut();
 		InAppManager.Instance.Clear();
 		m_server.BuildVersion = VersionValues.BuildVersion;
 		StartServer();
