@@ -463,6 +463,8 @@ public class InGameTests : TestWorld
 		Assert.True(UIScreen.Click("btnPopup1Buy"));
 		Assert.True(Host.RunUntil(() => Singleton<UserManager>.Instance.LocalUser.Items.Exists(r => r.TableID == 501)));
 
+		// The purchase's reply, after the item and the player's record, takes the touch block down.
+		Assert.True(Host.RunUntil(() => !Singleton<PopupUI>.Instance.GetPanel("PanelLoading").IsIn));
 		LocalPlayer.Cash = 0;
 		Assert.True(UIScreen.Click("btnPopup2Buy5"));
 		PanelPopupShopCashIngame shop = Panel<PanelPopupShopCashIngame>("PanelShopCashIngame");
