@@ -589,8 +589,10 @@ public class AimController : MonoBehaviour
 			m_3dCamera.transform.parent = currParent;
 		}
 
-		lastRotation.x = Mathf.Clamp(lastRotation.x, minRotValueX, maxRotValueX);
-		lastRotation.y = Mathf.Clamp(lastRotation.y, minRotValueY, maxRotValueY);
+		// Mapped to -180..180 in first-person mode too, so a slightly negative angle clamps to the
+		// minimum limit.
+		lastRotation.x = Mathf.Clamp(Mathf.DeltaAngle(0f, lastRotation.x), minRotValueX, maxRotValueX);
+		lastRotation.y = Mathf.Clamp(Mathf.DeltaAngle(0f, lastRotation.y), minRotValueY, maxRotValueY);
 	}
 
 	IEnumerator coUpdateOther()
@@ -729,9 +731,9 @@ public class AimController : MonoBehaviour
 	void ApplySensitivity()
 	{
 		float dpi = Singleton<LocalData>.Instance.LoadFloat(LocalData.DataType.AimControl_DPI, Screen.dpi);
-		// Ratio of the real screen DPI to the saved DPI; with no saved value it is 1.
+		// Ratio of the real screen DPI to the saved DPI; with no saved value, or both 0, it is 1.
 		m_fScreenIndependRev = Screen.dpi / dpi;
-		if (0 == m_fScreenIndependRev)
+		if (0 == m_fScreenIndependRev || float.IsNaN(m_fScreenIndependRev))
 		{
 			m_fScreenIndependRev = 1.0f;
 		}

@@ -70,11 +70,15 @@ public static class AnimationPlayIgnoreTimeScale
         }
         else
         {
-            // Without ignoreTimeScale the clip plays only when onComplete is given, and onComplete
-            // itself is never called.
+            // Without ignoreTimeScale the clip plays on scaled time, and onComplete follows its end.
+            animation.Play(clipName);
+            while (animation.IsPlaying(clipName))
+            {
+                yield return null;
+            }
             if(onComplete != null)
             {
-                animation.Play(clipName);
+                onComplete();
             }
         }
     }

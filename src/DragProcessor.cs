@@ -59,6 +59,8 @@ public class DragProcessor : MonoBehaviour
     {
         is_dragging = true;
         DragStartPos = InputHelper.TouchPos;
+        // A tap released before any dragging frame ends where it began.
+        last_pos = DragStartPos;
 
         Utility.SafeInvoke<Vector3>(OnDragStart, InputHelper.TouchPos);
     }

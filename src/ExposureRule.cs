@@ -254,21 +254,22 @@ public class ExposureRule
 				// Wrap-around ranges add 7 to the end day so it sorts after the start; e.g.
 				// Saturday(6)~Monday(1) becomes 6~8.
 				int _day2 = listDay[0] > listDay[1] ? listDay[1]+7 : listDay[1];
+				if ( listDay[0] > listDay[1] && day < listDay[0] ) day += 7;
 				int dif = _day2 - day + 1;		// ex(토~월) -> 6~8 -> 8-6 = 2일남음 -> +1 = 남은 날짜는 2-3일 가능
 				DateTime temp = DateTime.Parse( curr_time.ToString("d") );
 				// End is midnight after the range's last day; on Sunday(0) in a Saturday~Monday
-				// range this uses 8-0+1=9 days, since the weekday is not shifted too.
+				// range the weekday is shifted to 7 too, so this uses 8-7+1=2 days.
 				DateTime end = temp.AddDays( dif );
 				return end - curr_time;
 			}
 			else
 			{
 				DateTime pivot = DateTime.Parse( curr_time.ToString("d") );
-				while ( true )
+				for ( int n=0 ; n < 7 ; ++n )
 				{
 					DateTime _temp = pivot.AddDays( 1 );
 					// Skips forward through consecutive listed weekdays; if all seven are listed
-					// this never ends.
+					// this stops a week on.
 					if ( listDay.Exists( (r)=>{ return r==(int)_temp.DayOfWeek; } ) == false ) { pivot=_temp; break; }
 					else pivot = _temp;
 				}
@@ -311,8 +312,7 @@ public class ExposureRule
 				{
 					string dayStr_1 = ((DayOfWeek)i).ToString();
 					// Each side is matched by substring against English DayOfWeek names, so "Mon"
-					// or "Monday" work; an unmatched side adds nothing, leaving fewer than two
-					// entries and an index failure later.
+					// or "Monday" work; an unmatched side fails the rule.
 					if ( dayStr_1.Contains(tempArr[0]) ) { parser.listDay.Add(i); break; }
 				}
 				for ( int i=0 ; i<=6 ; ++i )
@@ -320,6 +320,7 @@ public class ExposureRule
 					string dayStr_2 = ((DayOfWeek)i).ToString();
 					if ( dayStr_2.Contains(tempArr[1]) ) { parser.listDay.Add(i); break; }
 				}
+				if ( parser.listDay.Count != 2 ) return null;
 			}
 			else
 			{
@@ -346,9 +347,9 @@ public class ExposureRule
 		public TimeRuleData() : base() {}
 		public override TimeSpan GetRemainTime( DateTime curr_time, string arg )
 		{
-			// Time of day is parsed onto today's date, so both sides of the subtraction share a
-			// date.
-			DateTime _curr_time = DateTime.Parse( curr_time.ToString("HH:mm:ss") );
+			// Time of day is put onto the date the rule was parsed on, so both sides of the
+			// subtraction share a date on any later day.
+			DateTime _curr_time = listTime[0].Date + curr_time.TimeOfDay;
 			// Range end is exclusive of nothing: remaining time runs to the end time itself, not
 			// past it.
 			if ( isRangeType ) return listTime[1] - _curr_time;
@@ -357,7 +358,8 @@ public class ExposureRule
 				// List form compares hours only; each listed entry covers its whole hour, and
 				// consecutive hours chain together.
 				DateTime pivot = listTime.Find( (r)=>{ return r.Hour==_curr_time.Hour; } );
-				while ( true )
+				// With all 24 hours listed it stops a day on.
+				for ( int n=0 ; n < 24 ; ++n )
 				{
 					DateTime _temp = pivot.AddHours( 1 );
 					if ( listTime.Exists( (r)=>{ return r.Hour==_temp.Hour; } ) == false ) { pivot = _temp; break; }
@@ -370,7 +372,7 @@ public class ExposureRule
 		}
 		public override bool IsActivated( DateTime curr_time, string arg )
 		{
-			DateTime _curr_time = DateTime.Parse( curr_time.ToString("HH:mm:ss") );
+			DateTime _curr_time = listTime[0].Date + curr_time.TimeOfDay;
 			if ( isRangeType )
 			{
 				// Range is inclusive at both ends and cannot wrap past midnight; an end before the

@@ -296,8 +296,9 @@ public class UIObjectScoreMoveEff : MonoBehaviour
 				yield return null;
 			}
 			this.sprScoreEff.gameObject.SetActive(false);
-			Utility.SafeInvoke(this.m_eventEnd);
+			// Cleared before the end callback, so a play chained from it starts clean.
 			this.m_transTargetScore = null;
+			Utility.SafeInvoke(this.m_eventEnd);
 		}
 	}
 }

@@ -42,6 +42,7 @@ public class UIObjectTurnPvP : UIObjectTurn
             {
                 m_fbUserID = string.Empty;
                 profilePic = null;
+                m_targetUrl = null;
             }
 
             if (profilePic != null)
@@ -102,6 +103,9 @@ public class UIObjectTurnPvP : UIObjectTurn
 
     private void OnCallbackDownload(WWWManager.WWWObject data)
     {
+        // A download for an earlier rival is dropped.
+        if (data.path != m_targetUrl)
+            return;
         if (MonoSingleton<WWWManager>.Instance.IsSuccess(data))
         {
             if (profilePic == null)

@@ -128,9 +128,32 @@ public class DataTests : TestWorld
 		Assert.True(rules.IsActivated("day_on", "Day=" + now.DayOfWeek, false));
 		Assert.False(rules.IsActivated("day_off", "Day=" + now.AddDays(1).DayOfWeek, false));
 		Assert.False(rules.IsActivated("time_off", "Time=" + now.AddHours(2).ToString("HH:00"), false));
+		// A range whose times carry an earlier day's date, as one loaded before midnight, follows the hours.
+		string yesterday = now.AddDays(-1).ToString("yyyy-MM-dd ");
+		Assert.True(rules.IsActivated("time_loaded", "Time=" + yesterday + "00:00~" + yesterday + "23:59:59.999", false));
+		// Every weekday or every hour listed: the remaining time ends.
+		Assert.True(rules.IsActivated("day_all", "Day=Sunday,Monday,Tuesday,Wednesday,Thursday,Friday,Saturday", false));
+		Assert.InRange(rules.GetRemainTime("day_all", false).TotalDays, 6, 7);
+		string hours = "Time=0:00";
+		for (int h = 1; h < 24; ++h)
+			hours += "," + h + ":00";
+		Assert.True(rules.IsActivated("hour_all", hours, false));
+		Assert.InRange(rules.GetRemainTime("hour_all", false).TotalHours, 23, 24);
+		// A wrap-around range on its Sunday ends at Tuesday's start; a side that names no weekday drops the rule.
+		rules.LoadData("day_wrap", "Day=Saturday~Monday");
+		Assert.Equal(TimeSpan.FromDays(1.5), RemainAt("day_wrap", new DateTime(2024, 6, 2, 12, 0, 0)));
+		Assert.True(rules.IsActivated("day_typo", "Day=Monday ~Friday", false));
 
 		Singleton<UserManager>.Instance.UpdateHotdealSchedule(new HotdealScedule { scheduleID = 7, createDateTime = DateTime.UtcNow });
 		Assert.True(rules.IsActivated("hotdeal_7", "ConditionClear=1.00:00:00", true));
 		Assert.False(rules.IsActivated("hotdeal_8", "ConditionClear=1.00:00:00", true));
+	}
+
+	// The remaining time of the key's rule at the given time rather than the clock's.
+	private static TimeSpan RemainAt(string key, DateTime time)
+	{
+		System.Collections.IDictionary dic = (System.Collections.IDictionary)typeof(ExposureRule).GetField("m_dicRules", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(ExposureRule.Instance);
+		object rule = ((Array)dic[key]).GetValue(0);
+		return (TimeSpan)rule.GetType().GetMethod("GetRemainTime").Invoke(rule, new object[] { time, key });
 	}
 }

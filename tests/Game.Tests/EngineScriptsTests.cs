@@ -117,6 +117,11 @@ public class EngineScriptsTests : TestWorld
 		Host.Step();
 		Assert.True(anim.IsPlaying("Idle"));
 		Assert.False(called);
+		// On scaled time the callback follows the clip's end; with none the clip plays too.
+		Time.timeScale = 1f;
+		Assert.True(Host.RunUntil(() => called, 60));
+		runner.StartCoroutine(anim.Play("Show", false, null));
+		Assert.True(anim.IsPlaying("Show"));
 	}
 
 	[Fact]

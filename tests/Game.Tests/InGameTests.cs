@@ -234,6 +234,28 @@ public class InGameTests : TestWorld
 		Assert.InRange(Yaw(aim), 0.001f, fast * 0.9f);
 		Input.SetTouches();
 		Host.Step();
+
+		// First person: an aim turned left stays there on the next touch.
+		Singleton<GlobalData>.Instance.isFpsCtrl = true;
+		aim.Init(-5f, 5f, -5f, 5f);
+		aim.AimCancel();
+		Drag(new Vector2(-100, 0), 3);
+		Assert.True(Yaw(aim) < 0f);
+		Input.SetTouches();
+		Host.Step();
+		Drag(new Vector2(0, 0), 1);
+		Assert.True(Yaw(aim) < 0f);
+		Input.SetTouches();
+		Host.Step();
+
+		// A tap ends where it was pressed.
+		Vector3 end = Vector3.zero;
+		UnityEngine.Object.FindObjectOfType<InputManager>().SetEvent(null, null, pos => end = pos);
+		Input.SetTouches(new Touch { position = new Vector2(40, 50), phase = TouchPhase.Began });
+		Host.Step();
+		Input.SetTouches(new Touch { position = new Vector2(40, 50), phase = TouchPhase.Ended });
+		Host.Step();
+		Assert.Equal(new Vector3(40, 50, 0), end);
 	}
 
 	[Fact]
@@ -366,6 +388,16 @@ public class InGameTests : TestWorld
 		// The set's scores so far and the last hit's points.
 		Assert.Equal(new ushort[] { 5, 8 }, Find<UIObjectScoreMarker>("scoreMarker").GetData());
 		Assert.Equal("8", Find<UILabel>("labelTargets").text);
+
+		// A score effect played from the end of another ends once, after its own flight.
+		UIObjectScoreMoveEff eff = Find<UIObjectScoreMoveEff>("scoreMoveEff");
+		eff.Clear();
+		int ends = 0;
+		eff.Init(() => { if (++ends == 1) eff.PlayNoEffect(7, CommonDefines.ScoreUpdateArgument.None, Vector3.one); });
+		eff.PlayNoEffect(9, CommonDefines.ScoreUpdateArgument.None, Vector3.one);
+		Assert.True(Host.RunUntil(() => ends == 2));
+		Host.RunUntil(() => ends > 2, 300);
+		Assert.Equal(2, ends);
 	}
 
 	[Fact]
