@@ -75,9 +75,9 @@ public class FacebookInterface : Singleton<FacebookInterface>
             }
             else
             {
-                // Refreshes only when expiry is more than ten days away; a token closer to expiry
-                // is handed back as is.
-                if (token.ExpirationTime > System.DateTime.UtcNow.AddDays(10))
+                // Refreshes a token that expires within ten days or has expired; one further from
+                // expiry is handed back as is.
+                if (token.ExpirationTime <= System.DateTime.UtcNow.AddDays(10))
                 {
                     FB.Mobile.RefreshCurrentAccessToken(this.OnRefeshCallback);
                 }
@@ -317,9 +317,7 @@ public class FacebookInterface : Singleton<FacebookInterface>
     public void RequestFeedShare(System.Action<bool, IShareResult> callback)
     {
         this.m_callbackFeedShare += callback;
-        // Passes no completion handler, so OnRequestFeedShare and the stored callbacks are not
-        // invoked by this call.
-        FB.FeedShare(string.Empty, null, string.Empty, string.Empty, string.Empty, null, string.Empty, null);
+        FB.FeedShare(string.Empty, null, string.Empty, string.Empty, string.Empty, null, string.Empty, this.OnRequestFeedShare);
     }
 
     public void CancelFeedShare(System.Action<bool, IShareResult> callback)
@@ -341,9 +339,7 @@ public class FacebookInterface : Singleton<FacebookInterface>
     public void RequestAppLink(System.Action<bool, IAppLinkResult> callback)
     {
         this.m_callbackAppLink += callback;
-        // Passes no completion handler, so OnRequestAppLink and the stored callbacks are not
-        // invoked by this call.
-        FB.ShareLink(null, string.Empty, string.Empty, null, null);
+        FB.GetAppLink(this.OnRequestAppLink);
     }
 
     public void CancelAppLink(System.Action<bool, IAppLinkResult> callback)

@@ -131,10 +131,9 @@ public class GameObjectNetworkFrame : Singleton<GameObjectNetworkFrame>, Network
 			Singleton<UserManager>.Instance.LocalUser.Items.Add(gameItem);
 		}
 		// The list is sorted by TableID on every message, including updates to an item already in
-		// it. The new item is sorted while its fields are still unset, before SetMessage fills
-		// them.
-		Singleton<UserManager>.Instance.LocalUser.Items.Sort((GameItem left, GameItem right) => left.TableID.CompareTo(right.TableID));
+		// it, once SetMessage has filled the item's fields.
 		gameItem.SetMessage(this.Listener.InvokeMessage);
+		Singleton<UserManager>.Instance.LocalUser.Items.Sort((GameItem left, GameItem right) => left.TableID.CompareTo(right.TableID));
 	}
 	[NetworkCommon.ProtocolMethod(1403, NetworkCommon.eMethodSequence.First)]
 	private void OnEquipResult(NetworkCommon.Pack_ErrCode packet)

@@ -9,12 +9,11 @@ public class PanelPopupFloating : UIPopupPanel
     /// <summary>
     /// Starts offline, so the banner plays on the first OnIn unless SetData reported online first.
     /// </summary>
-    bool m_isOffline;
+    bool m_isOffline = true;
 
     // Use this for initialization
     void Awake()
     {
-        m_isOffline = true;
         anim.gameObject.SetActive(false);
     }
 

@@ -332,6 +332,11 @@ public class PanelPopupInviteFriends : UIPopupPanel
             pop.SetData(CommonDefines.MessageType.OK, LocalizationManager.GetTermTranslation("MessageBox_InviteSuccessInfo"));
             UIPopupPanelManager.PlayPopup(pop);
         }
+        else
+        {
+            // Nothing was sent, so the batch button works again.
+            b_multiInvite = false;
+        }
         Singleton<FacebookInterface>.Instance.CancelInvitation(OnCallbackMultiInvite);
     }
     #endregion

@@ -62,17 +62,16 @@ public class PanelPopupVsFriend : UINetPopupPanel
     private void UpdateFriendInfo()
     {        
         // Online friends come first, sorted by nickname. Among offline friends, one with a
-        // matching build version that is ready to request comes before one whose build differs.
-        // Otherwise app friends come before non-app friends, and names break ties. The comparison
-        // is not guaranteed to be transitive across all mixes of flags.
+        // matching build version that is ready to request comes before one whose build differs or
+        // who waits. Otherwise app friends come before non-app friends, and names break ties.
         Singleton<FriendVsManager>.Instance.m_listFriends.Sort((FriendVsManager.VsFriendData left, FriendVsManager.VsFriendData right) => {
             if (!left.IsOnline && !right.IsOnline)
             {
-                if (left.IsEqualBuildVersion && left.IsRequestReady() && !right.IsEqualBuildVersion)
+                if (left.IsEqualBuildVersion && left.IsRequestReady() && !(right.IsEqualBuildVersion && right.IsRequestReady()))
                 {
                     return -1;
                 }
-                else if (right.IsEqualBuildVersion && right.IsRequestReady() && !left.IsEqualBuildVersion)
+                else if (right.IsEqualBuildVersion && right.IsRequestReady() && !(left.IsEqualBuildVersion && left.IsRequestReady()))
                 {
                     return 1;
                 }
@@ -272,6 +271,11 @@ public class PanelPopupVsFriend : UINetPopupPanel
     /// </summary>
     private void OnCallbackPaging(WWWManager.WWWObject data)
     {
+        // Closing the popup resets the paging URL; a download it no longer waits for is dropped.
+        if (data.path != Singleton<FriendVsManager>.Instance.strFriendsPaging)
+        {
+            return;
+        }
         if (MonoSingleton<WWWManager>.Instance.IsSuccess(data))
         {
             if (!string.IsNullOrEmpty(data.www.text))
@@ -537,6 +541,9 @@ public class PanelPopupVsFriend : UINetPopupPanel
         }
         else
         {
+            // The failed next page goes back, so scrolling asks for it again.
+            if (Singleton<FriendVsManager>.Instance.CurFriendsPage > 1)
+                Singleton<FriendVsManager>.Instance.SetFriendsPage(Singleton<FriendVsManager>.Instance.CurFriendsPage - 1);
             if( Singleton<FriendVsManager>.Instance.m_listFriends.Count > 0)
                 this.UpdateFriendInfo();
         }

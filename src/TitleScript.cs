@@ -73,9 +73,8 @@ public class TitleScript : UIPopupPanel
 		else
 		{
 			objProgress.SetActive(true);
-			// rate is multiplied by 100 before use as fillAmount, which NGUI clamps to 0..1, so
-			// any rate of 0.01 or more shows a full bar.
-			sprProgress.fillAmount = rate * 100f;
+			// rate runs from 0 to 1, as fillAmount does.
+			sprProgress.fillAmount = rate;
 		}
 	}
 

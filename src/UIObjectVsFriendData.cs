@@ -344,6 +344,7 @@ public class UIObjectVsFriendData : MonoBehaviour
 			if(objOfflineIcon.activeSelf == true) objOfflineIcon.SetActive(false);
 			if(goCoin.activeSelf == true) goCoin.SetActive(false);
 			if(goLevel.activeSelf == true) goLevel.SetActive(false);
+			if(goScore.activeSelf == true) goScore.SetActive(false);
 
 
 			//UI처리 

@@ -1,7 +1,8 @@
 // Stand-in for the Facebook SDK's FB entry point: sign-in succeeds at once as a local test user
-// (TestUserId/TestUserName, or the FB_TEST_USER_ID environment variable) whose token is kept until
-// LogOut, even from one launch to the next (AccessToken), graph calls answer from
-// a small friend list of its own, and dialogs report success. Callbacks run synchronously.
+// (TestUserId/TestUserName, or the FB_TEST_USER_ID environment variable) whose token lasts
+// TestTokenLifetime and is kept until LogOut, even from one launch to the next (AccessToken); a refresh
+// gives it 60 days again. Graph calls answer from a small friend list of its own, dialogs report
+// success, and the app link is none (the app is never opened from a link). Callbacks run synchronously.
 using System;
 using System.Collections.Generic;
 
@@ -15,6 +16,7 @@ namespace Facebook.Unity
 	{
 		public static string TestUserId = Environment.GetEnvironmentVariable("FB_TEST_USER_ID") ?? "900001";
 		public static string TestUserName = "Tester";
+		public static TimeSpan TestTokenLifetime = TimeSpan.FromDays(60);
 
 		private static readonly string[][] s_friends =
 		{
@@ -39,7 +41,7 @@ namespace Facebook.Unity
 
 		public static void LogInWithReadPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null)
 		{
-			AccessToken.CurrentAccessToken = new AccessToken("token-" + TestUserId, TestUserId, DateTime.UtcNow.AddDays(60));
+			AccessToken.CurrentAccessToken = new AccessToken("token-" + TestUserId, TestUserId, DateTime.UtcNow.Add(TestTokenLifetime));
 			if (callback != null)
 				callback(new Result());
 		}
@@ -91,6 +93,12 @@ namespace Facebook.Unity
 				callback(new Result());
 		}
 
+		public static void GetAppLink(FacebookDelegate<IAppLinkResult> callback)
+		{
+			if (callback != null)
+				callback(new Result());
+		}
+
 		public static void FeedShare(string toId = "", Uri link = null, string linkName = "", string linkCaption = "", string linkDescription = "", Uri picture = null, string mediaSource = "", FacebookDelegate<IShareResult> callback = null)
 		{
 			if (callback != null)
@@ -101,8 +109,14 @@ namespace Facebook.Unity
 		{
 			public static void RefreshCurrentAccessToken(FacebookDelegate<IAccessTokenRefreshResult> callback = null)
 			{
+				Result result = new Result();
+				AccessToken token = AccessToken.CurrentAccessToken;
+				if (token == null)
+					result.Error = "not logged in";
+				else
+					AccessToken.CurrentAccessToken = new AccessToken(token.TokenString, token.UserId, DateTime.UtcNow.AddDays(60));
 				if (callback != null)
-					callback(new Result());
+					callback(result);
 			}
 		}
 	}

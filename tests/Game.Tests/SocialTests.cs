@@ -115,10 +115,45 @@ public class SocialTests : TestWorld
 		// A friend who does not play gets an invite; once sent it waits.
 		row.SetData(new FriendVsManager.VsFriendData { strFBUserID = "900103", strNickName = "Cat" });
 		Assert.True(Shown(row, "BtnInvite"));
+		Assert.False(Shown(row, "goScore"));
 		Click(row, "BtnInvite");
 		Assert.False(Shown(row, "BtnInvite"));
 		Assert.True(Shown(row, "BtnInviteOff"));
 		Assert.Equal(1, Singleton<MCGoliathManager>.Instance.InvitedFriends);
+	}
+
+	[Fact]
+	public void VsFriendPopupPutsFriendsToAskNowFirstAndDropsAPageComingAfterClose()
+	{
+		// Abe plays another build, Dan was challenged a moment ago, Cat can be invited; Ann and Ben
+		// come from Facebook.
+		List<FriendVsManager.VsFriendData> friends = Singleton<FriendVsManager>.Instance.m_listFriends;
+		friends.Add(new FriendVsManager.VsFriendData { strFBUserID = "1", strNickName = "Abe", IsAKFriend = true, IsEqualBuildVersion = false });
+		friends.Add(new FriendVsManager.VsFriendData { strFBUserID = "2", strNickName = "Dan", IsAKFriend = true, RequstResetTick = long.MaxValue });
+		friends.Add(new FriendVsManager.VsFriendData { strFBUserID = "900103", strNickName = "Cat" });
+		PanelPopupVsFriend panel = Open<PanelPopupVsFriend>("PanelPopupVsFriend");
+		Assert.Equal(new[] { "Ann", "Ben", "Cat", "Abe", "Dan" }, friends.ConvertAll(f => f.strNickName));
+
+		// The popup closes while its next Facebook page downloads.
+		panel.OutNow();
+		string page = m_server.HttpUrl + "me/invitable_friends?after=2";
+		Singleton<FriendVsManager>.Instance.strFriendsPaging = page;
+		UIPopupPanelManager.PlayPopup(panel);
+		panel.OutNow();
+		bool done = false;
+		MonoSingleton<WWWManager>.Instance.LoadWWWAsync(page, d => done = true);
+		Assert.True(Host.RunUntil(() => done));
+		Assert.Empty(friends);
+	}
+
+	[Fact]
+	public void FeedShareAndAppLinkTellTheirCallers()
+	{
+		bool shared = false, linked = false;
+		Singleton<FacebookInterface>.Instance.RequestFeedShare((ok, result) => shared = ok);
+		Singleton<FacebookInterface>.Instance.RequestAppLink((ok, result) => linked = ok);
+		Assert.True(shared);
+		Assert.True(linked);
 	}
 
 	[Fact]

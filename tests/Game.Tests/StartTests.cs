@@ -64,9 +64,13 @@ public class StartTests : TestWorld
 	public void FacebookLoginAttachesTheAccountAndRestarts()
 	{
 		FB.TestUserId = "900777";
+		// A token that expires within ten days is refreshed by the login of the restart.
+		FB.TestTokenLifetime = TimeSpan.FromDays(5);
 		Boot();
 		Assert.True(UIScreen.Click("btnFacebookLogin"));
+		FB.TestTokenLifetime = TimeSpan.FromDays(60);
 		Assert.True(Host.RunUntil(() => InScene("Main")), UIScreen.Print());
+		Assert.True(AccessToken.CurrentAccessToken.ExpirationTime > DateTime.UtcNow.AddDays(10));
 
 		// The restart logged in as the account the Facebook id was attached to.
 		ServerPlayer account = m_server.FacebookAccounts["900777"];
