@@ -104,7 +104,7 @@ public class PanelPopupReset : UINetPopupPanel
         if( single_history != null && single_history.GetChallengeAllClear() )
         {
             var item = Singleton<RankingManager>.Instance.GetMyItem( TableHeader.Enum_RankingType.Challenge, Singleton<RankingManager>.Instance.GetPeriodKeyFromProperty( TableHeader.Enum_RankingType.Challenge ) );
-            TimeSpan ts = new TimeSpan(item.GetCallengeClearTicks());
+            TimeSpan ts = new TimeSpan(item != null ? item.GetCallengeClearTicks() : 0);
             labelMyRecord.text = Singleton<GlobalData>.Instance.GetChallengeRecordTime(ts);
         }
         else

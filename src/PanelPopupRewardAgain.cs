@@ -165,7 +165,7 @@ public class PanelPopupRewardAgain : UIPopupPanelAttach
                 else
                 {
                     PanelPopupMessage panel = Singleton<PopupUI>.Instance.GetPanel<PanelPopupMessage>( "PanelPopupMessage" );
-                    panel.SetData( CommonDefines.MessageType.OK, string.Format( LocalizationManager.GetTermTranslation( "ConsentTargetedVideoAdOfferWallNo" ), null ) );
+                    panel.SetData( CommonDefines.MessageType.OK, string.Format( LocalizationManager.GetTermTranslation( "ConsentTargetedVideoAdOfferWallNo" ), (object)null ) );
                     UIPopupPanelManager.PlayTopPopup( panel, 2f );
                 }
             }

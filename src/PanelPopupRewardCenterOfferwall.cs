@@ -103,7 +103,7 @@ public class PanelPopupRewardCenterOfferwall : PanelPopupRewardCenter {
                 {
                     MonoSingleton<SoundManager>.Instance.StopBGM();
                     // The manual touch block stays until the content is dismissed or a request
-                    // returns no content.
+                    // fails or returns no content.
                     Singleton<PopupUI>.Instance.PlayTouchDefence(PopupUI.TOUCH_DEFENCE_TYPE.MANUAL);
 
                     // The ping check is extended while the offerwall is open and set back to false
@@ -158,9 +158,9 @@ public class PanelPopupRewardCenterOfferwall : PanelPopupRewardCenter {
         }
         else
         {
-            // No content means nothing will be dismissed later, so the touch block taken on click
-            // is released here instead.
-            Singleton<PopupUI>.Instance.StopTouchDefence(PopupUI.TOUCH_DEFENCE_TYPE.MANUAL);
+            // No content means nothing will be dismissed later, so the click steps are undone
+            // here instead.
+            HandlePlacementContentDismiss(placement);
         }
     }
 
@@ -172,6 +172,8 @@ public class PanelPopupRewardCenterOfferwall : PanelPopupRewardCenter {
             LocalizationManager.GetTermTranslation("Popup_VideoAd_Canceled_NoAd"),
             null);
         UIPopupPanelManager.PlayPopup(panel);
+        // Nothing will be dismissed after a failure either.
+        HandlePlacementContentDismiss(placement);
     }
 
     private void HandlePlacementContentReady(TJPlacement placement)

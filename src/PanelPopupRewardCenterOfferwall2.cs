@@ -413,8 +413,8 @@ public class PanelPopupRewardCenterOfferwall2 : UIPopupPanelAttach
 
     private void HandlePlacementRequestSuccess(TapjoyUnity.TJPlacement placement)
     {
-        // If no content is available, the touch block set in OnClickBtn is lifted here. In that
-        // case no dismiss event will follow to lift it.
+        // If no content is available, the steps of OnClickBtn are undone here. In that case no
+        // dismiss event will follow to undo them.
         if (placement.IsContentAvailable())
         {
             if (placement.GetName() == TapjoyManager.Instance.TJPlacementName)
@@ -425,17 +425,18 @@ public class PanelPopupRewardCenterOfferwall2 : UIPopupPanelAttach
         }
         else
         {
-            Singleton<PopupUI>.Instance.StopTouchDefence(PopupUI.TOUCH_DEFENCE_TYPE.MANUAL);
+            HandlePlacementContentDismiss(placement);
         }
     }
 
     private void HandlePlacementRequestFailure(TapjoyUnity.TJPlacement placement, string error)
     {
-        // A failed request shows the no-ad message. The touch block and the extended ping time
-        // from OnClickBtn are left unchanged here.
+        // A failed request shows the no-ad message. No dismiss event follows, so the steps of
+        // OnClickBtn are undone here.
         PanelPopupMessage _message = Singleton<PopupUI>.Instance.GetPanel<PanelPopupMessage>("PanelPopupMessage");
         _message.SetData(CommonDefines.MessageType.OK, I2.Loc.LocalizationManager.GetTermTranslation("Popup_VideoAd_Canceled_NoAd"));
         UIPopupPanelManager.PlayPopup(_message);
+        HandlePlacementContentDismiss(placement);
     }
 
     private void HandlePlacementContentReady(TapjoyUnity.TJPlacement placement)
@@ -571,7 +572,7 @@ public class PanelPopupRewardCenterOfferwall2 : UIPopupPanelAttach
                     else
                     {
                         var _popup = Singleton<PopupUI>.Instance.GetPanel<PanelPopupMessage>("PanelPopupMessage");
-                        _popup.SetData(CommonDefines.MessageType.OK, string.Format(I2.Loc.LocalizationManager.GetTermTranslation("ConsentTargetedVideoAdOfferWallNo"), null));
+                        _popup.SetData(CommonDefines.MessageType.OK, string.Format(I2.Loc.LocalizationManager.GetTermTranslation("ConsentTargetedVideoAdOfferWallNo"), (object)null));
                         UIPopupPanelManager.PlayTopPopup(_popup, 2);
                     }
                 }
@@ -592,7 +593,7 @@ public class PanelPopupRewardCenterOfferwall2 : UIPopupPanelAttach
                     else
                     {
                         var _popup = Singleton<PopupUI>.Instance.GetPanel<PanelPopupMessage>("PanelPopupMessage");
-                        _popup.SetData(CommonDefines.MessageType.OK, string.Format(I2.Loc.LocalizationManager.GetTermTranslation("ConsentTargetedVideoAdOfferWallNo"), null));
+                        _popup.SetData(CommonDefines.MessageType.OK, string.Format(I2.Loc.LocalizationManager.GetTermTranslation("ConsentTargetedVideoAdOfferWallNo"), (object)null));
                         UIPopupPanelManager.PlayTopPopup(_popup, 2);
                     }
                 }

@@ -44,6 +44,7 @@ public class PopupUI : Singleton<PopupUI>
 		}
 
 		mIsAwaken = true;
+		mSceneName = SceneManager.GetActiveScene().name;
 		m_uiRoot2D = null;
 
 		// Every UIRoot is scanned; the last one whose child camera is orthographic becomes the

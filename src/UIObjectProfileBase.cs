@@ -56,6 +56,7 @@ public class UIObjectProfileBase : MonoBehaviour
 			{
 				m_fbUserID = string.Empty;
 				profilePic = null;
+				m_targetUrl = null;
 			}
 
 			// 이미 받아놓은 프로필사진이 있다면 해당 사진 사용
@@ -139,7 +140,9 @@ public class UIObjectProfileBase : MonoBehaviour
 	// WWW
 	void OnCallbackDownload(WWWManager.WWWObject data)
 	{
-		// A texture cached earlier is kept, and a later success does not replace it.
+		// A download for an earlier user is dropped. A texture cached earlier is kept, and a later
+		// success does not replace it.
+		if (data.path != m_targetUrl) return;
 		if (MonoSingleton<WWWManager>.Instance.IsSuccess(data))
 		{
 			// www로 받아온 프로필 사용

@@ -121,10 +121,8 @@ public class UIObjectProfileData : UIObjectProfileBase
 		int totalStage = 0;
 		int curStage = 0;
 		// 도전모드도 ServerData 사용.
-		if(data.SingleHistories.Count > 0)
+		if(data.SingleHistories.Exists(r=>r.Type == Enum_SinglePlayType.Challenge))
 		{
-			// This assumes a Challenge entry exists whenever the list has any entries. If none
-			// exists, Find returns null.
 			SingleHistory history = data.SingleHistories.Find(r=>r.Type == Enum_SinglePlayType.Challenge);
 			totalStage = history.GetTotalStage();
 			curStage = history.GetChallengeCurrentStage(false);		// Win페이즈 넘어간 상태에서는 +1하지 않는다.

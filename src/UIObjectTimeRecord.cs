@@ -83,7 +83,8 @@ public class UIObjectTimeRecord : MonoBehaviour
                     this.objRecordClearNoneRank.SetActive(true);
 
                     RankUserItem item = Singleton<RankingManager>.Instance.GetMyItem(TableHeader.Enum_RankingType.Challenge, Singleton<RankingManager>.Instance.GetPeriodKeyFromProperty(TableHeader.Enum_RankingType.Challenge));
-                    TimeSpan ts = new TimeSpan(item.GetCallengeClearTicks());
+                    // With no own item for the period, as after a reset, the clear time shows as zero.
+                    TimeSpan ts = new TimeSpan(item != null ? item.GetCallengeClearTicks() : 0);
                     if(this.labelNonRanking != null)
                     {
                         this.labelNonRanking.text = string.Format("{0} {1}", I2.Loc.LocalizationManager.GetTermTranslation("TimeAttackInfo_MyRecord"), Singleton<GlobalData>.Instance.GetChallengeRecordTime(ts));

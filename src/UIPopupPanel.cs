@@ -263,6 +263,8 @@ public class UIPopupPanel : MonoBehaviourObject
 	void StartPanel()
 	{
 		StopCoroutine(waitAnimationAndStopCoroutine);
+		// The stop of an earlier Out no longer follows, so its out state ends here.
+		m_isOut = false;
 		SetActive(true);
 
 		if (m_isHide)
@@ -319,9 +321,9 @@ public class UIPopupPanel : MonoBehaviourObject
 	{
 		if (m_isHide == false && isLostFocusHide)
 		{
-			// Position is saved only on the first hide so a second call cannot overwrite it with
-			// the hide position.
-			m_lastHidePosition = _localPosition;
+			// Position is saved only on the first hide of either kind so a second cannot overwrite
+			// it with the hide position.
+			if (m_isAppliedHide == false) m_lastHidePosition = _localPosition;
 			_localPosition = hidePosition;
 			m_isHide = true;
 		}
@@ -372,7 +374,7 @@ public class UIPopupPanel : MonoBehaviourObject
 	{
 		if (m_isAppliedHide == false)
 		{
-			m_lastHidePosition = _localPosition;
+			if (m_isHide == false) m_lastHidePosition = _localPosition;
 			_localPosition = hidePosition;
 			OnForceHide();
 			m_isAppliedHide = true;

@@ -1,4 +1,5 @@
-// Stand-in for the offerwall SDK's placement: a request always finds content, which shows and closes at once.
+// Stand-in for the offerwall SDK's placement: a request finds content, which shows and closes at once, unless a
+// test sets RequestError to fail it.
 namespace TapjoyUnity
 {
 	public class TJPlacement
@@ -10,6 +11,8 @@ namespace TapjoyUnity
 		public static event System.Action<TJPlacement> OnContentDismiss;
 		public static event System.Action<TJPlacement, TJActionRequest, string> OnPurchaseRequest;
 		public static event System.Action<TJPlacement, TJActionRequest, string, int> OnRewardRequest;
+
+		public static string RequestError;
 
 		private string m_name;
 		private bool m_ready;
@@ -36,9 +39,9 @@ namespace TapjoyUnity
 
 		public void RequestContent()
 		{
-			if (!Tapjoy.IsConnected)
+			if (!Tapjoy.IsConnected || RequestError != null)
 			{
-				OnRequestFailure?.Invoke(this, "not connected");
+				OnRequestFailure?.Invoke(this, RequestError ?? "not connected");
 				return;
 			}
 			m_ready = true;

@@ -53,6 +53,11 @@ public class PopupTests : TestWorld
 		panel.OutNow();
 		Assert.False(panel.gameObject.activeSelf);
 		Assert.Equal(new[] { 2, 1, 2 }, new[] { ins, outs, stops });
+
+		// Out on a stopped panel leaves no out state to the next In.
+		panel.Out();
+		panel.In();
+		Assert.True(panel.IsStopAnimation);
 	}
 
 	[Fact]

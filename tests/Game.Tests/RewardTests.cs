@@ -97,6 +97,22 @@ public class RewardTests : TestWorld
 		Click(type, "btnVideo");
 		Click(ask, "btnYes");
 		Assert.True(Host.RunUntil(() => Panel<PanelPopupRewardComplete>("PanelPopupRewardComplete").IsIn && LocalPlayer.Chip == chips + 500));
+
+		// The again popup and the video center show the same refusal, the center for its offerwall too.
+		type.Out();
+		PanelPopupRewardAgain again = Panel<PanelPopupRewardAgain>("PanelPopupRewardAgain");
+		again.SetData(PeriodRewardManager.RewardType.Video);
+		PanelPopupRewardCenterOfferwall2 center = Panel<PanelPopupRewardCenterOfferwall2>("PanelPopupRewardCenterOfferwall2");
+		foreach ((UIPopupPanel popup, string button) in new (UIPopupPanel, string)[] { (again, "btnOk"), (center, "btnOfferwall"), (center, "btnVideo0") })
+		{
+			msg.Out();
+			UIPopupPanelManager.PlayPopup(popup);
+			Singleton<GlobalData>.Instance.privacy_policy = 1;
+			Click(popup, button);
+			Click(ask, "btnNo");
+			Assert.True(Host.RunUntil(() => msg.IsIn), button);
+			popup.Out();
+		}
 	}
 
 	[Fact]
@@ -117,6 +133,17 @@ public class RewardTests : TestWorld
 		Host.RunUntil(() => false, 30);
 		Assert.Equal(chips + 500, LocalPlayer.Chip);
 		Assert.False(center.IsIn);
+
+		// A failed request takes the click's touch block down, in either center.
+		TapjoyUnity.TJPlacement.RequestError = "network error";
+		foreach (UIPopupPanel popup in new UIPopupPanel[] { center, Panel<PanelPopupRewardCenterOfferwall2>("PanelPopupRewardCenterOfferwall2") })
+		{
+			UIPopupPanelManager.PlayPopup(popup);
+			Click(popup, "btnOfferwall");
+			Assert.False(Panel<LoadingUI>("PanelLoading").IsIn);
+			popup.Out();
+		}
+		TapjoyUnity.TJPlacement.RequestError = null;
 	}
 
 	[Fact]
@@ -252,6 +279,12 @@ public class RewardTests : TestWorld
 		Assert.Contains("There is no challenge record to reset.", UIScreen.Print());
 		Host.RunUntil(() => false, 30);
 		Assert.Equal(100, LocalPlayer.Cash);
+
+		// All cleared with no own record for the period: a zero record.
+		popup.Out();
+		Singleton<UserManager>.Instance.LocalUser.SingleHistories.Add(new SingleHistory { Type = Enum_SinglePlayType.Challenge, Achievements = new List<long> { 50, 60 } });
+		UIPopupPanelManager.PlayPopup(popup);
+		Assert.Equal("00:00.00", Label(popup, "labelMyRecord"));
 	}
 
 	[Fact]
@@ -339,6 +372,22 @@ public class RewardTests : TestWorld
 		Assert.Equal("league_silver", Child(data, "sprLeagueRankIcon").GetComponent<UISprite>().spriteName);
 		Assert.Equal("2/3", Label(data, "labelWeeklyChallenge"));
 		Assert.Equal("-", Label(data, "labelChallengeRank"));
+		// Single-play records but none of the challenge: no stage yet.
+		user.SingleHistories[0].Type = Enum_SinglePlayType.Saga;
+		data.SetData(user);
+		Assert.Equal("0/0", Label(data, "labelWeeklyChallenge"));
+		user.SingleHistories[0].Type = Enum_SinglePlayType.Challenge;
+
+		// A photo still on its way when a player with none is shown stays out of his profile.
+		string photo = m_server.HttpUrl + "serverlist";	// any answer of the server stand-in does for a photo
+		UITexture tex = Child(data, "texPhoto").GetComponent<UITexture>();
+		data.SetPlayerData(photo, "Bot", "", true);
+		data.SetPlayerData("", "Guest", "", false);
+		Texture shown = tex.mainTexture;
+		bool loaded = false;
+		MonoSingleton<WWWManager>.Instance.LoadWWWAsync(photo, d => loaded = true);
+		Assert.True(Host.RunUntil(() => loaded));
+		Assert.Same(shown, tex.mainTexture);
 
 		// Challenge still running: the live time runs from the start of the record.
 		ranks.SetMyItem(new RankUserItem { rankType = Enum_RankingType.Challenge, periodNumber = 2, SessionID = 77, StartTimeTicks = Singleton<GlobalData>.Instance.GetServerTime().AddSeconds(-90).Ticks, Record = TimeSpan.FromSeconds(65).Ticks });
@@ -358,6 +407,11 @@ public class RewardTests : TestWorld
 		record.SetData();
 		Assert.True(Shown(record, "objRecordClear"));
 		Assert.Equal("[FE9D72]My Rank[-] # 1", Label(record, "labelRanking"));
+		// Out of the list again with no own record for the period, as after a reset: a zero record.
+		ranks.SetMyItemChallengeReset();
+		ranks.SetRankData(Enum_RankingType.Challenge, new List<RankUserItem>());
+		record.SetData();
+		Assert.Equal("My Record 00:00.00", Label(record, "labelNonRanking"));
 		record.Clear();
 	}
 }
