@@ -284,12 +284,12 @@ public class InitScene : MonoBehaviour, IMessageListener
 			var list = Singleton<TableManager>.Instance.GetInAppItems();
 			if(list != null)
 			{
-				string[] array = new string[list.Count];
+				string[] productIds = new string[list.Count];
 				for(int i = 0, max = list.Count; i < max; ++i)
 				{
-					array[i] = list[i].ProductID;
+					productIds[i] = list[i].ProductID;
 				}
-				InAppManager.Instance.Init(array);
+				InAppManager.Instance.Init(productIds);
 			}
             
 			break;
