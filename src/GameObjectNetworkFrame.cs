@@ -166,7 +166,7 @@ public class GameObjectNetworkFrame : Singleton<GameObjectNetworkFrame>, Network
 		this.ProcessPurchaseItem(packet);
 	}
 	/// <summary>
-	/// Shared by purchase and restore replies. flag is true when this shop entry is the store
+	/// Shared by purchase and restore replies. isActivatedProduct is true when this shop entry is the store
 	/// product currently in progress. Only then is the store purchase consumed on success, or the
 	/// in-app touch block released on failure.
 	/// </summary>
@@ -174,9 +174,9 @@ public class GameObjectNetworkFrame : Singleton<GameObjectNetworkFrame>, Network
 	{
 		Singleton<PopupUI>.Instance.StopTouchDefence(PopupUI.TOUCH_DEFENCE_TYPE.PACKET);
 		TableHeader.TableHeader_Store_New4 data = TableManager.GetData<TableHeader.TableHeader_Store_New4>(TableManager.TableType.Store_New4, packet.shopID);
-		// If data is null, flag is false, so the store product is neither consumed nor unblocked
+		// If data is null, isActivatedProduct is false, so the store product is neither consumed nor unblocked
 		// here.
-		bool flag = data != null && data.ProductID == InAppManager.Instance.ActivatedProductID;
+		bool isActivatedProduct = data != null && data.ProductID == InAppManager.Instance.ActivatedProductID;
 		if (packet.errCode == NetworkCommon.ErrCode.ErrorNone)
 		{
 			// Entries whose table id has no item data are skipped without error.
@@ -187,7 +187,7 @@ public class GameObjectNetworkFrame : Singleton<GameObjectNetworkFrame>, Network
 					continue;
 				Singleton<UserManager>.Instance.LocalUser.playerData.ChangeEquipItem(dataInfo);
 			}
-			if (flag)
+			if (isActivatedProduct)
 			{
 				// The store purchase is consumed only after the server accepts it. On failure it
 				// stays unconsumed, so the receipt can be sent again later.
@@ -200,25 +200,25 @@ public class GameObjectNetworkFrame : Singleton<GameObjectNetworkFrame>, Network
 				// found in the Store_New4 table.
 				AdjustManager.Revenue(NetworkCommon.StaticUtil.GetPrice(data), data.ProductID, 0, level);
 			}
-			TableHeader.TableHeader_Store_New4 data2 = TableManager.GetData<TableHeader.TableHeader_Store_New4>(TableManager.TableType.Store_New4, packet.shopID);
-			if (data2 != null)
+			TableHeader.TableHeader_Store_New4 productData = TableManager.GetData<TableHeader.TableHeader_Store_New4>(TableManager.TableType.Store_New4, packet.shopID);
+			if (productData != null)
 			{
-				TableHeader.Enum_ProductFamily pdtF = data2.ProductFamily;
+				TableHeader.Enum_ProductFamily productFamily = productData.ProductFamily;
 				// Heart packs add stamina to the saga data kept locally, and the updated data is
 				// also posted to the web server.
-				if (pdtF == TableHeader.Enum_ProductFamily.Hearts)
+				if (productFamily == TableHeader.Enum_ProductFamily.Hearts)
 				{
 					JSONSaga sagaDataInLocal = Singleton<GlobalData>.Instance.GetSagaDataInLocal();
 					if (sagaDataInLocal != null)
 					{
-						TableHeader.TableHeader_CommonConfig data3 = TableManager.GetData<TableHeader.TableHeader_CommonConfig>(TableManager.TableType.CommonConfig, "ChallengeSaga_Stamina_Max");
-						TableHeader.TableHeader_Store_New4 data4 = TableManager.GetData<TableHeader.TableHeader_Store_New4>(TableManager.TableType.Store_New4, packet.shopID);
-						sagaDataInLocal.stamina += data4.Amount;
+						TableHeader.TableHeader_CommonConfig staminaMaxConfig = TableManager.GetData<TableHeader.TableHeader_CommonConfig>(TableManager.TableType.CommonConfig, "ChallengeSaga_Stamina_Max");
+						TableHeader.TableHeader_Store_New4 heartPack = TableManager.GetData<TableHeader.TableHeader_Store_New4>(TableManager.TableType.Store_New4, packet.shopID);
+						sagaDataInLocal.stamina += heartPack.Amount;
 						// Once stamina reaches the configured maximum, the recovery timer is
 						// cleared. For example, with a maximum of 5, a stamina of 3 and a pack of
 						// 2 gives 5, so recovertime becomes 0. The config Value1 must be a number,
 						// or int.Parse throws.
-						if (sagaDataInLocal.stamina >= int.Parse(data3.Value1))
+						if (sagaDataInLocal.stamina >= int.Parse(staminaMaxConfig.Value1))
 						{
 							sagaDataInLocal.recovertime = 0L;
 						}
@@ -231,7 +231,7 @@ public class GameObjectNetworkFrame : Singleton<GameObjectNetworkFrame>, Network
 				}
 			}
 		}
-		else if (flag)
+		else if (isActivatedProduct)
 		{
 			Singleton<PopupUI>.Instance.StopTouchDefence(PopupUI.TOUCH_DEFENCE_TYPE.INAPP);
 		}
