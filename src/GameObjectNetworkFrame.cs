@@ -550,9 +550,9 @@ public class GameObjectNetworkFrame : Singleton<GameObjectNetworkFrame>, Network
 			MonoSingleton<NetworkCommon.SessionManager>.Instance.Clear();
 			MonoSingleton<Authenticator>.Instance.DisconnectNotify();
 			MonoSingleton<Authenticator>.Instance.StopPing();
-			string translation = I2.Loc.LocalizationManager.GetTermTranslation("Noti_LoginoverlappedTitle");
-			string translation2 = I2.Loc.LocalizationManager.GetTermTranslation("Noti_LoginOverlapped");
-			BasePhase.PopupQuit(CommonDefines.MessageType.OK, translation, translation2);
+			string title = I2.Loc.LocalizationManager.GetTermTranslation("Noti_LoginoverlappedTitle");
+			string message = I2.Loc.LocalizationManager.GetTermTranslation("Noti_LoginOverlapped");
+			BasePhase.PopupQuit(CommonDefines.MessageType.OK, title, message);
 		}
 	}
 	/// <summary>
@@ -637,13 +637,13 @@ public class GameObjectNetworkFrame : Singleton<GameObjectNetworkFrame>, Network
 			{
 				// Only the value 1 means enabled. Any other value is saved as false. Config types
 				// not handled here are ignored.
-				bool flag = (current.Value == 1) ? true : false;
-				Singleton<LocalData>.Instance.SaveBool(LocalData.DataType.ShowMyOnline, flag);
+				bool showMyOnline = (current.Value == 1) ? true : false;
+				Singleton<LocalData>.Instance.SaveBool(LocalData.DataType.ShowMyOnline, showMyOnline);
 			}
 			else if (current.Key == CommonDefines.EUserConfigType.EnableNotifySocialFriendOnlineState)
 			{
-				bool flag2 = (current.Value == 1) ? true : false;
-				Singleton<LocalData>.Instance.SaveBool(LocalData.DataType.NotiFriendOnline, flag2);
+				bool notiFriendOnline = (current.Value == 1) ? true : false;
+				Singleton<LocalData>.Instance.SaveBool(LocalData.DataType.NotiFriendOnline, notiFriendOnline);
 			}
 		}
 	}
