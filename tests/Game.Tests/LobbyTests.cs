@@ -6,7 +6,7 @@ using TableHeader;
 using UnityEngine;
 using Xunit;
 
-// Lobby requests through GameObjectNetworkFrame against the server stand-in (jobs 6 to 12).
+// Lobby requests through GameObjectNetworkFrame against the server stand-in.
 public class LobbyTests : TestWorld
 {
 	public LobbyTests()
