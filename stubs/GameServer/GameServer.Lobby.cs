@@ -428,8 +428,8 @@ namespace GameServerStandIn
 			return Lobby(s, l =>
 			{
 				Pack_SocialFriendInfoInPage reply = new Pack_SocialFriendInfoInPage { i16PageNum = p.i16Value, eErrCode = ErrCode.Success };
-				int first = (p.i16Value - 1) * 20;
-				for (int i = first; i >= 0 && i < l.FriendFBIDs.Count && i < first + 20; i++)
+				int first = (p.i16Value - 1) * FriendVsManager.FRIENDS_PER_PAGE;
+				for (int i = first; i >= 0 && i < l.FriendFBIDs.Count && i < first + FriendVsManager.FRIENDS_PER_PAGE; i++)
 					reply.listSocialFriendInfo.Add(SocialPlayers[l.FriendFBIDs[i]]);
 				s.Send((RmiID)3500, reply);
 				return null;
