@@ -21,13 +21,12 @@ public class UIObjectSendGift : MonoBehaviour
 		/// </summary>
 		public static UIObjectSendGift.FriendGiftData GetEmpty(string fb_id, string name, bool check)
 		{
-			UIObjectSendGift.FriendGiftData result = new UIObjectSendGift.FriendGiftData
+			return new UIObjectSendGift.FriendGiftData
 			{
 				fbid = fb_id,
 				nick = name,
 				is_Checked = check
 			};
-			return result;
 		}
 	}
 
@@ -126,10 +125,10 @@ public class UIObjectSendGift : MonoBehaviour
 		int childCount = transform.childCount;
 		while (i < childCount)
 		{
-			UIObjectFriendGiftData component = transform.GetChild(i).GetComponent<UIObjectFriendGiftData>();
-			if (component != null)
+			UIObjectFriendGiftData row = transform.GetChild(i).GetComponent<UIObjectFriendGiftData>();
+			if (row != null)
 			{
-				this.m_listViewData.Add(component);
+				this.m_listViewData.Add(row);
 			}
 			i++;
 		}
@@ -229,7 +228,7 @@ public class UIObjectSendGift : MonoBehaviour
 		{
 			this.m_nPage = page;
 			this.m_bRequestFriendNextPage = false;
-			bool flag = false;
+			bool added = false;
 			for (int i = 0; i < friendDataInPage.Count; i++)
 			{
 				string _fb_id = friendDataInPage[i].FriendInfo.strFBUserID;
@@ -242,11 +241,11 @@ public class UIObjectSendGift : MonoBehaviour
 					// pages.
 					UIObjectSendGift.FriendGiftData item = UIObjectSendGift.FriendGiftData.GetEmpty(_fb_id, Singleton<FriendVsManager>.Instance.GetFriendNick(_fb_id), this.m_bSelectAll);
 					this.m_listFriendsData.Add(item);
-					flag = true;
+					added = true;
 				}
 			}
 			this.objLoading.SetActive(false);
-			if (flag)
+			if (added)
 			{
 				// Page 1 rebuilds the list from the top; later pages only refresh so the scroll
 				// position stays put.
@@ -354,8 +353,8 @@ public class UIObjectSendGift : MonoBehaviour
 		else
 		{
 			// Select-all turns back on only once every friend is checked.
-			bool flag = this.m_listFriendsData.Exists((UIObjectSendGift.FriendGiftData r) => !r.is_Checked);
-			if (!flag)
+			bool anyUnchecked = this.m_listFriendsData.Exists((UIObjectSendGift.FriendGiftData r) => !r.is_Checked);
+			if (!anyUnchecked)
 			{
 				this.ChangeSelectAllState(true);
 			}
@@ -399,8 +398,8 @@ public class UIObjectSendGift : MonoBehaviour
 			i++;
 		}
 		int j = 0;
-		int count2 = this.m_listViewData.Count;
-		while (j < count2)
+		int viewCount = this.m_listViewData.Count;
+		while (j < viewCount)
 		{
 			this.m_listViewData[j].UpdateCheckState();
 			j++;
@@ -411,17 +410,17 @@ public class UIObjectSendGift : MonoBehaviour
 	private void CheckBtnState(bool is_init)
 	{
 		// Send shows only if something is checked; select-all hides when the list is empty.
-		bool flag = this.m_listFriendsData.Exists((UIObjectSendGift.FriendGiftData r) => r.is_Checked == true);
-		this.btnSend.SetActive(flag);
-		bool flag2 = this.m_listFriendsData.Count == 0;
-		this.btnSelectAll.SetActive(!flag2);
+		bool anyChecked = this.m_listFriendsData.Exists((UIObjectSendGift.FriendGiftData r) => r.is_Checked == true);
+		this.btnSend.SetActive(anyChecked);
+		bool isEmpty = this.m_listFriendsData.Count == 0;
+		this.btnSelectAll.SetActive(!isEmpty);
 		if (is_init)
 		{
 			this.labelEmptyToSend.gameObject.SetActive(false);
 		}
 		else
 		{
-			this.labelEmptyToSend.gameObject.SetActive(flag2);
+			this.labelEmptyToSend.gameObject.SetActive(isEmpty);
 		}
 	}
 
@@ -432,20 +431,20 @@ public class UIObjectSendGift : MonoBehaviour
 		{
 			return;
 		}
-		int num = 0;
+		int index = 0;
 		if (realIndex < 0)
 		{
 			// Maps a negative index into range; for example, count 5 and realIndex -7 give 7 % 5 =
 			// 2, then (5 - 2) % 5 = 3.
-			num = -realIndex % count;
-			num = (count - num) % count;
+			index = -realIndex % count;
+			index = (count - index) % count;
 		}
 		else
 		{
-			num = realIndex % count;
+			index = realIndex % count;
 		}
-		UIObjectFriendGiftData component = go.GetComponent<UIObjectFriendGiftData>();
-		component.SetData(this.m_listFriendsData[num]);
+		UIObjectFriendGiftData row = go.GetComponent<UIObjectFriendGiftData>();
+		row.SetData(this.m_listFriendsData[index]);
 		// Reaching the last row starts loading the next page, unless a request is already pending.
 		if (realIndex >= count - 1 && !this.m_bRequestFriendNextPage)
 		{
