@@ -115,8 +115,8 @@ public class UIObjectVsFriendData : MonoBehaviour
 				// h, 48-168 h in whole days (100 h shows 4), 168-336 h, and over 336 h.
 				if(curTimeGap.TotalHours <= 12)
 				{
-					int num = (int)curTimeGap.TotalHours;
-					strInfo = string.Format(I2.Loc.LocalizationManager.GetTermTranslation("PopUp_FriendLastSeen01"), num.ToString());
+					int hours = (int)curTimeGap.TotalHours;
+					strInfo = string.Format(I2.Loc.LocalizationManager.GetTermTranslation("PopUp_FriendLastSeen01"), hours.ToString());
 				}
 				else if(12 < curTimeGap.TotalHours && curTimeGap.TotalHours <= 24)
 				{
@@ -128,8 +128,8 @@ public class UIObjectVsFriendData : MonoBehaviour
 				}
 				else if(48 < curTimeGap.TotalHours && curTimeGap.TotalHours <= 168)
 				{
-					int num = (int)curTimeGap.TotalDays;
-					strInfo = string.Format(I2.Loc.LocalizationManager.GetTermTranslation("PopUp_FriendLastSeen04"), num.ToString());
+					int days = (int)curTimeGap.TotalDays;
+					strInfo = string.Format(I2.Loc.LocalizationManager.GetTermTranslation("PopUp_FriendLastSeen04"), days.ToString());
 				}
 				else if(168 < curTimeGap.TotalHours && curTimeGap.TotalHours <= 336)
 				{
