@@ -286,13 +286,13 @@ public class PanelPopupVsFriend : UINetPopupPanel
                     List<object> dicData = dic["data"] as List<object>;
                     for (int i = 0, size = dicData.Count; i < size; ++i)
                     {
-                        Dictionary<string, object> data1 = dicData[i] as Dictionary<string, object>;
-                        Dictionary<string, object> picture = (data1["picture"] as Dictionary<string, object>)["data"] as Dictionary<string, object>;
+                        Dictionary<string, object> entry = dicData[i] as Dictionary<string, object>;
+                        Dictionary<string, object> picture = (entry["picture"] as Dictionary<string, object>)["data"] as Dictionary<string, object>;
 
                         FriendVsManager.VsFriendData info = new FriendVsManager.VsFriendData();
-                        info.strFBUserID = data1["id"] as string;
+                        info.strFBUserID = entry["id"] as string;
                         info.imgUrl = picture["url"] as string;
-                        info.strNickName = data1["first_name"] as string;
+                        info.strNickName = entry["first_name"] as string;
                         info.IsAKFriend = false;
                         Singleton<FriendVsManager>.Instance.m_listFriends.Add(info);
                     }
