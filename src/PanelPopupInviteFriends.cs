@@ -107,8 +107,8 @@ public class PanelPopupInviteFriends : UIPopupPanel
     {
         // The wrap content may request any index, including negative ones, so indices are wrapped
         // into the list's range.
-        int indicator = m_listFriends.Count;
-        if (indicator == 0)
+        int count = m_listFriends.Count;
+        if (count == 0)
         {
             return;
         }
@@ -118,12 +118,12 @@ public class PanelPopupInviteFriends : UIPopupPanel
         {
             // Maps negative indices backwards. Example: with 5 friends, -1 gives 1 and then
             // (5-1)%5 = 4, the last friend.
-            idx = (-realIndex) % indicator;
-            idx = (indicator - idx) % indicator;
+            idx = (-realIndex) % count;
+            idx = (count - idx) % count;
         }
         else
         {
-            idx = realIndex % indicator;
+            idx = realIndex % count;
         }
 
         var script = go.GetComponent<UIObjectFriendData>();
