@@ -122,7 +122,7 @@ public class PanelPopupExchange : UINetPopupPanel
         
         // Shortfall in chips; zero or negative means the player can already pay. Example: fee
         // 5,000 and 3,200 chips gives 1,800, so only packs of 1,800 or more qualify.
-        long lackInidcator = fee - UserManager.Instance.LocalUser.playerData.Chip;
+        long shortfall = fee - UserManager.Instance.LocalUser.playerData.Chip;
         m_targetItemData = null;
         var list = TableManager.Instance.GetStoreItems(Enum_ItemType.Chip);
         if (list != null)
@@ -135,7 +135,7 @@ public class PanelPopupExchange : UINetPopupPanel
                 {
                     continue;
                 }
-                else if (lackInidcator > list[i].Key.Amount)
+                else if (shortfall > list[i].Key.Amount)
                 {
                     continue;
                 }
@@ -218,8 +218,8 @@ public class PanelPopupExchange : UINetPopupPanel
         
         // Playable only when the fee is at most the current chip count, so a shortfall of exactly
         // zero counts as playable.
-        long lackInidcator = fee - UserManager.Instance.LocalUser.playerData.Chip;
-        if (lackInidcator > 0)
+        long shortfall = fee - UserManager.Instance.LocalUser.playerData.Chip;
+        if (shortfall > 0)
         {
             return false;
         }
