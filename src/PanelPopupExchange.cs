@@ -252,7 +252,7 @@ public class PanelPopupExchange : UINetPopupPanel
         UpdateChips();
     }
 
-    [ProtocolMethod((Nettention.Proud.RmiID)1400, eMethodSequence.Sixth)]
+    [ProtocolMethod(RmiProtocol.ServerToClientS2C_PurchaseItem, eMethodSequence.Sixth)]
     private void OnPurchaseItemResult(Pack_PurchaseItems recv_packet)
     {
         // Ignores results for other shop items, so purchases made from other screens while this

@@ -49,7 +49,7 @@ public class PanelPopupStamina : UINetPopupPanel
 			Out();
 	}
 
-	[ProtocolMethod((Nettention.Proud.RmiID)1400, eMethodSequence.Sixth)]
+	[ProtocolMethod(RmiProtocol.ServerToClientS2C_PurchaseItem, eMethodSequence.Sixth)]
 	private void OnPurchaseItemResult(Pack_PurchaseItems recv_packet)
 	{
 		if (recv_packet.errCode == ErrCode.Success && recv_packet.shopID == GetStoreID())
