@@ -70,11 +70,11 @@ public class PanelPopupReset : UINetPopupPanel
             {
                 labelOk.text = TableManager.GetIAPValue(storeData);
             }
-            else if (storeData.Chip > (long)0)
+            else if (storeData.Chip > 0)
             {
                 labelOk.text = string.Format("{0:#,0}", storeData.Chip);
             }
-            else if (storeData.Cash > (long)0)
+            else if (storeData.Cash > 0)
             {
                 labelOk.text = string.Format("{0:#,0}", storeData.Cash);
             }
@@ -138,8 +138,7 @@ public class PanelPopupReset : UINetPopupPanel
 
     public static int GetStoreID()
     {
-        int store_number = Singleton<TableManager>.Instance.GetConfigValue<int>("TimeRaceResetStoreId");
-        return store_number;
+        return Singleton<TableManager>.Instance.GetConfigValue<int>("TimeRaceResetStoreId");
     }
 
     void Clear()
@@ -189,12 +188,12 @@ public class PanelPopupReset : UINetPopupPanel
                     // Cash is checked before chips. When the balance is short, the player is sent
                     // to that shop tab and nothing is bought. Otherwise the result arrives in
                     // OnPurchaseItemResult.
-                    if (storeData.Cash > (long)0 && storeData.Cash > Singleton<UserManager>.Instance.LocalUser.playerData.Cash)
+                    if (storeData.Cash > 0 && storeData.Cash > Singleton<UserManager>.Instance.LocalUser.playerData.Cash)
                     {
                         PanelPopupShop shop_panel = Singleton<PopupUI>.Instance.GetPanel<PanelPopupShop>("PanelShopBack");
                         shop_panel.Show(TableHeader.Enum_ShopCategoryType.Cash, true);
                     }
-                    else if (storeData.Chip > (long)0 && storeData.Chip > Singleton<UserManager>.Instance.LocalUser.playerData.GetDisplayChipValue())
+                    else if (storeData.Chip > 0 && storeData.Chip > Singleton<UserManager>.Instance.LocalUser.playerData.GetDisplayChipValue())
                     {
                         PanelPopupShop shop_panel = Singleton<PopupUI>.Instance.GetPanel<PanelPopupShop>("PanelShopBack");
                         shop_panel.Show(TableHeader.Enum_ShopCategoryType.Chip, true);
