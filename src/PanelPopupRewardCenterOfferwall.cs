@@ -235,8 +235,8 @@ public class PanelPopupRewardCenterOfferwall : PanelPopupRewardCenter {
     [NetworkCommon.ProtocolMethod(NetworkCommon.RmiId.OnPrivacyPolicyUpdateResult, NetworkCommon.eMethodSequence.Third)]
     private void OnPrivacyPolicyUpdateResult(NetworkCommon.Pack_PrivacyPolicyUpdateResult packet)
     {
-        // Only code 0 continues; any other result code is ignored.
-        if(packet.code == 0)
+        // Only success continues; any other result code is ignored.
+        if(packet.code == NetworkCommon.ErrCode.Success)
         {
             if(Singleton<GlobalData>.Instance.show_policy_type == GlobalData.ShowPolicyType.Offerwall)  // 팝업
             {
