@@ -5,7 +5,7 @@ using TableHeader;
 using UnityEngine;
 using Xunit;
 
-// Reward and shop popups and the profile widgets (jobs 14 to 19), against the server stand-in.
+// Reward and shop popups and the profile widgets, against the server stand-in.
 public class RewardTests : TestWorld
 {
 	public RewardTests()

@@ -6,7 +6,7 @@ using NetworkCommon;
 using UnityEngine;
 using Xunit;
 
-// Social popups against the server stand-in and the Facebook stand-in (jobs 21 to 24). The Facebook
+// Social popups against the server stand-in and the Facebook stand-in. The Facebook
 // stand-in's friends: Ann 900101 and Ben 900102 play, Cat 900103 can be invited.
 public class SocialTests : TestWorld
 {
