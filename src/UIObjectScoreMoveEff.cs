@@ -64,21 +64,21 @@ public class UIObjectScoreMoveEff : MonoBehaviour
 			Utility.SafeInvoke(this.m_eventEnd);
 		}
 		this.m_targetPos = dest;
-		int num = 0;
+		int scoreIndex = 0;
 		if (arg == CommonDefines.ScoreUpdateArgument.TimeOut)
 		{
-			num = 0;
-			this.sprScoreEff.spriteName = $"IngameNum{num}";
+			scoreIndex = 0;
+			this.sprScoreEff.spriteName = $"IngameNum{scoreIndex}";
 			this.timeOutEff.Activate(name);
 		}
 		else
 		{
-			num = score;
-			this.sprScoreEff.spriteName = $"IngameNum{num}";
+			scoreIndex = score;
+			this.sprScoreEff.spriteName = $"IngameNum{scoreIndex}";
 			// The score indexes scoreEff directly, so it must lie within 0 to scoreEff.Length - 1.
-			this.scoreEff[num].Activate(name);
+			this.scoreEff[scoreIndex].Activate(name);
 		}
-		this.m_transTargetScore = this.scoreEff[num].transform;
+		this.m_transTargetScore = this.scoreEff[scoreIndex].transform;
 	}
 
 	public void Play(int score, CommonDefines.ScoreUpdateArgument arg, string name, ushort data)
@@ -90,20 +90,20 @@ public class UIObjectScoreMoveEff : MonoBehaviour
 		}
 		// A zero target leaves the move step with nothing to do; see OnEventUpdateScore.
 		this.m_targetPos = default(Vector3);
-		int num = 0;
+		int scoreIndex = 0;
 		if (arg == CommonDefines.ScoreUpdateArgument.TimeOut)
 		{
 			this.timeOutEff.Activate(0);
-			num = 0;
-			this.sprScoreEff.spriteName = $"IngameNum{num}";
+			scoreIndex = 0;
+			this.sprScoreEff.spriteName = $"IngameNum{scoreIndex}";
 		}
 		else
 		{
-			num = score;
-			this.sprScoreEff.spriteName = $"IngameNum{num}";
+			scoreIndex = score;
+			this.sprScoreEff.spriteName = $"IngameNum{scoreIndex}";
 		}
-		this.scoreEff[num].Activate(name, score, data, arg == CommonDefines.ScoreUpdateArgument.X10);
-		this.m_transTargetScore = this.scoreEff[num].transform;
+		this.scoreEff[scoreIndex].Activate(name, score, data, arg == CommonDefines.ScoreUpdateArgument.X10);
+		this.m_transTargetScore = this.scoreEff[scoreIndex].transform;
 	}
 
 	public void Play(int score, CommonDefines.ScoreUpdateArgument arg, Vector3 dest)
@@ -114,20 +114,20 @@ public class UIObjectScoreMoveEff : MonoBehaviour
 			Utility.SafeInvoke(this.m_eventEnd);
 		}
 		this.m_targetPos = dest;
-		int num = 0;
+		int scoreIndex = 0;
 		if (arg == CommonDefines.ScoreUpdateArgument.TimeOut)
 		{
 			this.timeOutEff.Activate(0);
-			num = 0;
-			this.sprScoreEff.spriteName = $"IngameNum{num}";
+			scoreIndex = 0;
+			this.sprScoreEff.spriteName = $"IngameNum{scoreIndex}";
 		}
 		else
 		{
-			num = score;
-			this.sprScoreEff.spriteName = $"IngameNum{num}";
+			scoreIndex = score;
+			this.sprScoreEff.spriteName = $"IngameNum{scoreIndex}";
 		}
-		this.scoreEff[num].Activate(0);
-		this.m_transTargetScore = this.scoreEff[num].transform;
+		this.scoreEff[scoreIndex].Activate(0);
+		this.m_transTargetScore = this.scoreEff[scoreIndex].transform;
 	}
 
 	public void PlayCombo(int score, int combo, CommonDefines.ScoreUpdateArgument arg, Vector3 dest)
@@ -226,25 +226,25 @@ public class UIObjectScoreMoveEff : MonoBehaviour
 			Utility.SafeInvoke(this.m_eventEnd);
 		}
 		this.m_targetPos = dest;
-		int num = 0;
+		int scoreIndex = 0;
 		switch (arg)
 		{
 		case CommonDefines.ScoreUpdateArgument.TimeOut:
 			this.timeOutEff.Activate(0);
-			num = 0;
-			this.sprScoreEff.spriteName = $"IngameNum{num}";
+			scoreIndex = 0;
+			this.sprScoreEff.spriteName = $"IngameNum{scoreIndex}";
 			break;
 		case CommonDefines.ScoreUpdateArgument.X10:
 			// X10 uses the last scoreEff slot, so that slot must hold the X10 effect.
-			num = this.scoreEff.Length - 1;
+			scoreIndex = this.scoreEff.Length - 1;
 			this.sprScoreEff.spriteName = "IngameNum10";
 			break;
 		default:
-			num = score;
-			this.sprScoreEff.spriteName = $"IngameNum{num}";
+			scoreIndex = score;
+			this.sprScoreEff.spriteName = $"IngameNum{scoreIndex}";
 			break;
 		}
-		this.m_transTargetScore = this.scoreEff[num].transform;
+		this.m_transTargetScore = this.scoreEff[scoreIndex].transform;
 		this.OnEventUpdateScore();
 	}
 
