@@ -140,11 +140,11 @@ public class UIObjectScoreMoveEff : MonoBehaviour
 		this.m_targetPos = dest;
 		if (arg == CommonDefines.ScoreUpdateArgument.TimeOut)
 		{
-			this.sprScoreEff.spriteName = $"IngameNum{0}";
+			this.sprScoreEff.spriteName = "IngameNum0";
 		}
 		else if (arg == CommonDefines.ScoreUpdateArgument.X10)
 		{
-			this.sprScoreEff.spriteName = $"IngameNum{10}";
+			this.sprScoreEff.spriteName = "IngameNum10";
 		}
 		else
 		{
@@ -185,11 +185,11 @@ public class UIObjectScoreMoveEff : MonoBehaviour
 		this.m_targetPos = dest;
 		if (arg == CommonDefines.ScoreUpdateArgument.TimeOut)
 		{
-			this.sprScoreEff.spriteName = $"IngameNum{0}";
+			this.sprScoreEff.spriteName = "IngameNum0";
 		}
 		else if (arg == CommonDefines.ScoreUpdateArgument.X10)
 		{
-			this.sprScoreEff.spriteName = $"IngameNum{10}";
+			this.sprScoreEff.spriteName = "IngameNum10";
 		}
 		else
 		{
