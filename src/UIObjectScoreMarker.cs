@@ -27,8 +27,8 @@ public class UIObjectScoreMarker : MonoBehaviour
 		// Copies the list so later changes by the caller do not alter the stored data.
 		this._list.AddRange(list);
 		int i = 0;
-		int num = this.labelScores.Length;
-		while (i < num)
+		int labelCount = this.labelScores.Length;
+		while (i < labelCount)
 		{
 			// Labels beyond the list length are blanked; list entries beyond the label count are
 			// kept but not shown.
@@ -54,8 +54,8 @@ public class UIObjectScoreMarker : MonoBehaviour
 	{
 		this._list.Clear();
 		int i = 0;
-		int num = this.labelScores.Length;
-		while (i < num)
+		int labelCount = this.labelScores.Length;
+		while (i < labelCount)
 		{
 			this.labelScores[i].text = string.Empty;
 			i++;
