@@ -60,7 +60,7 @@ public class UIObjectScoreProfile : MonoBehaviour
 		Vector3 localPosition = this.objActive.transform.localPosition;
 		// Each round moves the cursor by CursorWidth; round 2 with width 40 puts it 80 units right
 		// of its start.
-		localPosition.x = this.m_initCursorPos.x + (float)((int)set_count * this.CursorWidth);
+		localPosition.x = this.m_initCursorPos.x + set_count * this.CursorWidth;
 		this.objActive.transform.localPosition = localPosition;
 		this.objActive.SetActive(true);
 	}
@@ -72,7 +72,7 @@ public class UIObjectScoreProfile : MonoBehaviour
 
 	public void UpdateScore(byte set_num, int round_score, int total_score)
 	{
-		if ((int)set_num >= this.labelScores.Length)
+		if (set_num >= this.labelScores.Length)
 		{
 			return;
 		}
