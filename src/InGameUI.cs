@@ -19,10 +19,10 @@ public class InGameUI : VolatileMonoSingleton<InGameUI>
     {
         // The common panel is always fetched and shown first; the mode panel chosen below sits on
         // top of it.
-        UIPopupPanel tutorialui = Singleton<PopupUI>.Instance.GetPanel<UIPopupPanel>("IngameCommon");
-        GameObject popupObj = tutorialui.gameObject;
+        UIPopupPanel commonui = Singleton<PopupUI>.Instance.GetPanel<UIPopupPanel>("IngameCommon");
+        GameObject popupObj = commonui.gameObject;
 
-        scriptGameUICommon = tutorialui;
+        scriptGameUICommon = commonui;
         UIEffectManager.LoadInstance(popupObj);
 
         IsValidDragging = false;
