@@ -172,9 +172,8 @@ public class AimController : MonoBehaviour
 		Vector3 tarPos = shooterPos;
 		Vector3 orgDir = orgPos - m_aimTrans.position;
 		Vector3 tarDir = tarPos - m_aimTrans.position;
-		// Despite its name, this holds an angle in degrees, not a cosine.
-		float cosTheta = Vector3.Angle(orgDir, tarDir);
-		Quaternion q = Quaternion.AngleAxis(cosTheta, Vector3.Cross(orgDir, tarDir));
+		float angle = Vector3.Angle(orgDir, tarDir);
+		Quaternion q = Quaternion.AngleAxis(angle, Vector3.Cross(orgDir, tarDir));
 		// Rotation that turns the aim node from the fixed reference point toward the shooter's
 		// fire start; the angles are negated before use.
 		lastRotation = new Vector3(-q.eulerAngles.x, -q.eulerAngles.y, 0.0f);
