@@ -810,13 +810,13 @@ public class AimController : MonoBehaviour
 
 	public static float RestoreDefaultSensitivity()
 	{
-		float defaultMinDpi = GetMinDpi();
-		float dpi = GetDefaultMinDpi();
+		float minDpi = GetMinDpi();
+		float defaultMinDpi = GetDefaultMinDpi();
 
 		float curDpi = Screen.dpi;
-		if (curDpi < dpi)
+		if (curDpi < defaultMinDpi)
 		{
-			curDpi = dpi;
+			curDpi = defaultMinDpi;
 		}
 
 		Singleton<LocalData>.Instance.SaveFloat(LocalData.DataType.AimControl_DPI, curDpi);
