@@ -760,8 +760,7 @@ public class AimController : MonoBehaviour
 
 		// Reported as a whole number 0..100, truncated. InverseLerp clamps, so values saved
 		// outside the range report as 0 or 100.
-		int value = (int)(Mathf.InverseLerp(minDpi, maxDpi, dpi) * 100);
-		return value;
+		return (int)(Mathf.InverseLerp(minDpi, maxDpi, dpi) * 100);
 	}
 
 	public static float GetDefaultSensitivityRate()

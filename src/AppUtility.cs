@@ -17,7 +17,6 @@ public class AppUtility
 		float topSafeArea = 0F;
 		float leftSafeArea = 0F;
 		float rightSafeArea = 0F;
-		Vector4 insets = new Vector4(leftSafeArea, topSafeArea, rightSafeArea, bottomSafeArea);
-		return insets;
+		return new Vector4(leftSafeArea, topSafeArea, rightSafeArea, bottomSafeArea);
     }
 }
