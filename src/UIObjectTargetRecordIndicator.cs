@@ -31,7 +31,7 @@ public class UIObjectTargetRecordIndicator : UIObjectTargetIndicator
 
     private GameObject CreateRecord()
     {
-        GameObject clone = GameObject.Instantiate(objHitRecord) as GameObject;
+        GameObject clone = GameObject.Instantiate(objHitRecord);
         clone.SetActive(false);
 
         Transform t = clone.transform;
