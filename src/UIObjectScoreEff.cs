@@ -92,7 +92,7 @@ public class UIObjectScoreEff : UIObjectOnOffEff
 		{
 			// 65535 is the sentinel for "no distance"; it shows a dash instead of a converted
 			// value.
-			if (data != 65535u)
+			if (data != ushort.MaxValue)
 			{
 				this.labelSubScore.text = $"{CommonDefines.GetShootoffDistance(data):F2}";
 			}

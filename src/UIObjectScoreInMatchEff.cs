@@ -11,7 +11,7 @@ public class UIObjectScoreInMatchEff : UIObjectOnOffEff
 		{
 			// Same 65535 "no distance" sentinel as the score popup; any other value is converted
 			// and shown with two decimals.
-			if (data != 65535u)
+			if (data != ushort.MaxValue)
 			{
 				this.labelDistance.text = $"{CommonDefines.GetShootoffDistance(data):F2}";
 			}
