@@ -5,7 +5,7 @@ using TableHeader;
 using UnityEngine;
 using Xunit;
 
-// The match and its HUD, aiming, items, arrows, AI emoticons and the crash log (jobs 25 to 30, 32).
+// The match and its HUD, aiming, items, arrows, AI emoticons and the crash log.
 public class InGameTests : TestWorld
 {
 	public InGameTests()
