@@ -53,10 +53,8 @@ public class AimController : MonoBehaviour
 		m_smoothAngleY.x = data.smoothDampAngleVelY;
 		m_smoothAngleY.y = data.smoothDampAngleYSmoothTime;
 
-		// The names cross over: fatigueTime is the coroutine wait between fatigue step checks, and
-		// m_fFatigueCheckTime is how often a new random fatigue factor is drawn.
-		fatigueTime = data.fatigueStepCheckIntervalTime;
-		m_fFatigueCheckTime = data.fatigueApplyIntervalTime;
+		fatigueStepCheckInterval = data.fatigueStepCheckIntervalTime;
+		m_fFatigueApplyInterval = data.fatigueApplyIntervalTime;
 
 		STEP_TIMES[0] = data.fatigueStepTime1;
 		STEP_TIMES[1] = data.fatigueStepTime2;
@@ -273,8 +271,8 @@ public class AimController : MonoBehaviour
 	Vector2 m_ClampAngleX = new Vector2(-10f, 10f);
 	Vector2 m_ClampAngleY = new Vector2(-20f, 20f);
 
-	float fatigueTime = 1.5f;
-	float m_fFatigueCheckTime = 1.0f;
+	float fatigueStepCheckInterval = 1.5f;
+	float m_fFatigueApplyInterval = 1.0f;
 	float m_fFatigueRevCheckTime = 0f;
 	float m_fFatigueRevMin = 1.0f;
 	float m_fFatigueRevMax = 1.0f;
@@ -341,7 +339,7 @@ public class AimController : MonoBehaviour
 	public void BeginTouch()
 	{
 		// Started by name so that EndTouch can stop it by name.
-		StartCoroutine("coUpdateFatigue", fatigueTime);
+		StartCoroutine("coUpdateFatigue", fatigueStepCheckInterval);
 		Utility.SafeInvoke(actionBeginTouch);
 
 		isPressed = true;
@@ -482,7 +480,7 @@ public class AimController : MonoBehaviour
 		{
 			m_fFatigueRevX = UnityEngine.Random.Range(m_fFatigueRevMin, m_fFatigueRevMax);
 			m_fFatigueRevY = UnityEngine.Random.Range(m_fFatigueRevMin, m_fFatigueRevMax);
-			m_fFatigueRevCheckTime = m_fFatigueCheckTime;
+			m_fFatigueRevCheckTime = m_fFatigueApplyInterval;
 		}
 
 		m_fFatigueRevCheckTime -= Time.deltaTime;
